@@ -1,0 +1,22 @@
+namespace Fenrevel.Panels.Common
+{
+    /// <summary>
+    /// Members have implicit values in declaration order, so reordering them changes stored or
+    /// compared numbers.
+    /// </summary>
+    public enum ConnectionState
+    {
+        Initial,
+        Disconnected,
+        Stopped,
+        Delay,
+        Waiting,
+        RetryingConnection,
+        WaitingForOffline,
+        Resolving,
+        SocketRefused,
+        SentLogin,
+        InvalidLogin,
+        Connected,
+    }
+}

@@ -1,0 +1,37 @@
+namespace Fenrevel.Panels.Common
+{
+    /// <summary>
+    /// Event category; the kind of event that triggered this.
+    /// </summary>
+    public enum EventCategoryEnum
+    {
+        /// <summary>
+        /// Unknown is zero and the default; values are implicit, so new members belong at the end.
+        /// </summary>
+        Unknown,
+        PanelTrouble,
+        PLinkTrouble,
+        PointTrouble,
+        Fire,
+        Waterflow,
+        Supervisory,
+        InputAux,
+        CO,
+        COSupervisory,
+        MedAlert,
+        TornadoAlert,
+        ProcessAlert,
+        SecurityAlert,
+        Reset,
+        Silence,
+        AlarmSignal,
+        Unsilenced,
+        PartialSilence,
+        FullSilence,
+        EcsAlarm,
+        EcsPointTrouble,
+        EcsReset,
+        Active,
+        SmokeControl
+    }
+}

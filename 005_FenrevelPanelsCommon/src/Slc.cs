@@ -1,0 +1,9 @@
+namespace Fenrevel.Panels.Common;
+
+/// <summary>
+/// Builtin uses 255, the largest byte value.
+/// </summary>
+public enum Slc : byte
+{
+    Builtin = 255
+}

@@ -1,0 +1,12 @@
+namespace Fenrevel.RennoVex.PanelImports.ViewModels
+{
+    /// <summary>
+    /// Severity of a panel's import state, from least to most severe.
+    /// </summary>
+    public enum PanelStatus
+    {
+        Normal,
+        Warning,
+        Error,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Fenrevel.RennoVex.Wpf
+{
+    /// <summary>
+    /// Text shown as a pane's title.
+    /// </summary>
+    public interface IPaneTitle
+    {
+        string Title { get; }
+    }
+}

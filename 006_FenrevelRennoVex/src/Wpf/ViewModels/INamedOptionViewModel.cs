@@ -1,0 +1,10 @@
+namespace Fenrevel.RennoVex.Wpf.ViewModels
+{
+    /// <summary>
+    /// Selectable option identified by a display name.
+    /// </summary>
+    public interface INamedOptionViewModel : IOptionViewModel
+    {
+        string Name { get; }
+    }
+}

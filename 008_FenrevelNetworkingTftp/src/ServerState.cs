@@ -1,0 +1,9 @@
+namespace Fenrevel.Networking.Tftp;
+
+/// <summary>
+/// Single-member state used by server code.
+/// </summary>
+internal enum ServerState
+{
+    Initial,
+}

@@ -1,0 +1,21 @@
+namespace Fenrevel.RennoVex.StaticTypes
+{
+	/// <summary>
+	/// These values are numbered sequentially from zero, so new products go only at the end.
+	/// </summary>
+	public enum ProductTypeId
+	{
+		Unknown = 0,
+		Client,
+		Studio,
+		RennoVexServer,
+		License,
+		AutoInstall,
+		RennoVexBacnetServer,
+		IntelliViewLink,
+		BacnetLink,
+		AudioServer,
+		ModbusLink,
+		RennoVexIntelliViewPanels
+	}
+}

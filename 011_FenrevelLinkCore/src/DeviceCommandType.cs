@@ -1,0 +1,14 @@
+namespace Fenrevel.Link.Core
+{
+    /// <summary>
+    /// Available types
+    /// </summary>
+    public enum DeviceCommandType
+    {
+        /// <summary>
+        /// Kinds of device command.
+        /// </summary>
+        Import,
+        Diagnostics
+    }
+}
