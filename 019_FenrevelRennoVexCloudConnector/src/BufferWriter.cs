@@ -72,6 +72,9 @@ internal sealed class BufferWriter
     }
 
 
+    public byte[] ToArray() => _buffer;
+
+
     public void WriteToEnd(byte[] value)
     {
         Write(value);

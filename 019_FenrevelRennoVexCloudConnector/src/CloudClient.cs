@@ -22,7 +22,7 @@ namespace Fenrevel.RennoVex.CloudConnector
         /// All three constructors differ only in how the connector is built. Each wires up the exit
         /// handler and then calls Init, so callbacks are attached before Start can be called.
         /// </summary>
-        public CloudClient(ICloudClient clientInterface, Core.App.IApplicationExit exit)
+        public CloudClient(ICloudClient clientInterface, Fenrevel.Core.App.IApplicationExit exit)
         {
             _cloudInterface = clientInterface;
 
@@ -32,7 +32,7 @@ namespace Fenrevel.RennoVex.CloudConnector
             Init();
         }
 
-        public CloudClient(ICloudClient clientInterface, Core.App.IApplicationExit exit, string localQueueName)
+        public CloudClient(ICloudClient clientInterface, Fenrevel.Core.App.IApplicationExit exit, string localQueueName)
         {
             _cloudInterface = clientInterface;
 
@@ -42,7 +42,7 @@ namespace Fenrevel.RennoVex.CloudConnector
             Init();
         }
 
-        public CloudClient(ICloudClient clientInterface, Core.App.IApplicationExit exit, string userName, string password, ProductTypeId productType, uint featureLevel, string name)
+        public CloudClient(ICloudClient clientInterface, Fenrevel.Core.App.IApplicationExit exit, string userName, string password, ProductTypeId productType, uint featureLevel, string name)
         {
             _cloudInterface = clientInterface;
 
@@ -220,7 +220,7 @@ namespace Fenrevel.RennoVex.CloudConnector
         {
             var message = new TransmitBuffer<ProtocolMessage, RoutingInfo>(ProtocolMessage.MessageTypeConstants.SignalSetNormalMsgType, NextTid());
             message.Message.Token = _cloudConnector.Token;
-            message.Message.SignalSetNormal.Scope = cascade ? SignalSetNormalStruct.SignalSetNormalScopeEnum.CascadeScopeEnum : SignalSetNormalStruct.SignalSetNormalScopeEnum.ObjectScopeEnum;
+            message.Message.SignalSetNormal.Scope = cascade ? SignalSetNormalStruct.SignalSetNormalScopeEnum.SSNS_CASCADE : SignalSetNormalStruct.SignalSetNormalScopeEnum.SSNS_NORMAL;
             message.Message.Flags = ProtocolMessage.FlagsConstants.Publish;
             message.Source = uri;
             message.Dest = "/*";
@@ -233,7 +233,7 @@ namespace Fenrevel.RennoVex.CloudConnector
             var message = new TransmitBuffer<ProtocolMessage, RoutingInfo>(ProtocolMessage.MessageTypeConstants.SignalClearMsgType, NextTid());
             message.Message.Token = _cloudConnector.Token;
             var signal = message.Message.SignalClear;
-            signal.Scope = cascade ? SignalClearStruct.SignalClearScopeEnum.CascadeScopeEnum : SignalClearStruct.SignalClearScopeEnum.ObjectScopeEnum;
+            signal.Scope = cascade ? SignalClearStruct.SignalClearScopeEnum.SCS_CASCADE : SignalClearStruct.SignalClearScopeEnum.SCS_NORMAL;
             signal.SignalType = signalType;
             signal.SignalId = signalId;
             message.Message.Flags = ProtocolMessage.FlagsConstants.Publish;
@@ -263,7 +263,7 @@ namespace Fenrevel.RennoVex.CloudConnector
             var message = new TransmitBuffer<ProtocolMessage, RoutingInfo>(ProtocolMessage.MessageTypeConstants.SignalCurrentStatusMsgType, NextTid());
             message.Message.Token = _cloudConnector.Token;
             message.Message.SignalCurrentStatus.MessageType = SignalCurrentStatusStruct.MessageTypeConstants.StartMessageType;
-            message.Message.SignalCurrentStatus.Start.Scope = cascade?SignalCurrentStatusStartStruct.SignalCurrentStatusStartScopeEnum.CascadeScopeEnum:SignalCurrentStatusStartStruct.SignalCurrentStatusStartScopeEnum.ObjectScopeEnum;
+            message.Message.SignalCurrentStatus.Start.Scope = cascade?SignalCurrentStatusStartStruct.SignalCurrentStatusStartScopeEnum.SCSSS_CASCADE:SignalCurrentStatusStartStruct.SignalCurrentStatusStartScopeEnum.SCSSS_NORMAL;
             message.Message.Flags = ProtocolMessage.FlagsConstants.Publish;
             message.Source = uri;
             message.Dest = "/*";
@@ -465,7 +465,7 @@ namespace Fenrevel.RennoVex.CloudConnector
             message.Message.Blob.MessageType = BlobStruct.MessageTypeConstants.RequestMessageType;
             message.Message.Blob.Request.User = user;
             message.Message.Blob.Request.Password = password;
-            message.Message.Blob.Request.RequestType = getVersion?BlobRequestStruct.BlobRequestTypeEnum.VersionBlobRequestEnum:BlobRequestStruct.BlobRequestTypeEnum.RequestBlobRequestEnum;
+            message.Message.Blob.Request.RequestType = getVersion?BlobRequestStruct.BlobRequestTypeEnum.BRTE_VERSION:BlobRequestStruct.BlobRequestTypeEnum.BRTE_CONFIG;
             message.Source = "/";
             message.Dest = destinationUri;
             message.Close();
@@ -475,7 +475,7 @@ namespace Fenrevel.RennoVex.CloudConnector
 
         public uint SendBlobResponse(string destination, string destinationUri, byte[] data, uint versionToken, string user = "", string password = "")
         {
-            return SendBlobResponse(destination, destinationUri, "/", null, BlobResponseStruct.BlobResponseStructEnum.OkBlobResponseEnum, data, versionToken, user, password);
+            return SendBlobResponse(destination, destinationUri, "/", null, BlobResponseStruct.BlobResponseStructEnum.BRSE_SUCCEEDED, data, versionToken, user, password);
         }
         public uint SendBlobResponse(string destination, string destinationUri, string sourceUri, uint? tid, BlobResponseStruct.BlobResponseStructEnum status, 
             byte[] data, uint versionToken, string user = "", string password = "")

@@ -33,7 +33,7 @@ public sealed class CloudConnector : IDisposable
 
     private ServiceQueue.ServiceQueueCallback _appMessage;
     private ServiceQueue.ServiceQueueCallback _appOnlineChange;
-    private readonly string _defaultDataPath = ProductTypes.Get((ProductTypeId)ProductTypes.ProductTypeIdInt.RennoVex).DataPath;
+    private readonly string _defaultDataPath = ProductTypes.Get(ProductTypeId.RennoVexServer).DataPath;
     private readonly uint _objectType;
     private readonly Dictionary<string, string> _propertySet = new();
     private readonly Stopwatch _saveTimeout = new();
