@@ -17,6 +17,6 @@ namespace Fenrevel.Link.Core
 		/// The state goes out as its integer value, so the enum numbering is part of the reply
 		/// format.
 		/// </summary>
-		internal string ToXml() => $"<{XElementNames.Response} {XAttributeNames.Method}=\"{RpcResponseMethods.ProbeStatus}\">{(int)Status}</{XElementNames.Response}>";
+		internal string ToXml() => $"<{IpcMessage.Response} {IpcMessage.Methods.Name}=\"{IpcMessage.Methods.ProbeStatus}\">{(int)Status}</{IpcMessage.Response}>";
 	}
 }

@@ -29,7 +29,7 @@ namespace Fenrevel.Link.Core
             result.Append("/>");
 
             // Message text is written unescaped into the attribute.
-            PanelStatus.ForEach(t => result.Append($"<{XElementNames.Panel} {XAttributeNames.Address}=\"{t.Address}\" {XAttributeNames.Key}=\"{t.Key}\" {XAttributeNames.Message}=\"{t.Message}\"/>"));
+            PanelStatus.ForEach(t => result.Append($"<{SystemStatusMessageXml.PanelAttributes.Name} {SystemStatusMessageXml.Address}=\"{t.Address}\" {SystemStatusMessageXml.Key}=\"{t.Key}\" {SystemStatusMessageXml.Message}=\"{t.Message}\"/>"));
 
             result.Append("</response>");
 

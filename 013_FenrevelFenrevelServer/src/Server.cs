@@ -45,7 +45,7 @@ public sealed class Server : IDisposable
             paths.SettingsPath,
             string.Empty,
             32001,
-            enablePortForwarding: true
+            saveFile: true
         );
 
         //The configuration supplies the link key to use for connecting to panels
@@ -53,7 +53,7 @@ public sealed class Server : IDisposable
 
         _localRoute = new(productType, _versionStore, _config, _router, exiter, String.Empty, _logging, allowClients, cloudFeatureLevel, IpaSupport)
         {
-            OnDescriptionLoaded = OnDescriptionLoaded
+            OnDescriptionLoaded = (address, description) => OnDescriptionLoaded?.Invoke(address, description)
         };
 
         // The local route is opened before it is assigned to the router and before the router
