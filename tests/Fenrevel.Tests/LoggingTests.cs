@@ -1,0 +1,29 @@
+using Fenrevel.Core.Logging;
+using Xunit;
+
+namespace Fenrevel.Tests;
+
+public class LoggingTests
+{
+    [Fact]
+    public void File_log_writes_a_csv_line_and_prunes_files_past_the_retained_days()
+    {
+        var folder = Path.Combine(TestData.Root, "Logs-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(folder);
+        var old = Path.Combine(folder, $"Error{DateTime.Now.AddDays(-31):yyyyMMdd}.log");
+        var kept = Path.Combine(folder, $"Error{DateTime.Now.AddDays(-30):yyyyMMdd}.log");
+        File.WriteAllText(old, string.Empty);
+        File.WriteAllText(kept, string.Empty);
+
+        var writer = new FileLogWriter(folder, "Error");
+        using (var logger = new Logger(writer))
+        {
+            logger.Error("panel\u0007 offline");
+        }
+
+        var line = Assert.Single(File.ReadAllLines(writer.CurrentLogFile));
+        Assert.Matches(@",Error,LoggingTests.cs,\d+,panel offline$", line);
+        Assert.False(File.Exists(old));
+        Assert.True(File.Exists(kept));
+    }
+}
