@@ -14,7 +14,7 @@ namespace Fenrevel.IntelliViewLinkService
     /// </summary>
     internal sealed class DataStore : IDisposable
     {
-        private static readonly string _intelliViewPath = ProductTypes.Get(ProductTypeId.IntelliViewV1Link).DataPath;
+        private static readonly string _intelliViewPath = ProductTypes.Get(ProductTypeId.IntelliViewLink).DataPath;
         private readonly IConfigurationXmlReader _data;
         private readonly Server _server;
 

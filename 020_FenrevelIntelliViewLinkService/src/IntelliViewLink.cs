@@ -55,7 +55,7 @@ namespace Fenrevel.IntelliViewLinkService
                 cloudSupport = license.HasFeature(IntelliViewLinkFeatures.IntelliViewCloud);
                 // The panel limit given to the server comes from the licensed panel count, read
                 // while the licensing client is still open.
-                Server = new Server(exiter, ProductTypeId.IntelliViewV1Link, false, (uint)license.ObjectCount(IntelliViewLinkFeatures.Panels), cloudSupport)
+                Server = new Server(exiter, ProductTypeId.IntelliViewLink, false, (uint)license.ObjectCount(IntelliViewLinkFeatures.Panels), cloudSupport)
                 {
                     OnDescriptionLoaded = OnDescriptionLoaded
                 };
@@ -189,7 +189,7 @@ namespace Fenrevel.IntelliViewLinkService
                             var fileName = $"{kvp.Key}.fpcf";
                             try
                             {
-                                File.Delete(Path.Combine(ProductTypes.Get(ProductTypeId.IntelliViewV1Link).DataPath, fileName));
+                                File.Delete(Path.Combine(ProductTypes.Get(ProductTypeId.IntelliViewLink).DataPath, fileName));
                             }
                             catch
                             {

@@ -25,7 +25,7 @@ namespace Fenrevel.IntelliViewLinkService
             _ipaSupport = ipaSupport;
             _fenrevelServer = server;
             _store = store;
-            _server = new IpcServer(ProductTypeId.IntelliViewV1Link);
+            _server = new IpcServer(ProductTypeId.IntelliViewLink);
             _server.SystemStatusRequestReceived += SystemStatusRequestReceived;
             _server.ProbeStatusRequestReceived += ProbeStatusRequestReceived;
 

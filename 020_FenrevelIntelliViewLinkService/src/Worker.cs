@@ -15,12 +15,14 @@ namespace Fenrevel.IntelliViewLinkService
     public class Worker : BackgroundService, IApplicationExit
     {
         private readonly ILogger<Worker> _logger;
+        private readonly IHostApplicationLifetime _lifetime;
         private UncaughtException _uncaughtException;
         private IntelliViewLink _intelliViewLink;
 
-        public Worker(ILogger<Worker> logger)
+        public Worker(ILogger<Worker> logger, IHostApplicationLifetime lifetime)
         {
             _logger = logger;
+            _lifetime = lifetime;
             _uncaughtException = new UncaughtException(this);
         }
 
@@ -32,7 +34,7 @@ namespace Fenrevel.IntelliViewLinkService
         public void Exit()
         {
             OnCleanup();
-            this.StopAsync(CancellationToken.None);
+            _lifetime.StopApplication();
         }
 
         protected virtual void OnCleanup()
