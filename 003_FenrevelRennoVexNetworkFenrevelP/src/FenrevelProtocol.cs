@@ -107,17 +107,17 @@ namespace Fenrevel.RennoVex.Network.FenrevelProtocol
 		{
 			if( this != null )
 			{
-				int arrayLength ;
+				int arrayLength = 0 ;
 				// Each read takes its field's tag, and a missing tag falls back to the given
 				// default. That default is an empty string for text fields and 0 for numbers.
-				Reader.GetValue( ref success, 0, out _UriPrefix, false, "" ) ;
-				Reader.GetValue( ref success, 1, out _Type, false, 0 ) ;
-				Reader.GetValue( ref success, 2, out _Name, false, "" ) ;
+				Reader.GetValue( ref success, 0, ref _UriPrefix, false, "" ) ;
+				Reader.GetValue( ref success, 1, ref _Type, false, 0 ) ;
+				Reader.GetValue( ref success, 2, ref _Name, false, "" ) ;
 				// The array is read for a fixed 32 entries and replaces the field, so the array
 				// used after reading comes from the reader. The length found is kept only in a
 				// local and is not checked here.
-				Reader.GetValue( ref success, 3, out _Password, out arrayLength, 32, false, 0 ) ;
-				Reader.GetValue( ref success, 4, out _Flags, false, 0 ) ;
+				Reader.GetValue( ref success, 3, ref _Password, ref arrayLength, 32, false, 0 ) ;
+				Reader.GetValue( ref success, 4, ref _Flags, false, 0 ) ;
 			}
 			else
 				success = false ;
@@ -217,7 +217,7 @@ namespace Fenrevel.RennoVex.Network.FenrevelProtocol
 			{
 				// The raw ushort is read into the backing field, so unknown error codes survive a
 				// round trip.
-				Reader.GetValue( ref success, 0, out _Error, false, 0 ) ;
+				Reader.GetValue( ref success, 0, ref _Error, false, 0 ) ;
 			}
 			else
 				success = false ;
@@ -288,9 +288,9 @@ namespace Fenrevel.RennoVex.Network.FenrevelProtocol
 		{
 			if( this != null )
 			{
-				Reader.GetValue( ref success, 0, out _Type, false, 0 ) ;
-				Reader.GetValue( ref success, 1, out _UriPrefix, false, "" ) ;
-				Reader.GetValue( ref success, 2, out _Name, false, "" ) ;
+				Reader.GetValue( ref success, 0, ref _Type, false, 0 ) ;
+				Reader.GetValue( ref success, 1, ref _UriPrefix, false, "" ) ;
+				Reader.GetValue( ref success, 2, ref _Name, false, "" ) ;
 			}
 			else
 				success = false ;
@@ -358,7 +358,7 @@ namespace Fenrevel.RennoVex.Network.FenrevelProtocol
 		{
 			if( this != null )
 			{
-				(( Fenrevel.RennoVex.Protocols.Runtime.TagReader )Reader).GetTag( ref success, 0, true, out _ObjectListInfoLen, 100000, false ) ;
+				(( Fenrevel.RennoVex.Protocols.Runtime.TagReader )Reader).GetTag( ref success, 0, true, ref _ObjectListInfoLen, 100000, false ) ;
 				// The array must exist before the loop below reads into it. A count of zero leaves
 				// an empty array, and the loop does not run.
 				ObjectListInfoCreate( _ObjectListInfoLen, Buffer ) ;
@@ -473,7 +473,7 @@ namespace Fenrevel.RennoVex.Network.FenrevelProtocol
 		{
 			if( this != null )
 			{
-				Reader.GetValue( ref success, 0, out _MessageType, false, 0 ) ;
+				Reader.GetValue( ref success, 0, ref _MessageType, false, 0 ) ;
 				(( Fenrevel.RennoVex.Protocols.Runtime.TagReader )Reader).GetTag( ref success, 1, true, false ) ;
 				// The payload is chosen from the MessageType just read. An unknown type sets
 				// success to false and skips the body.
@@ -528,7 +528,7 @@ namespace Fenrevel.RennoVex.Network.FenrevelProtocol
 		{
 			if( this != null )
 			{
-				Reader.GetValue( ref success, 0, out _RequestType, false, 0 ) ;
+				Reader.GetValue( ref success, 0, ref _RequestType, false, 0 ) ;
 			}
 			else
 				success = false ;
@@ -581,7 +581,7 @@ namespace Fenrevel.RennoVex.Network.FenrevelProtocol
 		{
 			if( this != null )
 			{
-				Reader.GetValue( ref success, 0, out _Error, false, 0 ) ;
+				Reader.GetValue( ref success, 0, ref _Error, false, 0 ) ;
 			}
 			else
 				success = false ;
@@ -762,14 +762,14 @@ namespace Fenrevel.RennoVex.Network.FenrevelProtocol
 		{
 			if( this != null )
 			{
-				Reader.GetValue( ref success, 0, out _Name, false, "" ) ;
-				Reader.GetValue( ref success, 1, out _Type, false, 0 ) ;
-				Reader.GetValue( ref success, 2, out _DatabaseRevision, false, "" ) ;
-				Reader.GetValue( ref success, 3, out _DatabaseServerClientUri, false, "" ) ;
-				Reader.GetValue( ref success, 4, out _DatabaseServerClientIP, false, "" ) ;
+				Reader.GetValue( ref success, 0, ref _Name, false, "" ) ;
+				Reader.GetValue( ref success, 1, ref _Type, false, 0 ) ;
+				Reader.GetValue( ref success, 2, ref _DatabaseRevision, false, "" ) ;
+				Reader.GetValue( ref success, 3, ref _DatabaseServerClientUri, false, "" ) ;
+				Reader.GetValue( ref success, 4, ref _DatabaseServerClientIP, false, "" ) ;
 				// At most 64 counts are accepted when reading. Both the array and its length are
 				// replaced by what the reader returns.
-				Reader.GetValue( ref success, 5, out _LicenseObjectCount, out _LicenseObjectCountLen, 64, false, 0 ) ;
+				Reader.GetValue( ref success, 5, ref _LicenseObjectCount, ref _LicenseObjectCountLen, 64, false, 0 ) ;
 			}
 			else
 				success = false ;
@@ -984,19 +984,19 @@ namespace Fenrevel.RennoVex.Network.FenrevelProtocol
 		{
 			if( this != null )
 			{
-				Reader.GetValue( ref success, 0, out _IPAddress, false, "" ) ;
-				Reader.GetValue( ref success, 1, out _Port, false, 0 ) ;
-				Reader.GetValue( ref success, 2, out _UserCode, false, "" ) ;
-				Reader.GetValue( ref success, 3, out _Version, false, "" ) ;
-				Reader.GetValue( ref success, 4, out _DBVersion, false, "" ) ;
-				Reader.GetValue( ref success, 5, out _IsNetworked, false, 0 ) ;
-				Reader.GetValue( ref success, 6, out _NetworkID, false, 0 ) ;
-				Reader.GetValue( ref success, 7, out _PanelID, false, 0 ) ;
-				Reader.GetValue( ref success, 8, out _DisplayPanelName, false, "" ) ;
-				Reader.GetValue( ref success, 9, out _BuildingAssignment, false, 0 ) ;
-				Reader.GetValue( ref success, 10, out _BuildingName, false, "" ) ;
-				Reader.GetValue( ref success, 11, out _UDPServerPort, false, 0 ) ;
-				Reader.GetValue( ref success, 12, out _UDPClientPort, false, 0 ) ;
+				Reader.GetValue( ref success, 0, ref _IPAddress, false, "" ) ;
+				Reader.GetValue( ref success, 1, ref _Port, false, 0 ) ;
+				Reader.GetValue( ref success, 2, ref _UserCode, false, "" ) ;
+				Reader.GetValue( ref success, 3, ref _Version, false, "" ) ;
+				Reader.GetValue( ref success, 4, ref _DBVersion, false, "" ) ;
+				Reader.GetValue( ref success, 5, ref _IsNetworked, false, 0 ) ;
+				Reader.GetValue( ref success, 6, ref _NetworkID, false, 0 ) ;
+				Reader.GetValue( ref success, 7, ref _PanelID, false, 0 ) ;
+				Reader.GetValue( ref success, 8, ref _DisplayPanelName, false, "" ) ;
+				Reader.GetValue( ref success, 9, ref _BuildingAssignment, false, 0 ) ;
+				Reader.GetValue( ref success, 10, ref _BuildingName, false, "" ) ;
+				Reader.GetValue( ref success, 11, ref _UDPServerPort, false, 0 ) ;
+				Reader.GetValue( ref success, 12, ref _UDPClientPort, false, 0 ) ;
 			}
 			else
 				success = false ;
@@ -1055,8 +1055,8 @@ namespace Fenrevel.RennoVex.Network.FenrevelProtocol
 		{
 			if( this != null )
 			{
-				Reader.GetValue( ref success, 0, out _Address, false, 0 ) ;
-				Reader.GetValue( ref success, 1, out _Flags, false, 0 ) ;
+				Reader.GetValue( ref success, 0, ref _Address, false, 0 ) ;
+				Reader.GetValue( ref success, 1, ref _Flags, false, 0 ) ;
 			}
 			else
 				success = false ;
@@ -1185,13 +1185,13 @@ namespace Fenrevel.RennoVex.Network.FenrevelProtocol
 		{
 			if( this != null )
 			{
-				Reader.GetValue( ref success, 0, out _Address, false, 0 ) ;
-				Reader.GetValue( ref success, 1, out _Flags, false, 0 ) ;
-				Reader.GetValue( ref success, 2, out _Sb24Mask, false, 0 ) ;
-				Reader.GetValue( ref success, 3, out _NetBiosName, false, "" ) ;
-				Reader.GetValue( ref success, 4, out _LocalIp, false, "" ) ;
-				Reader.GetValue( ref success, 5, out _Gateway, false, "" ) ;
-				Reader.GetValue( ref success, 6, out _SubnetMask, false, "" ) ;
+				Reader.GetValue( ref success, 0, ref _Address, false, 0 ) ;
+				Reader.GetValue( ref success, 1, ref _Flags, false, 0 ) ;
+				Reader.GetValue( ref success, 2, ref _Sb24Mask, false, 0 ) ;
+				Reader.GetValue( ref success, 3, ref _NetBiosName, false, "" ) ;
+				Reader.GetValue( ref success, 4, ref _LocalIp, false, "" ) ;
+				Reader.GetValue( ref success, 5, ref _Gateway, false, "" ) ;
+				Reader.GetValue( ref success, 6, ref _SubnetMask, false, "" ) ;
 			}
 			else
 				success = false ;
@@ -1334,14 +1334,14 @@ namespace Fenrevel.RennoVex.Network.FenrevelProtocol
 		{
 			if( this != null )
 			{
-				Reader.GetValue( ref success, 0, out _Current, false, "" ) ;
-				Reader.GetValue( ref success, 1, out _Peak, false, "" ) ;
-				Reader.GetValue( ref success, 2, out _DaySensitivity, false, "" ) ;
-				Reader.GetValue( ref success, 3, out _NightSensitivity, false, "" ) ;
-				Reader.GetValue( ref success, 4, out _Drift, false, "" ) ;
-				Reader.GetValue( ref success, 5, out _DriftLimit, false, "" ) ;
-				Reader.GetValue( ref success, 6, out _DriftAlert, false, "" ) ;
-				Reader.GetValue( ref success, 7, out _NFPACompliant, false, "" ) ;
+				Reader.GetValue( ref success, 0, ref _Current, false, "" ) ;
+				Reader.GetValue( ref success, 1, ref _Peak, false, "" ) ;
+				Reader.GetValue( ref success, 2, ref _DaySensitivity, false, "" ) ;
+				Reader.GetValue( ref success, 3, ref _NightSensitivity, false, "" ) ;
+				Reader.GetValue( ref success, 4, ref _Drift, false, "" ) ;
+				Reader.GetValue( ref success, 5, ref _DriftLimit, false, "" ) ;
+				Reader.GetValue( ref success, 6, ref _DriftAlert, false, "" ) ;
+				Reader.GetValue( ref success, 7, ref _NFPACompliant, false, "" ) ;
 			}
 			else
 				success = false ;
@@ -1455,12 +1455,12 @@ namespace Fenrevel.RennoVex.Network.FenrevelProtocol
 		{
 			if( this != null )
 			{
-				Reader.GetValue( ref success, 0, out _Current, false, "" ) ;
-				Reader.GetValue( ref success, 1, out _Peak, false, "" ) ;
-				Reader.GetValue( ref success, 2, out _AlarmSetPoint, false, "" ) ;
-				Reader.GetValue( ref success, 3, out _LowSetPoint, false, "" ) ;
-				Reader.GetValue( ref success, 4, out _LowPeak, false, "" ) ;
-				Reader.GetValue( ref success, 5, out _RORPeak, false, "" ) ;
+				Reader.GetValue( ref success, 0, ref _Current, false, "" ) ;
+				Reader.GetValue( ref success, 1, ref _Peak, false, "" ) ;
+				Reader.GetValue( ref success, 2, ref _AlarmSetPoint, false, "" ) ;
+				Reader.GetValue( ref success, 3, ref _LowSetPoint, false, "" ) ;
+				Reader.GetValue( ref success, 4, ref _LowPeak, false, "" ) ;
+				Reader.GetValue( ref success, 5, ref _RORPeak, false, "" ) ;
 			}
 			else
 				success = false ;

@@ -318,7 +318,7 @@ namespace Fenrevel.RennoVex.CloudConnector.CloudProtocol
 	/// Envelope for every panel command. MessageType selects which payload class sits in _subClass,
 	/// and only the typed property matching it returns non-null.
 	/// </summary>
-	public class CommandStruct : Message
+	public partial class CommandStruct : Message
 	{
 		public const ushort MessageEnum = 21;
 		public const uint ProtocolVersion = 4u;
@@ -908,7 +908,7 @@ namespace Fenrevel.RennoVex.CloudConnector.CloudProtocol
 	/// Envelope for the file transfer messages, with the same type-selects-payload rule as
 	/// CommandStruct.
 	/// </summary>
-	public class BlobStruct : Message
+	public partial class BlobStruct : Message
 	{
 		public const ushort MessageEnum = 30;
 		public const uint ProtocolVersion = 4u;

@@ -204,7 +204,7 @@ namespace Fenrevel.RennoVex.CloudConnector.CloudProtocol
 
     // RegistrationResponseStruct
 
-    public class RegistrationResponseStruct : Message
+    public partial class RegistrationResponseStruct : Message
     {
         public const ushort MessageEnum = 6;
         public const uint ProtocolVersion = 4;
@@ -267,7 +267,7 @@ namespace Fenrevel.RennoVex.CloudConnector.CloudProtocol
 
     // RegistrationStruct
 
-    public class RegistrationStruct : Message
+    public partial class RegistrationStruct : Message
     {
         /// <summary>
         /// This wrapper carries either a request (5) or a response (6) under its own value of 4.
@@ -825,7 +825,7 @@ namespace Fenrevel.RennoVex.CloudConnector.CloudProtocol
 
     // SignalCurrentStatusStruct
 
-    public class SignalCurrentStatusStruct : Message
+    public partial class SignalCurrentStatusStruct : Message
     {
         /// <summary>
         /// This wrapper carries a request (13), start (14) or end (15), chosen by MessageType.
@@ -1191,7 +1191,7 @@ namespace Fenrevel.RennoVex.CloudConnector.CloudProtocol
 
     // InformationStruct
 
-    public class InformationStruct : Message
+    public partial class InformationStruct : Message
     {
         /// <summary>
         /// This wrapper carries a request (17) or response (18). The response nests entries (19),

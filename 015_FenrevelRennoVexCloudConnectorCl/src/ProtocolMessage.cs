@@ -6,7 +6,7 @@ namespace Fenrevel.RennoVex.CloudConnector.CloudProtocol;
 /// Envelope that wraps exactly one typed payload; MessageType selects which payload class is held,
 /// and only one payload accessor returns non-null at a time.
 /// </summary>
-public class ProtocolMessage(
+public partial class ProtocolMessage(
   ProtocolBuffer buffer
 ) : Message(buffer)
 {
