@@ -85,7 +85,7 @@ namespace Fenrevel.RennoVex.Network
                         Online = true;
                 }
                 else
-                    RouterInstance.RoutingError(msg, RoutingStateStruct.ResponseTypeEnum.BadMessageType);
+                    RouterInstance.RoutingError(msg, RoutingStateStruct.ResponseTypeEnum.RT_UNPROCESSED_MESSAGE_TYPE);
                 return true;
             }
             else

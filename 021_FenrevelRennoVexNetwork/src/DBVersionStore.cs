@@ -1,5 +1,4 @@
 using Fenrevel.Core.Files;
-using Fenrevel.Core.Logging.Error;
 using Fenrevel.RennoVex.StaticTypes;
 using Fenrevel.RennoVex.Util;
 using System;

@@ -267,7 +267,7 @@ namespace Fenrevel.RennoVex.Network
 
                 if (imsg.Success())
                 {
-                    if (imsg.Message.MessageType is ProtocolMessage.ProtocolMessageType.InitialMessage)
+                    if (imsg.Message.MessageType is MessageTypes.Initial)
                     {
                         Disconnected = false;
                     }
@@ -325,7 +325,7 @@ namespace Fenrevel.RennoVex.Network
             }
 
             // Heartbeats only keep the link alive and are never routed on.
-            if (miscValue != (ushort)ProtocolMessage.ProtocolMessageType.Heartbeat)
+            if (miscValue != MessageTypes.Heartbeat)
             {
                 RouteTo(msg, buffer.Flags() & RoutableBuffer.FlagsPriorityMask);
             }
@@ -472,7 +472,7 @@ namespace Fenrevel.RennoVex.Network
                     string.Empty,
                     Type,
                     string.Empty,
-                    SignalTypeId.Online,
+                    SignalTypeId.UnableToConnect,
                     string.Empty,
                     stateString.ToString(),
                     !online,
@@ -486,7 +486,7 @@ namespace Fenrevel.RennoVex.Network
 
                 // Active routes send a second signal under their IP-based uri, with the alarm flag
                 // cleared.
-                if (online && Type is ObjectTypeId.ActiveRoute)
+                if (online && this is ActiveRoute)
                 {
                     string prevUri = Uri;
                     Uri = "/#" + OnlineClarifier(true);
@@ -495,7 +495,7 @@ namespace Fenrevel.RennoVex.Network
                         string.Empty,
                         Type,
                         string.Empty,
-                        SignalTypeId.Online,
+                        SignalTypeId.UnableToConnect,
                         string.Empty,
                         stateString.ToString(),
                         false,

@@ -52,7 +52,7 @@ namespace Fenrevel.RennoVex.Network
             {
                 message = new ReceiveBuffer<ProtocolMessage, RoutingInfo>(buffer).Message;
                 // Any first message that is not Init is rejected as null.
-                if (message.MessageType != (uint)MsgType.Init)
+                if (message.MessageType != MessageTypes.Initial)
                 {
                     message = null;
                 }
@@ -62,7 +62,7 @@ namespace Fenrevel.RennoVex.Network
 
         public static void Send(Route source, Router router)
         {
-            var buffer = new TransmitBuffer<ProtocolMessage, RoutingInfo>((uint)MsgType.Init, 0);
+            var buffer = new TransmitBuffer<ProtocolMessage, RoutingInfo>(MessageTypes.Initial, 0);
             var message = buffer.Message;
             message.InitialMessage.UriPrefix = router.Uri;
             message.InitialMessage.Type = (uint)router.LocalRoute.Type;

@@ -28,7 +28,7 @@ internal static class Logger
 	public static void Log(object msg, [CallerFilePath] string file = "", [CallerLineNumber] int line = 0)
 	{
 		if (_logger == null)
-			_logger = new Fenrevel.Core.Logging.Logger(new FileLogWriter(Path.Combine(ProductTypes.Get(ProductTypeId.Smart).DataPath, "logs"), "src_"));
+			_logger = new Fenrevel.Core.Logging.Logger(new FileLogWriter(Path.Combine(ProductTypes.Get(ProductTypeId.Client).DataPath, "logs"), "src_"));
 
 		if (_caller == null)
 			_caller = GetCallerName();
@@ -43,7 +43,7 @@ internal static class Logger
 		// of creating one.
 		if (_rollingLogger == null)
 		{
-			string folder = Path.Combine(ProductTypes.Get(ProductTypeId.Smart).DataPath, "logs");
+			string folder = Path.Combine(ProductTypes.Get(ProductTypeId.Client).DataPath, "logs");
 			_rollingLogger = new Fenrevel.Core.Logging.Logger(new RollingLogWriter(RollingLogLength, folder, "net"))
 			{
 				PrewriteAdapter = RollingLogAdapter

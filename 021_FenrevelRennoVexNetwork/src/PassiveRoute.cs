@@ -93,7 +93,7 @@ namespace Fenrevel.RennoVex.Network
             Logger.Log($"Server Start: {RouterInstance.Uri}");
 
             // A first message of any other type is refused, and the route is marked offline.
-            if (initialMessage.MessageType != ProtocolMessage.ProtocolMessageType.InitialMessage)
+            if (initialMessage.MessageType != MessageTypes.Initial)
             {
                 Online = false;
                 Transport?.Cancel();

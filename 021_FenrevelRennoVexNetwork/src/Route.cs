@@ -93,7 +93,7 @@ namespace Fenrevel.RennoVex.Network
 
         public virtual bool IsRouter => IsExternal;
 
-        public virtual SignalResponseStruct.SignalResponseScopeEnum OffnormalScope => SignalResponseStruct.SignalResponseScopeEnum.NoChildren;
+        public virtual SignalResponseStruct.SignalResponseScopeEnum OffnormalScope => SignalResponseStruct.SignalResponseScopeEnum.SRS_NORMAL;
 
         // True if the route's message pump is in a consistent state.
         public virtual bool CanPump => true;
@@ -247,7 +247,7 @@ namespace Fenrevel.RennoVex.Network
                 // message is ptr to text sent by real remote panel
 
                 // buffer is switchblade - we re-attach to it via Buffer property when closed
-                var buffer = new RoutableBuffer(message, (uint)FenrevelProtocolMessageTypes.HostCommSendDataMessageType);
+                var buffer = new RoutableBuffer(message, ProtocolMessage.ProtocolVersion);
 
                 // Reverse routing
                 var rb = buffer.RoutingInfo;
@@ -278,7 +278,7 @@ namespace Fenrevel.RennoVex.Network
             /// Pack the event into the transmit buffer
             var s = TxBuff.Message.SignalClear;
 
-            s.Scope = includeChildren ? SignalClearStruct.SignalClearScopeEnum.IncludingChildren : SignalClearStruct.SignalClearScopeEnum.NoChildren;
+            s.Scope = includeChildren ? SignalClearStruct.SignalClearScopeEnum.SCS_CASCADE : SignalClearStruct.SignalClearScopeEnum.SCS_NORMAL;
 
             s.SignalType = (uint) signalType;
             s.SignalId = signalId;
@@ -347,9 +347,9 @@ namespace Fenrevel.RennoVex.Network
             var s = TxBuff.Message.SignalSetNormal;
 
             if (includeChildren) {
-                s.Scope = SignalSetNormalStruct.SignalSetNormalScopeEnum.IncludingChildren;
+                s.Scope = SignalSetNormalStruct.SignalSetNormalScopeEnum.SSNS_CASCADE;
             } else {
-                s.Scope = SignalSetNormalStruct.SignalSetNormalScopeEnum.NoChildren;
+                s.Scope = SignalSetNormalStruct.SignalSetNormalScopeEnum.SSNS_NORMAL;
             }
 
             if (IsLocalRoute) {
@@ -426,7 +426,7 @@ namespace Fenrevel.RennoVex.Network
             lock (_lock) {
                 string msgt = Resources.Once_all_PCs_have_been_upgraded_restart_to_resume_normal_operation;
 
-                SendSignal(string.Empty, Type, string.Empty, SignalTypeId.LiteralText, string.Empty, msgt, state, _invalidProtocol.Time, routingInfo);
+                SendSignal(string.Empty, Type, string.Empty, SignalTypeId.InvalidProtocol, string.Empty, msgt, state, _invalidProtocol.Time, routingInfo);
             }
         }
 

@@ -1,5 +1,4 @@
 using Fenrevel.Core.App;
-using Fenrevel.Core.Logging.Error;
 using Fenrevel.RennoVex.Network.FenrevelProtocol;
 using Fenrevel.RennoVex.Protocols.Runtime;
 using Fenrevel.RennoVex.StaticTypes;
@@ -185,10 +184,10 @@ namespace Fenrevel.RennoVex.Network
         /// </summary>
         public void RoutingOnline(Route source, bool online)
         {
-            TransmitBuffer<ProtocolMessage, RoutingInfo> t = new(MessageType.RoutingState, 0);
+            TransmitBuffer<ProtocolMessage, RoutingInfo> t = new(MessageTypes.RoutingState, 0);
             t.Message.RoutingState.ResponseType = online
-                ? RoutingStateStruct.ResponseTypeEnum.IFaceDown
-                : RoutingStateStruct.ResponseTypeEnum.IFaceUp;
+                ? RoutingStateStruct.ResponseTypeEnum.RT_ROUTE_CAME_ONLINE
+                : RoutingStateStruct.ResponseTypeEnum.RT_ROUTE_WENT_OFFLINE;
             // A local route advertises with an empty source. RouteTo then prefixes the device URI
             // when it relays the broadcast.
             t.Source = source.IsLocalRoute ? string.Empty : source.Uri!;
@@ -379,7 +378,7 @@ namespace Fenrevel.RennoVex.Network
         /// </summary>
         public bool RouteTo(Route source, ProtocolBuffer data, uint priority)
         {
-            RoutableBuffer protocolBuffer = new(data);
+            RoutableBuffer protocolBuffer = new(data, ProtocolMessage.ProtocolVersion);
             ProtocolBuffer routingInfoBuffer = protocolBuffer.RoutingInfo;
             //Reset the read position since the routing took us beyond the protocol data
             data.ReadPosition = (int)protocolBuffer.MessageRoutingInfoOffset();
@@ -389,17 +388,17 @@ namespace Fenrevel.RennoVex.Network
 
             if (success)
             {
-                protocolBuffer = new RoutableBuffer(data);
+                protocolBuffer = new RoutableBuffer(data, ProtocolMessage.ProtocolVersion);
                 // A version mismatch marks the source as invalid and sends an IncompatibleProtocol
                 // error to the sender.
-                if (protocolBuffer.MessageProtocolVersion() != Version.ProtocolVersion())
+                if (protocolBuffer.MessageProtocolVersion() != ProtocolMessage.ProtocolVersion)
                 {
-                    source.InvalidProtocol(true);
-                    RoutingError(data, RoutingStateStruct.ResponseTypeEnum.IncompatibleProtocol);
+                    source.InvalidProtocol(true, routingInfo);
+                    RoutingError(data, RoutingStateStruct.ResponseTypeEnum.RT_INVALID_PROTOCOL);
                     return false;
                 }
 
-                source.InvalidProtocol(false);
+                source.InvalidProtocol(false, routingInfo);
                 int separator = -1;
                 // The search for a second '/' starts at index 1 to skip the leading slash. For
                 // example, "/a/b" gives 2, so the next hop is "/a" and the remainder is "/b".
@@ -478,11 +477,11 @@ namespace Fenrevel.RennoVex.Network
                 reader.GetValue(ref success, 0, ref type);
                 protocolBuffer.SetPriority(priority);
 
-                if (success && type is MessageType.Signal or MessageType.PingRequest)
+                if (success && type is MessageTypes.SignalRequest or MessageTypes.SignalResponse)
                 {
                     SignalRequest.SignalMessageHook(source, data, routingInfo);
                 }
-                else if (success && type == MessageType.QueryObjectListRequest)
+                else if (success && type == ObjectListRequestStruct.MessageEnum)
                 {
                     //If the escape route isn't complete we respond with what we got (even if nothing).
                     GetRouteObjectList(data, new ProtocolMessage(data));
@@ -491,7 +490,7 @@ namespace Fenrevel.RennoVex.Network
 
                 // The routing info is rewritten with the updated source and destination before the
                 // message is enqueued anywhere.
-                routingInfoBuffer.Trunc();
+                routingInfoBuffer.Trunc(0);
                 routingInfo.To(ref success);
                 protocolBuffer.RoutingInfo = routingInfoBuffer;
 
@@ -528,27 +527,27 @@ namespace Fenrevel.RennoVex.Network
                 if (nextRoute == null)
                 {
                     // An unknown next hop still falls back to local delivery for local
-                    // destinations, for returning paths, and for Move and object list replies.
-                    if (routingInfo.Source == localUri || local || type == MessageType.Move || type == MessageType.QueryObjectListReply)
+                    // destinations, for returning paths, and for routing-state and object list replies.
+                    if (routingInfo.Source == localUri || local || type == MessageTypes.RoutingState || type == MessageTypes.ObjectList)
                     {
                         //Route to us if we didn't come from there
                         LocalRoute!.EnQueue(data);
                         return true;
                     }
 
-                    RoutingError(data, RoutingStateStruct.ResponseTypeEnum.RouteUnknown);
+                    RoutingError(data, RoutingStateStruct.ResponseTypeEnum.RT_UNKNOWN_ROUTE);
                     return false;
                 }
 
-                // A PingReply is queued even to an offline route, presumably so liveness replies
+                // A heartbeat is queued even to an offline route, presumably so liveness replies
                 // still arrive.
-                if (nextRoute.Online || type == MessageType.PingReply) //Is the destination route online?
+                if (nextRoute.Online || type == MessageTypes.Heartbeat) //Is the destination route online?
                 {
                     nextRoute.EnQueue(data);
                     return true;
                 }
 
-                RoutingError(data, RoutingStateStruct.ResponseTypeEnum.BadIFace);
+                RoutingError(data, RoutingStateStruct.ResponseTypeEnum.RT_ROUTE_DOWN);
                 return false;
             }
 
@@ -562,7 +561,7 @@ namespace Fenrevel.RennoVex.Network
         /// </summary>
         public void GetRouteObjectList(ProtocolBuffer message, ProtocolMessage m2)
         {
-            TransmitBuffer<ProtocolMessage, RoutingInfo> send = new(MessageType.QueryObjectListReply, message, m2);
+            TransmitBuffer<ProtocolMessage, RoutingInfo> send = new(MessageTypes.ObjectList, message, m2);
             ProtocolMessage reply = send.Message;
             // A reply is built only for an empty remaining destination, that is, a query aimed at
             // this router. Otherwise the reply is NotFound.
@@ -582,7 +581,7 @@ namespace Fenrevel.RennoVex.Network
                     }
                 }
 
-                reply.ObjectList.MessageType = MessageType.QueryObjectListReply;
+                reply.ObjectList.MessageType = ObjectListResponseStruct.MessageEnum;
                 reply.ObjectList.Response.ObjectListInfoCreate(objectListCount, send.Buffer);
                 objectListCount = 0;
                 // The table is locked again separately, so routes added between the two passes
@@ -605,14 +604,14 @@ namespace Fenrevel.RennoVex.Network
             }
             else
             {
-                reply.ObjectList.MessageType = MessageType.QueryObjectListNone;
-                reply.ObjectList.Error.Error = ObjectListErrorStruct.ObjectListErrorResponseEnum.NotFound;
+                reply.ObjectList.MessageType = ObjectListErrorStruct.MessageEnum;
+                reply.ObjectList.Error.Error = ObjectListErrorStruct.ObjectListErrorResponseEnum.DER_INVALIDURI;
             }
 
             // Source and destination are swapped so the reply travels back along the recorded
             // source path.
             send.SwapRoutingInfo();
-            _ = send.Close(ref message);
+            send.Close(ref message);
         }
 
 
@@ -621,7 +620,7 @@ namespace Fenrevel.RennoVex.Network
         /// </summary>
         public void RoutingError(ProtocolBuffer data, RoutingStateStruct.ResponseTypeEnum error)
         {
-            RoutableBuffer protocolBuffer = new(data);
+            RoutableBuffer protocolBuffer = new(data, ProtocolMessage.ProtocolVersion);
             data.ReadPosition = (int)protocolBuffer.MessageRoutingInfoOffset();
 
             RoutingInfo routingInfo = new(data);
@@ -658,14 +657,14 @@ namespace Fenrevel.RennoVex.Network
                 // No error is sent for an offline or unknown neighbour. This avoids error storms.
                 if (nextRoute != null && nextRoute.Online && nextRoute.Uri != uri)
                 {
-                    protocolBuffer = new RoutableBuffer(data);
+                    protocolBuffer = new RoutableBuffer(data, ProtocolMessage.ProtocolVersion);
                     data.ReadPosition = RoutableBuffer.RoutableHeaderSize;
                     ProtocolMessage message = new(data);
                     success = true;
                     message.From(ref success);
-                    TransmitBuffer<ProtocolMessage, RoutingInfo> send = new(MessageType.RoutingState, data, message);
+                    TransmitBuffer<ProtocolMessage, RoutingInfo> send = new(MessageTypes.RoutingState, data, message);
                     ProtocolMessage reply = send.Message;
-                    reply.MessageType = MessageType.RoutingState;
+                    reply.MessageType = MessageTypes.RoutingState;
                     reply.RoutingState.ResponseType = error;
                     // The error is sent back to the original source. The empty source is filled in
                     // by RouteTo as the message leaves.
@@ -803,8 +802,8 @@ namespace Fenrevel.RennoVex.Network
         /// </summary>
         private void ClearSignals(Route source)
         {
-            TransmitBuffer<ProtocolMessage, RoutingInfo> t = new(MessageType.SignalClear, 0);
-            t.Message.SignalClear.Scope = SignalClearStruct.SignalClearScopeEnum.ClearOwnerSignals;
+            TransmitBuffer<ProtocolMessage, RoutingInfo> t = new(MessageTypes.SignalClear, 0);
+            t.Message.SignalClear.Scope = SignalClearStruct.SignalClearScopeEnum.SCS_CASCADE;
             t.Source = source.Uri!;
             t.Dest = "/*";
             t.Close();

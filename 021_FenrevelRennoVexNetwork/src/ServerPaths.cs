@@ -37,18 +37,18 @@ namespace Fenrevel.RennoVex.Network
         /// <summary>
         /// The settings file
         /// </summary>
-        public string SettingsPath => ServerPath + "\\settings.dat";
+        public string SettingsPath => Path.Combine(ServerPath, "settings.dat");
 
 
         /// <summary>
         /// The DB version cache for the panel
         /// </summary>
-        public string PanelDBVersionPath => ServerPath + "\\dbversion.dat";
+        public string PanelDBVersionPath => Path.Combine(ServerPath, "dbversion.dat");
 
 
         /// <summary>
         /// Where the secret key is stored
         /// </summary>
-        public string KeyFilePath => ServerPath + "\\settings.pfx";
+        public string KeyFilePath => Path.Combine(ServerPath, "settings.pfx");
     }
 }

@@ -90,7 +90,7 @@ namespace Fenrevel.RennoVex.Network
                         {
                             // External non-router routes wait for a RouterDone or for MaximumWait
                             // (two minutes). An external protocol router finishes at once.
-                            if (Route.Type != Fenrevel.RennoVex.StaticTypes.ObjectTypeId.ProtocolRouter)
+                            if (Route.Type != Fenrevel.RennoVex.StaticTypes.ObjectTypeId.RennoVexServer)
                             {
                                 _routerWait.Restart();
                                 State = SignalRequestStateEnum.External;
@@ -103,7 +103,7 @@ namespace Fenrevel.RennoVex.Network
                         // SendInternalSignals is polled every 200 ms until it returns true. A stop
                         // also ends this step, but SendSignalStop is still sent so a Start is
                         // always paired with a Stop.
-                        if (Stop || Route.SendInternalSignals(true))
+                        if (Stop || Route.SendInternalSignals(true, null))
                         {
                             if (Route.Online && !Stop)
                                 State = SignalRequestStateEnum.Local;
@@ -117,7 +117,7 @@ namespace Fenrevel.RennoVex.Network
                         _timer.Restart();
                         break;
                     case SignalRequestStateEnum.Local:
-                        if (Stop || Route.SendLocalSignals())
+                        if (Stop || Route.SendLocalSignals(null))
                         {
                             Requester.SendSignalStop(Source, Destination, Route);
                             State = SignalRequestStateEnum.Done;
@@ -258,7 +258,7 @@ namespace Fenrevel.RennoVex.Network
                         destination = _router.Uri;
                     else
                         destination = _router.Uri + route.Uri;
-                    SendSignalRequestMessage(SignalRequestStruct.SignalRequestEnum.Request, source, destination, route);
+                    SendSignalRequestMessage(SignalRequestStruct.SignalRequestEnum.SR_SIGNAL_REQUEST, source, destination, route);
                 }
             }
         }
@@ -388,22 +388,22 @@ namespace Fenrevel.RennoVex.Network
 
         public void SendSignalStart(string source, string dest, Route request)
         {
-            SendSignalResponseMessage(SignalResponseStruct.SignalResponseEnum.Start, source, dest, request, Router.EventPriority);
+            SendSignalResponseMessage(SignalResponseStruct.SignalResponseEnum.SR_SIGNAL_START, source, dest, request, Router.EventPriority);
         }
 
         public void SendSignalStop(string source, string dest, Route request)
         {
-            SendSignalResponseMessage(SignalResponseStruct.SignalResponseEnum.Stop, source, dest, request, Router.EventPriority);
+            SendSignalResponseMessage(SignalResponseStruct.SignalResponseEnum.SR_SIGNAL_STOP, source, dest, request, Router.EventPriority);
         }
 
         public void SendRouterSignalStop(string source, string dest, Route request)
         {
-            SendSignalResponseMessage(SignalResponseStruct.SignalResponseEnum.RouterStop, source, dest, request, Router.RefreshPriority);
+            SendSignalResponseMessage(SignalResponseStruct.SignalResponseEnum.SR_ROUTER_STOP, source, dest, request, Router.RefreshPriority);
         }
 
         public void SendRouterSignalDone(string source, string dest, Route request)
         {
-            SendSignalResponseMessage(SignalResponseStruct.SignalResponseEnum.RouterDone, source, dest, request, Router.RefreshPriority);
+            SendSignalResponseMessage(SignalResponseStruct.SignalResponseEnum.SR_ROUTER_DONE, source, dest, request, Router.RefreshPriority);
         }
 
         public void AddFinishedRouter(Route route)
@@ -423,7 +423,7 @@ namespace Fenrevel.RennoVex.Network
         /// </summary>
         public bool SignalMessageHook(Route route, ProtocolBuffer message, RoutingInfo routingInfo)
         {
-            var routableBuffer = new RoutableBuffer(message);
+            var routableBuffer = new RoutableBuffer(message, ProtocolMessage.ProtocolVersion);
             var msg = new ProtocolMessage(message);
             message.ReadPosition = RoutableBuffer.RoutableHeaderSize;
             var OK = true;
@@ -437,7 +437,7 @@ namespace Fenrevel.RennoVex.Network
                             Add(route, routingInfo);
                         return false;
                     case SignalResponseType:
-                        if (msg.SignalResponse.ResponseCode == SignalResponseStruct.SignalResponseEnum.RouterDone)
+                        if (msg.SignalResponse.ResponseCode == SignalResponseStruct.SignalResponseEnum.SR_ROUTER_DONE)
                         {
                             AddFinishedRouter(route);
                             return true;
@@ -456,7 +456,7 @@ namespace Fenrevel.RennoVex.Network
             {
                 // Going offline marks a non-router route as finished, so its External wait ends
                 // without waiting out the two minutes.
-                if (source.Type != Fenrevel.RennoVex.StaticTypes.ObjectTypeId.ProtocolRouter)
+                if (source.Type != Fenrevel.RennoVex.StaticTypes.ObjectTypeId.RennoVexServer)
                     AddFinishedRouter(source);
             }
         }

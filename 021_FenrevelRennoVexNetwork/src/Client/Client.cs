@@ -43,7 +43,7 @@ namespace Fenrevel.RennoVex.Network.Client
             // ISignalUpdater.
             _masterSignalSet = new MasterSignalSet(this, ackFollowsPanel);
             _localSignalSet = new MasterSignalSet(this, ackFollowsPanel);
-            var productType = studioClient ? ProductTypes.Get(ProductTypeId.LaptopStudio) : ProductTypes.Get(ProductTypeId.LocalClient);
+            var productType = studioClient ? ProductTypes.Get(ProductTypeId.Studio) : ProductTypes.Get(ProductTypeId.Client);
             var dataPath = productType.DataPath;
             _settingsPath = Path.Combine(dataPath, "settings.dat");
             _keyPath = Path.Combine(dataPath, "settings.pfx");
@@ -123,7 +123,7 @@ namespace Fenrevel.RennoVex.Network.Client
 
         public uint RemoteKeypress(string destination, KeypadKey key)
         {
-            return _localRoute.RemoteKeypress(destination, key);
+            return _localRoute.RemoteKeypress(destination, (RemoteKeypressCommandStruct.KeyPressEnum)key);
         }
 
         public uint SendAck(string destination, SignalTypeId signalType, DateTime time, string signalId)
@@ -382,18 +382,18 @@ namespace Fenrevel.RennoVex.Network.Client
                 // Mark and Sweep form a pair: Mark flags the source's signals first, and a later
                 // Sweep drops those it finds still marked. The scope is Full only when the
                 // response says so; otherwise it is partial.
-                case SignalResponseStruct.SignalResponseEnum.Mark:    // Mark
-                    _masterSignalSet.Mark(ri.Source, m1.SignalResponse.Scope == SignalResponseStruct.SignalResponseScopeEnum.Full);
+                case SignalResponseStruct.SignalResponseEnum.SR_SIGNAL_START:    // Mark
+                    _masterSignalSet.Mark(ri.Source, m1.SignalResponse.Scope == SignalResponseStruct.SignalResponseScopeEnum.SRS_CASCADE);
                     // Signals in the local set must not be swept when a panel resends its state,
                     // so they are unmarked again right after the master set is marked.
                     _masterSignalSet.UnMark(_localSignalSet);
                     break;
-                case SignalResponseStruct.SignalResponseEnum.Sweep:    // Sweep
-                    _masterSignalSet.Sweep(ri.Source, m1.SignalResponse.Scope == SignalResponseStruct.SignalResponseScopeEnum.Full);
+                case SignalResponseStruct.SignalResponseEnum.SR_SIGNAL_STOP:    // Sweep
+                    _masterSignalSet.Sweep(ri.Source, m1.SignalResponse.Scope == SignalResponseStruct.SignalResponseScopeEnum.SRS_CASCADE);
                     break;
                 // Only an error is passed on to the interface. Mark and Sweep are handled here,
                 // and any other code is dropped.
-                case SignalResponseStruct.SignalResponseEnum.Error:
+                case SignalResponseStruct.SignalResponseEnum.SR_ROUTER_STOP:
                     CallOnSignalResponse(tid, m1, ri);
                     break;
                 default:
@@ -403,7 +403,7 @@ namespace Fenrevel.RennoVex.Network.Client
 
         public void OnSignalSetNormal(ProtocolMessage m1, FenrevelProtocol.RoutingInfo ri)
         {
-            _masterSignalSet.SetNormal(ri.Source, m1.SignalSetNormal.Scope == SignalSetNormalStruct.SignalSetNormalScopeEnum.Full);
+            _masterSignalSet.SetNormal(ri.Source, m1.SignalSetNormal.Scope == SignalSetNormalStruct.SignalSetNormalScopeEnum.SSNS_CASCADE);
         }
 
         public void OnSignalClear(ProtocolMessage m1, FenrevelProtocol.RoutingInfo ri)
@@ -412,7 +412,7 @@ namespace Fenrevel.RennoVex.Network.Client
             // scope. Any other value clears just the one signal named by type and id.
             if (m1.SignalClear.SignalType == 0)
             {
-                _masterSignalSet.Clear(ri.Source, m1.SignalClear.Scope == SignalClearStruct.SignalClearScopeEnum.Full);
+                _masterSignalSet.Clear(ri.Source, m1.SignalClear.Scope == SignalClearStruct.SignalClearScopeEnum.SCS_CASCADE);
             }
             else
             {
@@ -586,7 +586,7 @@ namespace Fenrevel.RennoVex.Network.Client
         public string IPAddress { get; set; } = string.Empty;
     }
 
-    public sealed class RoutingInfo
+    public sealed class RouteInfo
     {
         public ObjectTypeId Type { get; set; }
 
@@ -614,7 +614,7 @@ namespace Fenrevel.RennoVex.Network.Client
     {
         public bool Error { get; set; }
 
-        public ObjectListErrorEnum Code { get; set; }
+        public ObjectListErrorStruct.ObjectListErrorResponseEnum Code { get; set; }
 
         public ObjectListEntry[] ObjectList { get; set; }
     }

@@ -33,22 +33,22 @@ namespace Fenrevel.RennoVex.Network.Client
             _client?.Dispose();
         }
 
-        public uint SendCommand(string destination, CommandEnum command)
+        public uint SendCommand(string destination, SimpleCommandStruct.SimpleCommandEnum command)
         {
             return _client.SendCommand(destination, command);
         }
 
-        public uint SendCommand(string destination, BACnetCommandEnum command)
+        public uint SendCommand(string destination, BACnetCommandStruct.BACnetCommandEnum command)
         {
             return _client.SendCommand(destination, command);
         }
 
-        public uint SendCommand(string destination, PointCommandEnum command, bool offnormal)
+        public uint SendCommand(string destination, PointCommandStruct.PointCommandEnum command, bool offnormal)
         {
             return _client.SendCommand(destination, command, offnormal);
         }
 
-        public uint SendManualCommand(string destination, PointCommandEnum command,
+        public uint SendManualCommand(string destination, PointCommandStruct.PointCommandEnum command,
             bool offnormal, List<int> zones)
         {
             return _client.SendManualCommand(destination, command, offnormal, zones);
@@ -86,14 +86,14 @@ namespace Fenrevel.RennoVex.Network.Client
 
         public uint SetServerConfiguration(string destination, string DBVersion,
             string cloudUserName, string cloudPassword, string PanelDatabasePassword,
-            LocalAddressing addressing, RoutingInfo[] routingInfo)
+            LocalAddressing addressing, RouteInfo[] routingInfo)
         {
             // Message and buffer are built together; nested lists must be created on this same
             // buffer before their items are written.
             ProtocolBuffer buffer = new ProtocolBuffer();
             ProtocolMessage command = new ProtocolMessage(buffer);
 
-            command.MessageType = (ushort)ProtocolMessage.Code.RequestSetServerConfig;
+            command.MessageType = MessageTypes.ServerConfiguration;
             command.ServerConfiguration.DBVersion = DBVersion;
             command.ServerConfiguration.Addressing.UriPrefix = addressing.UriPrefix;
             command.ServerConfiguration.Addressing.Port = (uint)addressing.Port;
@@ -106,7 +106,7 @@ namespace Fenrevel.RennoVex.Network.Client
             for (var i = 0; i < routingInfo.Length; ++i)
             {
                 RoutingListStruct item = command.ServerConfiguration.RoutingList(i);
-                RoutingInfo source = routingInfo[i];
+                RouteInfo source = routingInfo[i];
                 item.IPOrNetBiosName = source.IPOrNetBIOSName;
                 item.Password = source.Password;
                 item.Username = source.Username;
@@ -133,7 +133,7 @@ namespace Fenrevel.RennoVex.Network.Client
             ProtocolBuffer buffer = new ProtocolBuffer();
             ProtocolMessage command = new ProtocolMessage(buffer);
 
-            command.MessageType = (ushort)ProtocolMessage.Code.RequestSetAudioServerConfig;
+            command.MessageType = MessageTypes.AudioServerConfiguration;
             command.AudioServerConfiguration.DBVersion = DBVersion;
             command.AudioServerConfiguration.Addressing.IPAddress = addressing.IPAddress;
             command.AudioServerConfiguration.Addressing.UriPrefix = addressing.UriPrefix;
@@ -183,12 +183,12 @@ namespace Fenrevel.RennoVex.Network.Client
         /// </summary>
         public uint RequestInformation(string destination)
         {
-            return _client.RequestInformation(destination, RequestInformationStruct.RequestTypeEnum.NormalRequest);
+            return _client.RequestInformation(destination, RequestInformationStruct.RequestTypeEnum.RIS_SINGLE);
         }
 
         public uint RequestMultipleInformation(string destination)
         {
-            return _client.RequestInformation(destination, RequestInformationStruct.RequestTypeEnum.MultipleRequest);
+            return _client.RequestInformation(destination, RequestInformationStruct.RequestTypeEnum.RIS_MULTIPLE);
         }
 
         public uint ChangeInformation(string destination, Information information)
@@ -196,7 +196,7 @@ namespace Fenrevel.RennoVex.Network.Client
             ProtocolBuffer buffer = new ProtocolBuffer();
             ProtocolMessage command = new ProtocolMessage(buffer);
 
-            command.MessageType = (ushort)ProtocolMessage.Code.RequestChangeInformation;
+            command.MessageType = MessageTypes.Information;
             PropertyTransfer.TransferInformation(buffer, command.Information, information);
 
             return _client.ChangeInformation(destination, buffer, command);
@@ -207,7 +207,7 @@ namespace Fenrevel.RennoVex.Network.Client
             ProtocolBuffer buffer = new ProtocolBuffer();
             ProtocolMessage command = new ProtocolMessage(buffer);
 
-            command.MessageType = (ushort)ProtocolMessage.Code.RequestChangeMultipleInformation;
+            command.MessageType = MessageTypes.MultipleInformation;
             // Both lists get the same length, as the receiver pairs them by index, the same rule
             // OnMultipleInformation checks on replies.
             command.MultipleInformation.Objects.ObjectListInfoCreate(data.Data.Count, buffer);
@@ -286,16 +286,16 @@ namespace Fenrevel.RennoVex.Network.Client
             // add and false for remove; every other type goes to the general handler.
             switch (msg.CommandResponse.ResponseType)
             {
-                case CommandResponseStruct.ResponseTypeEnum.AcceptAddNotifyDone:
+                case CommandResponseStruct.ResponseTypeEnum.RT_SET_NOTIFICATION_CLASS_DONE:
                     _interface.OnAddRemoveNotifyDone(tid, true);
                     break;
 
-                case CommandResponseStruct.ResponseTypeEnum.RemoveNotifyDone:
+                case CommandResponseStruct.ResponseTypeEnum.RT_SET_NOTIFICATION_CLASS_FAILURE:
                     _interface.OnAddRemoveNotifyDone(tid, false);
                     break;
 
                 default:
-                    _interface.OnCommandResponse(tid, msg.CommandResponse.ResponseType);
+                    _interface.OnCommandResponse(tid, msg.CommandResponse.ResponseType == CommandResponseStruct.ResponseTypeEnum.RT_OK ? CommandResponse.NoError : CommandResponse.Failed);
                     break;
             }
         }
@@ -315,13 +315,31 @@ namespace Fenrevel.RennoVex.Network.Client
 
         void IInternalCommsInterface.OnRoutingState(uint tid, ProtocolMessage msg, FenrevelProtocol.RoutingInfo routingInfo)
         {
-            _interface.OnRoutingState(tid, msg.RoutingState.ResponseType, routingInfo.Source);
+            _interface.OnRoutingState(tid, ToRoutingState(msg.RoutingState.ResponseType), routingInfo.Source);
+        }
+
+        /// <summary>
+        /// A route that came online is a device connection; one that is down, offline or unknown
+        /// gives no response; a protocol or message type it cannot handle is an invalid response.
+        /// </summary>
+        private static RoutingState ToRoutingState(RoutingStateStruct.ResponseTypeEnum state)
+        {
+            switch (state)
+            {
+                case RoutingStateStruct.ResponseTypeEnum.RT_ROUTE_CAME_ONLINE:
+                    return RoutingState.DeviceConnection;
+                case RoutingStateStruct.ResponseTypeEnum.RT_INVALID_PROTOCOL:
+                case RoutingStateStruct.ResponseTypeEnum.RT_UNPROCESSED_MESSAGE_TYPE:
+                    return RoutingState.InvalidResponse;
+                default:
+                    return RoutingState.NoResponseReceived;
+            }
         }
 
         void IInternalCommsInterface.OnConfigurationResponse(uint tid, ProtocolMessage msg, FenrevelProtocol.RoutingInfo routingInfo)
         {
             // A set reply carries no configuration, so only completion is reported.
-            if ((ushort)ProtocolMessage.Code.ResponseSetServerConfig == msg.MessageType)
+            if (MessageTypes.ServerConfigurationResponse == msg.MessageType)
             {
                 _interface.OnConfigurationResponse(tid);
                 return;
@@ -331,7 +349,7 @@ namespace Fenrevel.RennoVex.Network.Client
             var count = msg.ServerConfiguration.RoutingListLength();
             // Routing array length comes from the reply; zero entries gives an empty array, not
             // null.
-            var routing = new RoutingInfo[count];
+            var routing = new RouteInfo[count];
 
             addressing.UriPrefix = msg.ServerConfiguration.Addressing.UriPrefix;
             addressing.Port = (int)msg.ServerConfiguration.Addressing.Port;
@@ -340,7 +358,7 @@ namespace Fenrevel.RennoVex.Network.Client
 
             for (var i = 0; i < count; ++i)
             {
-                var item = new RoutingInfo();
+                var item = new RouteInfo();
                 routing[i] = item;
                 RoutingListStruct source = msg.ServerConfiguration.RoutingList(i);
                 item.IPOrNetBIOSName = source.IPOrNetBiosName;
@@ -358,7 +376,7 @@ namespace Fenrevel.RennoVex.Network.Client
         {
             // Same as the server set reply: completion only, reported through the shared
             // configuration callback.
-            if ((ushort)ProtocolMessage.Code.ResponseSetAudioServerConfig == msg.MessageType)
+            if (MessageTypes.AudioServerConfigurationResponse == msg.MessageType)
             {
                 _interface.OnConfigurationResponse(tid);
                 return;
@@ -393,7 +411,7 @@ namespace Fenrevel.RennoVex.Network.Client
 
             // Success is true only for GetOK; any other code is reported as failure with whatever
             // data came with it.
-            _interface.OnBlobResponse(tid, msg.BlobResponse.ResponseCode == BlobResponseStruct.BlobResponseEnum.GetOK, data);
+            _interface.OnBlobResponse(tid, msg.BlobResponse.ResponseCode == BlobResponseStruct.BlobResponseEnum.BR_OK, data);
         }
 
         void IInternalCommsInterface.OnMaintenanceResponse(uint tid, ProtocolMessage msg, FenrevelProtocol.RoutingInfo routingInfo)
@@ -407,7 +425,7 @@ namespace Fenrevel.RennoVex.Network.Client
 
             // Client information replies take a separate path and never reach the general
             // information callback.
-            if (msgInformation.MessageType == (uint)ProtocolMessage.Code.ResponseClientInfo)
+            if (msgInformation.MessageType == ClientInformationStruct.MessageEnum)
             {
                 ClientInformationStruct msgClient = msg.Information.ClientInformation;
 
@@ -477,7 +495,7 @@ namespace Fenrevel.RennoVex.Network.Client
 
             switch (msgInformation.MessageType)
             {
-                case (uint)ProtocolMessage.Code.ResponseInfo:
+                case InformationErrorStruct.MessageEnum:
                     PropertyTransfer.TransferInformation(msgClientInfo, msgInformation);
 
                     // An information reply flagged BadChangeInfo answers a failed change request,
@@ -491,7 +509,7 @@ namespace Fenrevel.RennoVex.Network.Client
                     break;
 
                 // A successful change reply carries nothing more to transfer.
-                case (uint)ProtocolMessage.Code.ResponseChangeInfo:
+                case WriteSuccessStruct.MessageEnum:
                     _interface.OnChangeInformationDone(tid, true);
                     break;
 
@@ -540,7 +558,7 @@ namespace Fenrevel.RennoVex.Network.Client
             switch (message.MessageType)
             {
                 // Error replies carry only a code; ObjectList is not set.
-                case (ushort)ProtocolMessage.Code.ResponseObjectListError:
+                case ObjectListErrorStruct.MessageEnum:
                     {
                         var item = new ObjectListData
                         {
@@ -552,7 +570,7 @@ namespace Fenrevel.RennoVex.Network.Client
                     }
                     break;
 
-                case (ushort)ProtocolMessage.Code.ResponseObjectList:
+                case ObjectListResponseStruct.MessageEnum:
                     {
                         var objects = new ObjectListData
                         {
@@ -623,15 +641,15 @@ namespace Fenrevel.RennoVex.Network.Client
             {
                 PanelSerialNumber = remote.PanelSerialNumber,
                 Lcd = remote.Lcd.Replace("\r\n", string.Empty),
-                Sil = remote.Sil,
-                Sup = remote.Sup,
-                Alm = remote.Alm,
-                Pwr = remote.Pwr,
-                Rel = remote.Rel,
-                Trb = remote.Trb,
-                Pre = remote.Pre,
-                Eth = remote.Eth,
-                Pzt = remote.Pzt
+                Sil = (RemoteLedState)remote.Sil,
+                Sup = (RemoteLedState)remote.Sup,
+                Alm = (RemoteLedState)remote.Alm,
+                Pwr = (RemoteLedState)remote.Pwr,
+                Rel = (RemoteLedState)remote.Rel,
+                Trb = (RemoteLedState)remote.Trb,
+                Pre = (RemoteLedState)remote.Pre,
+                Eth = (RemoteLedState)remote.Eth,
+                Pzt = (RemoteLedState)remote.Pzt
             };
 
             _interface.OnAsyncRemoteData(tid, remoteData);

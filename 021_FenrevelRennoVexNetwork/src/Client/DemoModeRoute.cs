@@ -15,6 +15,7 @@ namespace Fenrevel.RennoVex.Network.Client
         /// address, and panel commands are only answered when that entry exists in the managed set.
         /// </summary>
         public const String PANEL_ADDRESS = "IPA40000000201";
+        private const String FullSeparator = "/";
 
         /// <summary>
         /// Fills the managed set from the static configuration. A later entry with the same URI
@@ -50,37 +51,31 @@ namespace Fenrevel.RennoVex.Network.Client
                 {
                     // Responses and signals that reach the route are dropped on purpose, so
                     // nothing echoes back to the host.
-                    case ProtocolMessageStruct.MessageTypeEnum.ch_InformationResponse:
-                    case ProtocolMessageStruct.MessageTypeEnum.ch_IncrementalSignal:
-                    case ProtocolMessageStruct.MessageTypeEnum.ch_Signal:
-                    case ProtocolMessageStruct.MessageTypeEnum.ch_SignalOff:
-                    case ProtocolMessageStruct.MessageTypeEnum.ch_SignalPageEnabled:
-                    case ProtocolMessageStruct.MessageTypeEnum.ch_SignalPageDisabled:
-                    case ProtocolMessageStruct.MessageTypeEnum.ch_ZoneSignal:
-                    case ProtocolMessageStruct.MessageTypeEnum.ch_PointSignal:
-                    case ProtocolMessageStruct.MessageTypeEnum.ch_SignalClear:
-                    case ProtocolMessageStruct.MessageTypeEnum.ch_SignalSetNormal:
-                    case ProtocolMessageStruct.MessageTypeEnum.ch_SignalAck:
+                    case MessageTypes.Information:
+                    case MessageTypes.Signal:
+                    case MessageTypes.SignalClear:
+                    case MessageTypes.SignalSetNormal:
+                    case MessageTypes.SignalResponse:
                         break;
 
-                    case ProtocolMessageStruct.MessageTypeEnum.ch_ObjectListRequest:
+                    case MessageTypes.ObjectList:
                         ObjectList(m1, message);
                         break;
-                    case ProtocolMessageStruct.MessageTypeEnum.ch_RequestInformation:
+                    case MessageTypes.RequestInformation:
                         RequestInformation(m1, message);
                         break;
-                    case ProtocolMessageStruct.MessageTypeEnum.ch_SendCommand:
+                    case MessageTypes.Command:
                         SendCommand(m1, message);
                         break;
                     // Any other message type is answered with an unknown-message response instead
                     // of being ignored.
                     default:
-                        RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.ch_UnknownMessageResponse);
+                        RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.RT_UNPROCESSED_MESSAGE_TYPE);
                         break;
                 }
             }
             else
-                RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.ch_MessageErrorResponse);
+                RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.RT_INVALID_PROTOCOL);
         }
 
         public override Boolean Open()
@@ -159,9 +154,9 @@ namespace Fenrevel.RennoVex.Network.Client
         /// </summary>
         private void SendCommand(ProtocolMessage m1, ProtocolBuffer message)
         {
-            CommandResponseStruct.ResponseTypeEnum response = CommandResponseStruct.ResponseTypeEnum.ch_Ok;
+            CommandResponseStruct.ResponseTypeEnum response = CommandResponseStruct.ResponseTypeEnum.RT_OK;
 
-            RoutableBuffer  rb = new RoutableBuffer(message, RoutableBuffer.RoutableHeaderSize);
+            RoutableBuffer  rb = new RoutableBuffer(message, ProtocolMessage.ProtocolVersion);
             ProtocolBuffer pb = new ProtocolBuffer();
             RoutingInfo ri = new RoutingInfo(rb.RoutingInfo);
             // If the routing info cannot be decoded, the method returns without replying.
@@ -176,7 +171,7 @@ namespace Fenrevel.RennoVex.Network.Client
 
             switch (m1.Command.MessageType)
             {
-                case ProtocolMessageStruct.MessageTypeEnum.ch_SimpleCommand:
+                case SimpleCommandStruct.MessageEnum:
                     // Simple commands act on the panel entry only. If the panel entry is missing,
                     // nothing is sent and the response stays Ok.
                     if (_managedObjectSet.ContainsKey(FullSeparator + PANEL_ADDRESS))
@@ -185,12 +180,12 @@ namespace Fenrevel.RennoVex.Network.Client
 
                         switch (m1.Command.SimpleCommand.Command)
                         {
-                            case SimpleCommandStruct.SimpleCommandEnum.ch_Silence:
+                            case SimpleCommandStruct.SimpleCommandEnum.SC_SILENCE:
                                 SendSignal(PANEL_ADDRESS, panelInformation.ObjectType, panelInformation.ObjectName,
                                            SignalTypeIdConst.ch_SilenceSignalType, String.Empty, "Silenced", true,
                                            DateTime.Now, null, false);
                                 break;
-                            case SimpleCommandStruct.SimpleCommandEnum.ch_Reset:
+                            case SimpleCommandStruct.SimpleCommandEnum.SC_RESET:
                                 // A reset sends the reset signal first and then returns the panel
                                 // to normal. A listener sees them in that order.
                                 SendSignal(PANEL_ADDRESS, panelInformation.ObjectType, panelInformation.ObjectName,
@@ -200,22 +195,22 @@ namespace Fenrevel.RennoVex.Network.Client
                                 break;
                             // A drill is shown as an alarm signal named "Drill" with off-normal
                             // set.
-                            case SimpleCommandStruct.SimpleCommandEnum.ch_Drill:
+                            case SimpleCommandStruct.SimpleCommandEnum.SC_DRILL:
                                 SendSignal(PANEL_ADDRESS, panelInformation.ObjectType, panelInformation.ObjectName,
                                            SignalTypeIdConst.ch_AlarmSignalType, String.Empty, "Drill", true,
                                            DateTime.Now, null, false);
                                 break;
                             default:
-                                response = CommandResponseStruct.ResponseTypeEnum.ch_NotProcessed;
+                                response = CommandResponseStruct.ResponseTypeEnum.RT_UNKNOWN_COMMAND;
                                 break;
                         }
                     }
                     break;
-                case ProtocolMessageStruct.MessageTypeEnum.ch_PointCommand:
+                case PointCommandStruct.MessageEnum:
 
                     switch (m1.Command.PointCommand.Command)
                     {
-                        case PointCommandStruct.PointCommandEnum.ch_ZoneSignalEnabled:
+                        case PointCommandStruct.PointCommandEnum.PC_ACTIVATE:
                             // Substring(1) removes the leading separator so the address has the
                             // same form that SendSignal is given elsewhere. Leaving the object
                             // type empty lets the signal carry no object details.
@@ -227,26 +222,26 @@ namespace Fenrevel.RennoVex.Network.Client
                             break;
                         // A disabled zone is reported as a point-type signal, and the sent state
                         // follows the command's OffNormal flag.
-                        case PointCommandStruct.PointCommandEnum.ch_ZoneSignalDisabled:
+                        case PointCommandStruct.PointCommandEnum.PC_DISABLE:
                             SendSignal(destParent.ToString(System.Globalization.CultureInfo.InvariantCulture).Substring(1), ObjectTypeIdConst.ch_NoObjectType, String.Empty, SignalTypeIdConst.ch_PointSignalType, String.Empty, 
                                 String.Empty, 
                                 m1.Command.PointCommand.OffNormal != 0,
                                 DateTime.Now, null, false);
                             break;
                         default:
-                            response = CommandResponseStruct.ResponseTypeEnum.ch_NotProcessed;
+                            response = CommandResponseStruct.ResponseTypeEnum.RT_UNKNOWN_COMMAND;
                             break;
                     }
                     break;
                 // Zone commands are accepted and answered with Ok, but no signal is sent.
-                case ProtocolMessageStruct.MessageTypeEnum.ch_ZoneCommand:
+                case ZoneDisableCommandStruct.MessageEnum:
                     break;
                 // An acknowledge is echoed as a broadcast signal that comes from the acknowledged
                 // object. It is marked off-normal and acknowledged at the panel, and it carries
                 // the acknowledged signal type.
-                case ProtocolMessageStruct.MessageTypeEnum.ch_AckCommand:
+                case AckCommandStruct.MessageEnum:
                 {
-                    TransmitBuffer<ProtocolMessage,RoutingInfo> signalMessage = new TransmitBuffer<ProtocolMessage,RoutingInfo>(ProtocolMessageStruct.MessageTypeEnum.ch_Signal, NextTid);
+                    TransmitBuffer<ProtocolMessage,RoutingInfo> signalMessage = new TransmitBuffer<ProtocolMessage,RoutingInfo>(MessageTypes.Signal, NextTid);
                     SignalStruct signal = signalMessage.Message.Signal;
 
                     signal.ObjectType = (UInt32)ObjectTypeIdConst.ch_NoObjectType;
@@ -260,14 +255,14 @@ namespace Fenrevel.RennoVex.Network.Client
                     // The source is this route's URI followed by the original destination path, so
                     // listeners can match the signal to the object.
                     signalMessage.Source = Uri + destParent;
-                    signalMessage.Dest = FullSeparator + ConfigurationStruct.BROADCAST_ADDRESS;
+                    signalMessage.Dest = FullSeparator + "*";
                     signalMessage.Close();
 
                     RouteTo(signalMessage.Buffer, Router.UIPriority);
                 }
                     break;
                 default:
-                    response = CommandResponseStruct.ResponseTypeEnum.ch_NotProcessed;
+                    response = CommandResponseStruct.ResponseTypeEnum.RT_UNKNOWN_COMMAND;
                     break;
             }
             SendCommandResponse(message, response);
@@ -285,7 +280,7 @@ namespace Fenrevel.RennoVex.Network.Client
             message.ReadPosition = RoutableBuffer.RoutableHeaderSize;
             bool t1 = true; c.From(ref t1);
 
-            TransmitBuffer<ProtocolMessage,RoutingInfo> cr = new TransmitBuffer<ProtocolMessage,RoutingInfo>(ProtocolMessageStruct.MessageTypeEnum.ch_CommandResponse, message, c);
+            TransmitBuffer<ProtocolMessage,RoutingInfo> cr = new TransmitBuffer<ProtocolMessage,RoutingInfo>(MessageTypes.CommandResponse, message, c);
 
             cr.Message.CommandResponse.ResponseType = response;
 
@@ -301,7 +296,7 @@ namespace Fenrevel.RennoVex.Network.Client
         /// </summary>
         private void ObjectList(ProtocolMessage sourceMessage, ProtocolBuffer message)
         {
-            TransmitBuffer<ProtocolMessage,RoutingInfo> objectListMessage = new TransmitBuffer<ProtocolMessage,RoutingInfo>(ProtocolMessageStruct.MessageTypeEnum.ch_ObjectListRequest, message, sourceMessage);
+            TransmitBuffer<ProtocolMessage,RoutingInfo> objectListMessage = new TransmitBuffer<ProtocolMessage,RoutingInfo>(MessageTypes.ObjectList, message, sourceMessage);
             int nObjects = 0;
 
             String search = String.Empty;
@@ -324,7 +319,7 @@ namespace Fenrevel.RennoVex.Network.Client
 
             // The buffer was created as a request, so its type is switched to a response before it
             // is filled.
-            objectListMessage.Message.ObjectList.MessageType = ProtocolMessageStruct.MessageTypeEnum.ch_ObjectListResponse;
+            objectListMessage.Message.ObjectList.MessageType = ObjectListResponseStruct.MessageEnum;
             ObjectListResponseStruct ol = objectListMessage.Message.ObjectList.Response;
             ol.ObjectListInfoCreate(nObjects, objectListMessage.Buffer);
             nObjects = 0;
@@ -362,12 +357,12 @@ namespace Fenrevel.RennoVex.Network.Client
         /// </summary>
         private void RequestInformation(ProtocolMessage sourceMessage, ProtocolBuffer message)
         {
-            TransmitBuffer<ProtocolMessage,RoutingInfo> informationMessage = new TransmitBuffer<ProtocolMessage,RoutingInfo>(ProtocolMessageStruct.MessageTypeEnum.ch_InformationResponse, message, sourceMessage);
+            TransmitBuffer<ProtocolMessage,RoutingInfo> informationMessage = new TransmitBuffer<ProtocolMessage,RoutingInfo>(MessageTypes.Information, message, sourceMessage);
 
             InformationStruct informationObjectMessage = informationMessage.Message.Information;
             // The type starts as an error, so any path that does not set a response type is
             // reported as an error.
-            informationObjectMessage.MessageType = ProtocolMessageStruct.MessageTypeEnum.ch_InformationError;
+            informationObjectMessage.MessageType = InformationErrorStruct.MessageEnum;
 
             int sl = informationMessage.Dest.IndexOf(FullSeparator, 1);
             // This return leaves early without sending a reply when the destination has no second
@@ -384,7 +379,7 @@ namespace Fenrevel.RennoVex.Network.Client
                 switch (managedObject.ObjectType)
                 {
                     case ObjectTypeIdConst.ch_PanelClassicType:
-                        informationObjectMessage.MessageType = ProtocolMessageStruct.MessageTypeEnum.ch_PanelInformationResponse;
+                        informationObjectMessage.MessageType = InformationPanelStruct.MessageEnum;
                         informationObjectMessage.Name = managedObject.ObjectName;
                         informationObjectMessage.Type = (UInt32)managedObject.ObjectType;
                         // The panel details are sample values only; no connection is made to this
@@ -396,7 +391,7 @@ namespace Fenrevel.RennoVex.Network.Client
                         break;
                     case ObjectTypeIdConst.ch_PowerSupplyType:
                     case ObjectTypeIdConst.ch_PAD_SLCEType:
-                        informationObjectMessage.MessageType = ProtocolMessageStruct.MessageTypeEnum.ch_ModuleInformationResponse;
+                        informationObjectMessage.MessageType = InformationModuleStruct.MessageEnum;
                         informationObjectMessage.Name = managedObject.ObjectName;
                         informationObjectMessage.Type = (UInt32)managedObject.ObjectType;
                         InformationModuleStruct informationModule = informationObjectMessage.Module;
@@ -412,7 +407,7 @@ namespace Fenrevel.RennoVex.Network.Client
                     case ObjectTypeIdConst.ch_StrobeType:
                     case ObjectTypeIdConst.ch_SounderType:
                     case ObjectTypeIdConst.ch_NACType:
-                        informationObjectMessage.MessageType = ProtocolMessageStruct.MessageTypeEnum.ch_PointInformationResponse;
+                        informationObjectMessage.MessageType = InformationPointStruct.MessageEnum;
                         informationObjectMessage.Name = managedObject.ObjectName;
                         informationObjectMessage.Type = (UInt32)managedObject.ObjectType;
                         InformationPointStruct informationPoint = informationObjectMessage.Point;
@@ -463,15 +458,15 @@ namespace Fenrevel.RennoVex.Network.Client
                         }
                         break;
                     default:
-                        informationObjectMessage.MessageType = ProtocolMessageStruct.MessageTypeEnum.ch_InformationError;
-                        informationObjectMessage.Error.Error = InformationErrorStruct.InformationErrorResponseEnum.ch_NoInformation;
+                        informationObjectMessage.MessageType = InformationErrorStruct.MessageEnum;
+                        informationObjectMessage.Error.Error = InformationErrorStruct.InformationErrorResponseEnum.IER_INVALIDURI;
                         break;
                 }
             }
             else
             {
-                informationObjectMessage.MessageType = ProtocolMessageStruct.MessageTypeEnum.ch_InformationError;
-                informationObjectMessage.Error.Error = InformationErrorStruct.InformationErrorResponseEnum.ch_NoInformation;
+                informationObjectMessage.MessageType = InformationErrorStruct.MessageEnum;
+                informationObjectMessage.Error.Error = InformationErrorStruct.InformationErrorResponseEnum.IER_INVALIDURI;
             }
             informationMessage.Close();
             SendBack(informationMessage.Buffer, Router.UIPriority);

@@ -21,7 +21,7 @@ namespace Fenrevel.RennoVex.Network.Client {
     /// listings. A null list of special paths gives an empty set, and entries are lowercased so
     /// lookups ignore case.
     /// </summary>
-    public FileSystemRoute(Client client, Router router, IApplicationExit exiter, params string[] specialBlobPaths): base(ObjectTypes.FileSystemRoute, string.Empty, router, exiter, InternalFileSystemRoute) {
+    public FileSystemRoute(Client client, Router router, IApplicationExit exiter, params string[] specialBlobPaths): base(ObjectTypeId.FileSystem, string.Empty, router, exiter, InternalFileSystemRoute) {
       _client = client;
       _specialBlobPaths = specialBlobPaths?.Select(s => s.ToLowerInvariant()).ToHashSet() ?? new HashSet<string>();
 
@@ -49,41 +49,36 @@ namespace Fenrevel.RennoVex.Network.Client {
 
         switch (m1.MessageType) {
           // These message types are accepted without sending any reply.
-          case StaticTypes.Protocol.MaintenanceResponse:
-          case StaticTypes.Protocol.Deletion:
-          case StaticTypes.Protocol.WriteVersion:
-          case StaticTypes.Protocol.ReadVersion:
-          case StaticTypes.Protocol.FoldRename:
-          case StaticTypes.Protocol.VersionHistory: {
+          case MessageTypes.MaintenanceResponse: {
             break;
           }
 
-          case StaticTypes.Protocol.ObjectList: {
+          case MessageTypes.ObjectList: {
             // Only requests are answered with a listing. Any other ObjectList subtype gets an
             // invalid error echoed back.
-            if (m1.ObjectList.MessageType == StaticTypes.Protocol.ObjectListRequest) {
+            if (m1.ObjectList.MessageType == ObjectListRequestStruct.MessageEnum) {
               SendBack(ObjectList(m1, message), Router.UIPriority);
               break;
             }
             else {
-              var txbuffer = new TransmitBuffer<ProtocolMessage, RoutingInfo>(StaticTypes.Protocol.ObjectList, message, m1);
-              txbuffer.Message.ObjectList.MessageType = StaticTypes.Protocol.ObjectListError;
-              txbuffer.Message.ObjectList.Error.Error = ObjectListErrorStruct.ObjectListErrorResponseEnum.ObjectListInvalidError;
+              var txbuffer = new TransmitBuffer<ProtocolMessage, RoutingInfo>(MessageTypes.ObjectList, message, m1);
+              txbuffer.Message.ObjectList.MessageType = ObjectListErrorStruct.MessageEnum;
+              txbuffer.Message.ObjectList.Error.Error = ObjectListErrorStruct.ObjectListErrorResponseEnum.DER_NOTSUPPORTED;
               txbuffer.Close();
               SendBack(txbuffer.Buffer, Router.UIPriority);
               break;
             }
           }
 
-          case StaticTypes.Protocol.BlobRead: {
+          case MessageTypes.BlobRequest: {
             SendBack(ReadBlob(m1, message), Router.UIPriority);
             break;
           }
 
           // Maintenance is always acknowledged as OK, without doing any work.
-          case StaticTypes.Protocol.Maintenance: {
-            var txbuffer = new TransmitBuffer<ProtocolMessage, RoutingInfo>(StaticTypes.Protocol.MaintenanceResponse, message, m1);
-            txbuffer.Message.MaintenanceResponse.ResponseType = MaintenanceResponseStruct.MaintenanceResponseTypeEnum.MaintenanceOk;
+          case MessageTypes.MaintenanceRequest: {
+            var txbuffer = new TransmitBuffer<ProtocolMessage, RoutingInfo>(MessageTypes.MaintenanceResponse, message, m1);
+            txbuffer.Message.MaintenanceResponse.ResponseType = MaintenanceResponseStruct.MaintenanceResponseTypeEnum.MR_OK;
             txbuffer.Close();
             SendBack(txbuffer.Buffer, Router.UIPriority);
             break;
@@ -91,7 +86,7 @@ namespace Fenrevel.RennoVex.Network.Client {
 
           default: {
             // Unrecognised message types are handed to the router as routing errors.
-            RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.ProtocolMessageTypeRoute);
+            RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.RT_UNPROCESSED_MESSAGE_TYPE);
             break;
           }
         }
@@ -107,47 +102,47 @@ namespace Fenrevel.RennoVex.Network.Client {
     }
 
     public ProtocolBuffer ObjectList(ProtocolMessage m1, Protocols.Runtime.ProtocolBuffer request) {
-      var txbuf = new TransmitBuffer<ProtocolMessage, RoutingInfo>(StaticTypes.Protocol.ObjectList, request, m1);
+      var txbuf = new TransmitBuffer<ProtocolMessage, RoutingInfo>(MessageTypes.ObjectList, request, m1);
 
       if (IsFileSystemRoute(txbuf.Dest)) {
         try {
           // The entry table is sized once for subfolders and files together. count is then reset
           // and reused as the write index, so subfolders take indices 0..n-1 and files follow.
           var count = _files.Count + _subdirs.Count;
-          txbuf.Message.ObjectList.MessageType = StaticTypes.Protocol.ObjectListResponse;
+          txbuf.Message.ObjectList.MessageType = ObjectListResponseStruct.MessageEnum;
           var response = txbuf.Message.ObjectList.Response;
           response.ObjectListInfoCreate(count, txbuf.Buffer);
           count = 0;
 
           foreach (var v in _subdirs) {
-            response.ObjectListInfo(count).Type = ObjectTypes.FileSystemRoute;
+            response.ObjectListInfo(count).Type = (uint)ObjectTypeId.FileSystem;
             response.ObjectListInfo(count).UriPrefix = StripPath(v);
             response.ObjectListInfo(count).Name = v;
             count = count + 1;
           }
 
           foreach (var v in _files) {
-            response.ObjectListInfo(count).Type = ObjectTypes.Blob;
+            response.ObjectListInfo(count).Type = (uint)ObjectTypeId.File;
             response.ObjectListInfo(count).UriPrefix = StripPath(v);
             response.ObjectListInfo(count).Name = v;
             count = count + 1;
           }
         }
         catch {
-          txbuf.Message.ObjectList.MessageType   = StaticTypes.Protocol.ObjectListError;
-          txbuf.Message.ObjectList.Error.Error   = ObjectListErrorStruct.ObjectListErrorResponseEnum.ObjectListNotFoundError;
+          txbuf.Message.ObjectList.MessageType   = ObjectListErrorStruct.MessageEnum;
+          txbuf.Message.ObjectList.Error.Error   = ObjectListErrorStruct.ObjectListErrorResponseEnum.DER_INVALIDURI;
         }
       }
       else {
-        txbuf.Message.ObjectList.MessageType   = StaticTypes.Protocol.ObjectListError;
-        txbuf.Message.ObjectList.Error.Error   = ObjectListErrorStruct.ObjectListErrorResponseEnum.ObjectListNotFoundError;
+        txbuf.Message.ObjectList.MessageType   = ObjectListErrorStruct.MessageEnum;
+        txbuf.Message.ObjectList.Error.Error   = ObjectListErrorStruct.ObjectListErrorResponseEnum.DER_INVALIDURI;
       }
       txbuf.Close();
       return txbuf.Buffer;
     }
 
     public ProtocolBuffer ReadBlob(ProtocolMessage m1, Protocols.Runtime.ProtocolBuffer request) {
-      var txbuf = new TransmitBuffer<ProtocolMessage, RoutingInfo>(StaticTypes.Protocol.BlobResponse, request, m1);
+      var txbuf = new TransmitBuffer<ProtocolMessage, RoutingInfo>(MessageTypes.BlobResponse, request, m1);
 
       Logger.Log("$$$$$" + IsSpecialBlob(UriToRelativePath(txbuf.Dest)));
       // Special paths are matched on the relative path, including its leading slash, for example
@@ -156,14 +151,14 @@ namespace Fenrevel.RennoVex.Network.Client {
         var relativePath = UriToRelativePath(txbuf.Dest).ToLower(CultureInfo.InvariantCulture);
         // The client supplies the content. A false return is reported as not found.
         if (_client.CallOnClientSpecialBlobRead(relativePath, out var remoteBlob)) {
-          txbuf.Message.BlobResponse.ResponseCode = BlobResponseStruct.BlobResponseEnum.BlobOk;
+          txbuf.Message.BlobResponse.ResponseCode = BlobResponseStruct.BlobResponseEnum.BR_OK;
           txbuf.Message.BlobResponse.DataCreate(remoteBlob.Length);
           for (var i = 0; i < remoteBlob.Length; i++) {
             txbuf.Message.BlobResponse.Data(i, remoteBlob[i]);
           }
         }
         else {
-          txbuf.Message.BlobResponse.ResponseCode = BlobResponseStruct.BlobResponseEnum.BlobNotFound;
+          txbuf.Message.BlobResponse.ResponseCode = BlobResponseStruct.BlobResponseEnum.BR_ERROR;
         }
       }
       else {
@@ -187,7 +182,7 @@ namespace Fenrevel.RennoVex.Network.Client {
         }
 
         if (file != null) {
-          txbuf.Message.BlobResponse.ResponseCode = BlobResponseStruct.BlobResponseEnum.BlobOk;
+          txbuf.Message.BlobResponse.ResponseCode = BlobResponseStruct.BlobResponseEnum.BR_OK;
           // The buffer is sized from the length read here, while the copy loop runs over the bytes
           // actually read.
           var dlength = file.Length;
@@ -199,7 +194,7 @@ namespace Fenrevel.RennoVex.Network.Client {
           }
         }
         else {
-          txbuf.Message.BlobResponse.ResponseCode = BlobResponseStruct.BlobResponseEnum.BlobNotFound;
+          txbuf.Message.BlobResponse.ResponseCode = BlobResponseStruct.BlobResponseEnum.BR_ERROR;
         }
       }
       txbuf.Close();
@@ -263,7 +258,7 @@ namespace Fenrevel.RennoVex.Network.Client {
 
     private static string FileSystemRootPath() {
       // The root is the server data path followed by "\Global", with a backslash separator.
-      return $"{ProductTypes.Get(ProductTypeId.Server).DataPath}\\Global";
+      return $"{ProductTypes.Get(ProductTypeId.RennoVexServer).DataPath}\\Global";
     }
 
     private static bool IsUnderFileSystemRoot(string fullPath) {

@@ -27,7 +27,7 @@ internal sealed class LocalClientRoute : Route, IDisposable
     public BooleanWithTime CannotConnectToPort { get; } = new();
 
     public LocalClientRoute(Client client, DeviceConfiguration config, Router router, IApplicationExit exiter, string uri, bool demoMode)
-        : base(ObjectTypes.Server, string.Empty, router, exiter, uri)
+        : base(ObjectTypeId.RennoVexServer, string.Empty, router, exiter, uri)
     {
         _client = client;
         _demoMode = demoMode;
@@ -116,24 +116,21 @@ internal sealed class LocalClientRoute : Route, IDisposable
             {
                 #region Routing Responses
 
-                case Message.RoutingErrorResponseMessage:
-                    break;
-
-                case Message.VersionRequestMessage:
+                case MessageTypes.VersionRequest:
                     message = RetrieveVersionInformation(protocolMessage, message);
                     SendToClientOrBack(message, routingInfo, _client.CallOnVersionResponse);
                     break;
 
-                case Message.SetServerConfigurationRequestMessage:
+                case MessageTypes.ServerConfigurationRequest:
                     message = RetrieveConfigurationInformation(protocolMessage, message);
                     SendToClientOrBack(message, routingInfo, _client.CallOnConfigurationResponse);
                     break;
 
-                case Message.ServerSetConfigurationResponseMessage:
+                case MessageTypes.ServerConfigurationResponse:
                     _client.CallOnConfigurationResponse(protocolMessage.Tid, protocolMessage, routingInfo);
                     break;
 
-                case Message.ServerConfigurationResponseMessage:
+                case MessageTypes.ServerConfiguration:
                     message = FormatConfigurationInformation(protocolMessage, message, routingInfo);
                     SendToClientOrBack(message, routingInfo, _client.CallOnConfigurationResponse);
 
@@ -144,8 +141,8 @@ internal sealed class LocalClientRoute : Route, IDisposable
 
                     break;
 
-                case Message.AudioServerConfigurationResponseMessage:
-                case Message.AudioSetServerConfigurationResponseMessage:
+                case MessageTypes.AudioServerConfiguration:
+                case MessageTypes.AudioServerConfigurationResponse:
                     _client.CallOnAudioConfigurationResponse(protocolMessage.Tid, protocolMessage, routingInfo);
                     break;
 
@@ -153,11 +150,11 @@ internal sealed class LocalClientRoute : Route, IDisposable
 
                 #region Commands
 
-                case Message.CommandMessage:
-                    if (protocolMessage.Command.MessageType == Message.AdminCommandMessage && protocolMessage.Command.Admin.Command == AdminStruct.AdminCommandEnum.Undefined)
+                case MessageTypes.Command:
+                    if (protocolMessage.Command.MessageType == AdminStruct.MessageEnum && protocolMessage.Command.Admin.Command == AdminStruct.AdminCommandEnum.AC_ACCEPT_INVALID_NODES)
                     {
-                        TransmitBuffer<ProtocolMessage, RoutingInfo> reply = new(Message.CommandReplyMessage, message, protocolMessage); //we can accept any UI broadcast for testing purposes
-                        reply.Message.CommandResponse.ResponseType = CommandResponseStruct.ResponseTypeEnum.Ack;
+                        TransmitBuffer<ProtocolMessage, RoutingInfo> reply = new(MessageTypes.CommandResponse, message, protocolMessage); //we can accept any UI broadcast for testing purposes
+                        reply.Message.CommandResponse.ResponseType = CommandResponseStruct.ResponseTypeEnum.RT_OK;
 
                         reply.Close();
 
@@ -165,11 +162,11 @@ internal sealed class LocalClientRoute : Route, IDisposable
                     }
                     else
                     {
-                        RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.UnsupportedType);
+                        RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.RT_UNPROCESSED_MESSAGE_TYPE);
                     }
                     break;
 
-                case Message.CommandReplyMessage:
+                case MessageTypes.CommandResponse:
                     _client.CallOnCommandResponse(protocolMessage.Tid, protocolMessage, routingInfo); //no need to put back on queue, this was from us...
                     break;
 
@@ -177,7 +174,7 @@ internal sealed class LocalClientRoute : Route, IDisposable
 
                 #region Version
 
-                case Message.VersionResponseMessage:
+                case MessageTypes.VersionResponse:
                     _client.CallOnVersionResponse(protocolMessage.Tid, protocolMessage, routingInfo);
                     break;
 
@@ -185,7 +182,7 @@ internal sealed class LocalClientRoute : Route, IDisposable
 
                 #region Signal responses
 
-                case Message.RoutingStateMessage:
+                case MessageTypes.RoutingState:
                     _client.CallOnRoutingState(protocolMessage.Tid, protocolMessage, routingInfo);
                     break;
 
@@ -193,7 +190,7 @@ internal sealed class LocalClientRoute : Route, IDisposable
 
                 #region Blob Response
 
-                case Message.BlobResponseMessage:
+                case MessageTypes.BlobResponse:
                     _client.CallOnBlobResponse(protocolMessage.Tid, protocolMessage, routingInfo);
                     break;
 
@@ -201,7 +198,7 @@ internal sealed class LocalClientRoute : Route, IDisposable
 
                 #region Maintenance
 
-                case Message.MaintenanceResponseMessage:
+                case MessageTypes.MaintenanceResponse:
                     _client.CallOnMaintenanceResponse(protocolMessage.Tid, protocolMessage, routingInfo);
                     break;
 
@@ -209,27 +206,27 @@ internal sealed class LocalClientRoute : Route, IDisposable
 
                 #region Signals
 
-                case Message.SignalMessage:
+                case MessageTypes.Signal:
                     _client.OnSignal(protocolMessage, routingInfo);
                     break;
 
-                case Message.SignalResponseMessage:
+                case MessageTypes.SignalResponse:
                     _client.OnSignalResponse(protocolMessage.Tid, protocolMessage, routingInfo);
                     break;
 
-                case Message.SignalSetNormalMessage:
+                case MessageTypes.SignalSetNormal:
                     _client.OnSignalSetNormal(protocolMessage, routingInfo);
                     break;
 
-                case Message.SignalClearMessage:
+                case MessageTypes.SignalClear:
                     _client.OnSignalClear(protocolMessage, routingInfo);
                     break;
 
-                case Message.InformationResponseMessage:
+                case MessageTypes.Information:
                     _client.CallOnInformation(protocolMessage.Tid, protocolMessage, routingInfo);
                     break;
 
-                case Message.MultipleInformationResponseMessage:
+                case MessageTypes.MultipleInformation:
                     _client.CallOnMultipleInformation(protocolMessage.Tid, protocolMessage, routingInfo);
                     break;
 
@@ -237,17 +234,17 @@ internal sealed class LocalClientRoute : Route, IDisposable
 
                 #region Client Request Info
 
-                case Message.InformationRequestMessage:
+                case MessageTypes.RequestInformation:
                     {
                         _client.CallOnClientInformationRequest(out string name, out string revision, out string uri, out string ip, out uint[] counts);
 
-                        TransmitBuffer<ProtocolMessage, RoutingInfo> response = new(Message.InformationResponseMessage, message, protocolMessage);
-                        response.Message.Information.MessageType = Message.ClientInformationMessage;
+                        TransmitBuffer<ProtocolMessage, RoutingInfo> response = new(MessageTypes.Information, message, protocolMessage);
+                        response.Message.Information.MessageType = ClientInformationStruct.MessageEnum;
 
 
                         ClientInformationStruct clientInformation = response.Message.Information.ClientInformation;
                         clientInformation.Name = name;
-                        clientInformation.Type = (uint)ObjectTypes.Server;
+                        clientInformation.Type = (uint)ObjectTypeId.RennoVexServer;
                         clientInformation.DatabaseRevision = revision;
                         clientInformation.DatabaseServerClientUri = uri;
                         clientInformation.DatabaseServerClientIP = ip;
@@ -266,7 +263,7 @@ internal sealed class LocalClientRoute : Route, IDisposable
 
                 #region ObjectList
 
-                case Message.ObjectListMessage:
+                case MessageTypes.ObjectList:
                     if (protocolMessage.ObjectList.MessageType == 5)
                     {
                         RouterInstance.GetRouteObjectList(message, protocolMessage);
@@ -283,18 +280,18 @@ internal sealed class LocalClientRoute : Route, IDisposable
 
                 #region MaintenanceRequest
 
-                case Message.MaintenanceRequestMessage:
+                case MessageTypes.MaintenanceRequest:
                     {
-                        MaintenanceResponseStruct.MaintenanceResponseTypeEnum upType = MaintenanceResponseStruct.MaintenanceResponseTypeEnum.Error;
+                        MaintenanceResponseStruct.MaintenanceResponseTypeEnum upType = MaintenanceResponseStruct.MaintenanceResponseTypeEnum.MR_FAILED;
 
-                        if (protocolMessage.MaintenanceRequest.RequestType == MaintenanceRequestStruct.MaintenanceRequestTypeEnum.RemovePassiveRoute)
+                        if (protocolMessage.MaintenanceRequest.RequestType == MaintenanceRequestStruct.MaintenanceRequestTypeEnum.MT_REMOVE_PASSIVE)
                         {
                             RouterInstance.AddRouteToDelete(protocolMessage.MaintenanceRequest.UriPrefix);
                             _config.RemovePassiveRoute(protocolMessage.MaintenanceRequest.UriPrefix);
-                            upType = MaintenanceResponseStruct.MaintenanceResponseTypeEnum.Success;
+                            upType = MaintenanceResponseStruct.MaintenanceResponseTypeEnum.MR_OK;
                         }
 
-                        TransmitBuffer<ProtocolMessage, RoutingInfo> response = new(Message.MaintenanceResponseMessage, message, protocolMessage);
+                        TransmitBuffer<ProtocolMessage, RoutingInfo> response = new(MessageTypes.MaintenanceResponse, message, protocolMessage);
                         response.Message.MaintenanceResponse.ResponseType = upType;
 
                         response.Close();
@@ -305,22 +302,22 @@ internal sealed class LocalClientRoute : Route, IDisposable
 
                 #endregion MaintenanceRequest
 
-                case Message.DatabaseImportCommand:
+                case MessageTypes.DatabaseImportCommand:
                     _client.CallOnDatabaseImportCommand(protocolMessage.Tid, protocolMessage, routingInfo);
                     break;
 
-                case Message.RemoteDataResponse:
+                case MessageTypes.AsyncRemoteData:
                     _client.CallOnAsyncRemoteData(protocolMessage.Tid, protocolMessage, routingInfo);
                     break;
 
                 default:
-                    RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.UnsupportedType);
+                    RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.RT_UNPROCESSED_MESSAGE_TYPE);
                     break;
             }
         }
         else
         {
-            RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.ProtocolError);
+            RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.RT_INVALID_PROTOCOL);
         }
     }
 
@@ -345,9 +342,9 @@ internal sealed class LocalClientRoute : Route, IDisposable
     public uint SendCommand(string destination, SimpleCommandStruct.SimpleCommandEnum command)
     {
         uint tid = _tidManager.Add(destination);
-        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(Message.CommandMessage, tid);
+        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(MessageTypes.Command, tid);
 
-        request.Message.Command.MessageType = Message.SimpleCommandMessage;
+        request.Message.Command.MessageType = SimpleCommandStruct.MessageEnum;
         request.Message.Command.SimpleCommand.Command = command;
         request.Dest = destination;
 
@@ -361,9 +358,9 @@ internal sealed class LocalClientRoute : Route, IDisposable
     public uint SendCommand(string destination, BACnetCommandStruct.BACnetCommandEnum command)
     {
         uint tid = _tidManager.Add(destination);
-        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(Message.CommandMessage, tid);
+        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(MessageTypes.Command, tid);
 
-        request.Message.Command.MessageType = Message.BACnetCommandMessage;
+        request.Message.Command.MessageType = BACnetCommandStruct.MessageEnum;
         request.Message.Command.BACnetCommand.Command = command;
         request.Dest = destination;
 
@@ -378,18 +375,18 @@ internal sealed class LocalClientRoute : Route, IDisposable
     {
         switch (command)
         {
-            case PointCommandStruct.PointCommandEnum.Disable:
+            case PointCommandStruct.PointCommandEnum.PC_DISABLE:
                 return SendCommand(destination, offnormal, true, true);
-            case PointCommandStruct.PointCommandEnum.DisableInputs:
+            case PointCommandStruct.PointCommandEnum.PC_ZONE_DISABLE_INPUTS:
                 return SendCommand(destination, offnormal, true, false);
-            case PointCommandStruct.PointCommandEnum.DisableOutputs:
+            case PointCommandStruct.PointCommandEnum.PC_ZONE_DISABLE_OUTPUTS:
                 return SendCommand(destination, offnormal, false, true);
         }
 
         uint tid = _tidManager.Add(destination);
-        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(Message.CommandMessage, tid);
+        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(MessageTypes.Command, tid);
 
-        request.Message.Command.MessageType = Message.PointCommandMessage;
+        request.Message.Command.MessageType = PointCommandStruct.MessageEnum;
         request.Message.Command.PointCommand.Command = command;
         request.Message.Command.PointCommand.OffNormal = offnormal ? (byte)1 : (byte)0;
 
@@ -407,9 +404,9 @@ internal sealed class LocalClientRoute : Route, IDisposable
     public uint SendManualCommand(string destination, PointCommandStruct.PointCommandEnum command, bool offnormal, List<int> zones)
     {
         uint tid = _tidManager.Add(destination);
-        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(Message.CommandMessage, tid);
+        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(MessageTypes.Command, tid);
 
-        request.Message.Command.MessageType = Message.PointCommandMessage;
+        request.Message.Command.MessageType = PointCommandStruct.MessageEnum;
         request.Message.Command.PointCommand.Command = command;
         request.Message.Command.PointCommand.OffNormal = offnormal ? (byte)1 : (byte)0;
 
@@ -432,10 +429,10 @@ internal sealed class LocalClientRoute : Route, IDisposable
     public uint SendSmokeControlEnable(string destination, bool enable)
     {
         uint tid = _tidManager.Add(destination);
-        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(Message.CommandMessage, tid);
+        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(MessageTypes.Command, tid);
 
-        request.Message.Command.MessageType = Message.SmokeControlEnableMessage;
-        request.Message.Command.SmokeControlEnableCommand.Command = enable ? SmokeControlEnableCommandStruct.SimpleCommandEnum.Enable : SmokeControlEnableCommandStruct.SimpleCommandEnum.Disable;
+        request.Message.Command.MessageType = SmokeControlEnableCommandStruct.MessageEnum;
+        request.Message.Command.SmokeControlEnableCommand.Command = enable ? SmokeControlEnableCommandStruct.SimpleCommandEnum.SC_ENABLE : SmokeControlEnableCommandStruct.SimpleCommandEnum.SC_DISABLE;
 
         request.Dest = destination;
 
@@ -449,9 +446,9 @@ internal sealed class LocalClientRoute : Route, IDisposable
     public uint SendCommand(string destination, bool disable, bool inputs, bool outputs)
     {
         uint tid = _tidManager.Add(destination);
-        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(Message.CommandMessage, tid);
+        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(MessageTypes.Command, tid);
 
-        request.Message.Command.MessageType = Message.ZoneDisableMessage;
+        request.Message.Command.MessageType = ZoneDisableCommandStruct.MessageEnum;
         request.Message.Command.ZoneDisableCommand.Disable = disable ? (byte)1 : (byte)0;
         request.Message.Command.ZoneDisableCommand.Inputs = inputs ? (byte)1 : (byte)0;
         request.Message.Command.ZoneDisableCommand.Outputs = outputs ? (byte)1 : (byte)0;
@@ -469,9 +466,9 @@ internal sealed class LocalClientRoute : Route, IDisposable
     public uint RemoteEnable(string destination, bool enable, bool unlimited)
     {
         uint tid = _tidManager.Add(destination);
-        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(Message.CommandMessage, tid);
+        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(MessageTypes.Command, tid);
 
-        request.Message.Command.MessageType = Message.RemoteModeMessage;
+        request.Message.Command.MessageType = RemoteModeCommandStruct.MessageEnum;
         request.Message.Command.RemoteModeCommand.Enable = enable ? (byte)1 : (byte)0;
         request.Message.Command.RemoteModeCommand.Unlimited = unlimited ? (byte)1 : (byte)0;
 
@@ -487,9 +484,9 @@ internal sealed class LocalClientRoute : Route, IDisposable
     public uint RemoteKeypress(string destination, RemoteKeypressCommandStruct.KeyPressEnum key)
     {
         uint tid = _tidManager.Add(destination);
-        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(Message.CommandMessage, tid);
+        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(MessageTypes.Command, tid);
 
-        request.Message.Command.MessageType = Message.RemoteKeypressMessage;
+        request.Message.Command.MessageType = RemoteKeypressCommandStruct.MessageEnum;
         request.Message.Command.RemoteKeypressCommand.Key = key;
 
         request.Dest = destination;
@@ -504,9 +501,9 @@ internal sealed class LocalClientRoute : Route, IDisposable
     public uint SendAck(string destination, SignalTypeId signalType, DateTime time, string signalId)
     {
         uint tid = _tidManager.Add(destination);
-        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(Message.CommandMessage, tid);
+        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(MessageTypes.Command, tid);
 
-        request.Message.Command.MessageType = Message.AcknowledgeCommandMessage;
+        request.Message.Command.MessageType = AckCommandStruct.MessageEnum;
 
         AckCommandStruct ack = request.Message.Command.AckCommand;
         ack.SignalType = (uint)signalType;
@@ -525,7 +522,7 @@ internal sealed class LocalClientRoute : Route, IDisposable
     public uint RequestVersion(string destination)
     {
         uint tid = _tidManager.Add(destination);
-        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(Message.VersionRequestMessage, tid);
+        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(MessageTypes.VersionRequest, tid);
         request.Dest = destination;
         request.Close();
 
@@ -537,8 +534,8 @@ internal sealed class LocalClientRoute : Route, IDisposable
     public uint RequestServerConfiguration(string destination)
     {
         uint tid = _tidManager.Add(destination);
-        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(Message.SetServerConfigurationRequestMessage, tid);
-        request.Message.ServerConfigurationRequest.Mode = ServerConfigurationRequestStruct.ModeEnum.Get;
+        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(MessageTypes.ServerConfigurationRequest, tid);
+        request.Message.ServerConfigurationRequest.Mode = ServerConfigurationRequestStruct.ModeEnum.M_ALL;
         request.Dest = destination;
         request.Close();
 
@@ -550,8 +547,8 @@ internal sealed class LocalClientRoute : Route, IDisposable
     public uint AudioRequestServerConfiguration(string destination)
     {
         uint tid = _tidManager.Add(destination);
-        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(Message.AudioServerConfigurationRequestMessage, tid);
-        request.Message.AudioServerConfigurationRequest.Mode = AudioServerConfigurationRequestStruct.ModeEnum.LocalExternal;
+        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(MessageTypes.AudioServerConfigurationRequest, tid);
+        request.Message.AudioServerConfigurationRequest.Mode = AudioServerConfigurationRequestStruct.ModeEnum.M_ALL;
         request.Dest = destination;
         request.Close();
 
@@ -604,7 +601,7 @@ internal sealed class LocalClientRoute : Route, IDisposable
     public uint SendBlobRequest(string destination)
     {
         uint tid = _tidManager.Add(destination);
-        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(Message.BlobRequestMessage, tid);
+        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(MessageTypes.BlobRequest, tid);
         request.Dest = destination;
         request.Close();
         RouteTo(request.Buffer, Router.UIPriority);
@@ -615,10 +612,10 @@ internal sealed class LocalClientRoute : Route, IDisposable
     public uint Accept(string destination)
     {
         uint tid = _tidManager.Add(destination);
-        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(Message.CommandMessage, tid);
+        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(MessageTypes.Command, tid);
 
-        request.Message.Command.MessageType = Message.AdminCommandMessage;
-        request.Message.Command.Admin.Command = AdminStruct.AdminCommandEnum.Undefined;
+        request.Message.Command.MessageType = AdminStruct.MessageEnum;
+        request.Message.Command.Admin.Command = AdminStruct.AdminCommandEnum.AC_ACCEPT_INVALID_NODES;
 
         request.Dest = destination;
 
@@ -632,7 +629,7 @@ internal sealed class LocalClientRoute : Route, IDisposable
     public uint RequestInformation(string destination, RequestInformationStruct.RequestTypeEnum request)
     {
         uint tid = _tidManager.Add(destination);
-        TransmitBuffer<ProtocolMessage, RoutingInfo> requestMessage = new(Message.InformationRequestMessage, tid);
+        TransmitBuffer<ProtocolMessage, RoutingInfo> requestMessage = new(MessageTypes.RequestInformation, tid);
 
         requestMessage.Message.RequestInformation.RequestType = request;
 
@@ -648,7 +645,7 @@ internal sealed class LocalClientRoute : Route, IDisposable
     public uint RequestObjectList(string destination)
     {
         uint tid = _tidManager.Add(destination);
-        TransmitBuffer<ProtocolMessage, RoutingInfo> requestMessage = new(Message.ObjectListMessage, tid);
+        TransmitBuffer<ProtocolMessage, RoutingInfo> requestMessage = new(MessageTypes.ObjectList, tid);
 
         requestMessage.Message.ObjectList.MessageType = 5;
 
@@ -664,7 +661,7 @@ internal sealed class LocalClientRoute : Route, IDisposable
     public uint SendDatabaseImportCommand(string destination)
     {
         uint tid = _tidManager.Add(destination);
-        TransmitBuffer<ProtocolMessage, RoutingInfo> message = new(Message.DatabaseImportCommand, tid);
+        TransmitBuffer<ProtocolMessage, RoutingInfo> message = new(MessageTypes.DatabaseImportCommand, tid);
 
         message.Message.DatabaseImportCommand.Source = Uri;
 
@@ -679,8 +676,8 @@ internal sealed class LocalClientRoute : Route, IDisposable
     public uint SendRemovePassiveRouteCommand(string destination, string toRemove)
     {
         uint tid = _tidManager.Add(destination);
-        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(Message.MaintenanceRequestMessage, tid);
-        request.Message.MaintenanceRequest.RequestType = MaintenanceRequestStruct.MaintenanceRequestTypeEnum.RemovePassiveRoute;
+        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(MessageTypes.MaintenanceRequest, tid);
+        request.Message.MaintenanceRequest.RequestType = MaintenanceRequestStruct.MaintenanceRequestTypeEnum.MT_REMOVE_PASSIVE;
         request.Message.MaintenanceRequest.UriPrefix = toRemove;
 
         request.Dest = destination;
@@ -711,10 +708,10 @@ internal sealed class LocalClientRoute : Route, IDisposable
 
     public void Clear(string uri, SignalTypeId signalType, string signalId)
     {
-        TransmitBuffer<ProtocolMessage, RoutingInfo> message = new(Message.SignalClearMessage, 0);
+        TransmitBuffer<ProtocolMessage, RoutingInfo> message = new(MessageTypes.SignalClear, 0);
 
         SignalClearStruct clear = message.Message.SignalClear;
-        clear.Scope = SignalClearStruct.SignalClearScopeEnum.TheSignal;
+        clear.Scope = SignalClearStruct.SignalClearScopeEnum.SCS_NORMAL;
         clear.SignalId = signalId;
         clear.SignalType = (uint)signalType;
 
@@ -743,9 +740,9 @@ internal sealed class LocalClientRoute : Route, IDisposable
 
     private ProtocolBuffer RetrieveVersionInformation(ProtocolMessage incoming, ProtocolBuffer data)
     {
-        VersionInfo.Get(out int major, out int minor, out _, out int build);
+        Util.VersionInfo.Get(out int major, out int minor, out _, out int build);
 
-        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(Message.VersionResponseMessage, data, incoming);
+        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(MessageTypes.VersionResponse, data, incoming);
         ProtocolMessage protocolMessage = request.Message;
         protocolMessage.VersionResponse.Major = (uint)major;
         protocolMessage.VersionResponse.Minor = (uint)minor;
@@ -765,7 +762,7 @@ internal sealed class LocalClientRoute : Route, IDisposable
             _config.Write();
             RouterInstance.Port = (int)incoming.ServerConfiguration.Addressing.Port;
             //we need to prepare and send an ACK to the UI because we have made changes
-            TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(Message.ServerSetConfigurationResponseMessage, data, incoming);
+            TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(MessageTypes.ServerConfigurationResponse, data, incoming);
             request.Close();
             return request.Buffer;
         }
@@ -779,7 +776,7 @@ internal sealed class LocalClientRoute : Route, IDisposable
 
     private ProtocolBuffer RetrieveConfigurationInformation(ProtocolMessage incoming, ProtocolBuffer data)
     {
-        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(Message.ServerConfigurationResponseMessage, data, incoming);
+        TransmitBuffer<ProtocolMessage, RoutingInfo> request = new(MessageTypes.ServerConfiguration, data, incoming);
         ProtocolMessage protocolMessage = request.Message;
         _config.GetConfiguration(protocolMessage.ServerConfiguration);
 
@@ -808,7 +805,7 @@ internal sealed class LocalClientRoute : Route, IDisposable
     private void SendPortInUseSignal(bool cannotConnect, bool currentSignal, RoutingInfo routingInfo = null)
     {
         lock (_sync)
-            SendSignal(string.Empty, ObjectTypes.Server, RouterInstance.Name, (SignalTypeId)SignalSubType.PortCannotConnect, string.Empty, Localization.Resources.Cannot_listen_for_clients_on_port_32002_Please_fix_problem_and_reboot, cannotConnect, CannotConnectToPort.Time, routingInfo);
+            SendSignal(string.Empty, ObjectTypeId.RennoVexServer, RouterInstance.Name, SignalTypeId.ClientPortInUse, string.Empty, Localization.Resources.Cannot_listen_for_clients_on_port_32002_Please_fix_problem_and_reboot, cannotConnect, CannotConnectToPort.Time, routingInfo);
     }
 
     private void ApplyCallback(Dictionary<string, Route> backup, List<RoutingConfiguration> routingConfiguration)
@@ -818,7 +815,7 @@ internal sealed class LocalClientRoute : Route, IDisposable
         {
             foreach (RoutingConfiguration configuration in routingConfiguration)
             {
-                if (configuration.Type.Get().IsServer() || configuration.Type == ObjectTypes.Server)
+                if (ObjectTypes.Get(configuration.Type).IsServer() || configuration.Type == ObjectTypeId.RennoVexServer)
                 {
                     if (configuration.EndPoint.Address == IPAddress.Any)
                     {
@@ -842,7 +839,7 @@ internal sealed class LocalClientRoute : Route, IDisposable
                             }
                             else
                             {
-                                ActiveRoute newRoute = new(configuration.Type, configuration.Type == ObjectTypes.Server, configuration.EndPoint, Exiter, string.Empty, RouterInstance, configuration.UriPrefix);
+                                ActiveRoute newRoute = new(configuration.Type, configuration.Type == ObjectTypeId.RennoVexServer, configuration.EndPoint, Exiter, string.Empty, RouterInstance, configuration.UriPrefix);
                                 RouterInstance.Add(newRoute);
                             }
                         }

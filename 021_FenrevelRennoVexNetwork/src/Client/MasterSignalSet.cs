@@ -62,7 +62,7 @@ namespace Fenrevel.RennoVex.Network.Client
                         {
                             // These cases arrive already counted as acknowledged locally, so the
                             // user is not asked to ack them again.
-                            if (newSignal.SignalTypeId == SignalTypeId.CosmicFilter
+                            if (newSignal.SignalTypeId == SignalTypeId.Info
                                 || (newSignal.PanelAck && _ackFollowsPanel))
                             {
                                 newSignal.LocalAck = true;
@@ -134,7 +134,7 @@ namespace Fenrevel.RennoVex.Network.Client
                                 // Any other change of state or ack replaces the stored entry, or
                                 // removes it when the signal went normal; the event carries the
                                 // new signal.
-                                if (newSignal.ObjectTypeId == ObjectTypeId.None)
+                                if (newSignal.ObjectTypeId == ObjectTypeId.Unknown)
                                 {
                                     // some alarm priority signals (ex Device Trouble) that should have
                                     // types are not getting them set in FDPanelSignalSet.Add, so
@@ -157,7 +157,7 @@ namespace Fenrevel.RennoVex.Network.Client
 
                 // Runs on every path, stored or not: a device trouble marks every other signal of
                 // that URI and its children as unreliable.
-                if (newSignal.OffNormal && newSignal.SignalTypeId == SignalTypeId.DeviceTrouble)
+                if (newSignal.OffNormal && newSignal.SignalTypeId == SignalTypeId.DeviceNotOperational)
                 {
                     // DeviceTrouble we want to stay forever till acked
                     SetUnreliable(newSignal.Uri);
@@ -268,7 +268,7 @@ namespace Fenrevel.RennoVex.Network.Client
                 {
                     // Otherwise the trouble signal that caused this call would mark itself
                     // unreliable.
-                    if (pair.Value.SignalTypeId == SignalTypeId.DeviceTrouble && pair.Value.Uri == uri)
+                    if (pair.Value.SignalTypeId == SignalTypeId.DeviceNotOperational && pair.Value.Uri == uri)
                     {
                         // don't make the device trouble signal of this uri itself unreliable
                         continue;
@@ -465,10 +465,10 @@ namespace Fenrevel.RennoVex.Network.Client
         {
             switch (SignalTypes.Get(signal.SignalTypeId).CategoryId)
             {
-                case SignalCategoryId.RestorePriority:
-                case SignalCategoryId.Clear:
-                case SignalCategoryId.Test:
-                case SignalCategoryId.Disable:
+                case SignalCategoryId.HistoryOnly:
+                case SignalCategoryId.Normal:
+                case SignalCategoryId.Info:
+                case SignalCategoryId.Silence:
                     return false;
                 default:
                     return true;
@@ -480,7 +480,7 @@ namespace Fenrevel.RennoVex.Network.Client
             bool deleteOnAck = false;
             switch (signal.SignalTypeId)
             {
-                case SignalTypeId.BMSAuxiliarySignal:
+                case SignalTypeId.BacnetAlert:
                     deleteOnAck = true;
                     break;
 
@@ -498,7 +498,7 @@ namespace Fenrevel.RennoVex.Network.Client
         private static bool UpdateNonStateFields(Signal dest, Signal source, bool perserveSignalName = false)
         {
             bool changed = false;
-            if (source.ObjectTypeId != ObjectTypeId.None && dest.ObjectTypeId != source.ObjectTypeId)
+            if (source.ObjectTypeId != ObjectTypeId.Unknown && dest.ObjectTypeId != source.ObjectTypeId)
             {
                 dest.ObjectTypeId = source.ObjectTypeId;
                 changed = true;

@@ -17,7 +17,7 @@ namespace Fenrevel.RennoVex.Network.Client
     /// </summary>
     public sealed class MultipleInformation
     {
-        public MultipleInformationResponseType Code { get; set; }
+        public FenrevelProtocol.MultipleInformationResponseStruct.ObjectListErrorResponseEnum Code { get; set; }
         public List<MultipleInformationItem> Data { get; set; }
     }
 }

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using static Fenrevel.RennoVex.Network.FenrevelProtocol.FDNetCommon;
 
 namespace Fenrevel.RennoVex.Network.Client
 {
@@ -146,7 +145,7 @@ namespace Fenrevel.RennoVex.Network.Client
                     return;
                 case (ushort)InformationType.Error:
                     data.MessageType = InformationType.Error;
-                    data.Error = info.Error.Error;
+                    data.Error = (InformationError)info.Error.Error;
                     return;
                 case (ushort)InformationType.Panel:
                     data.MessageType = InformationType.Panel;
