@@ -14,7 +14,7 @@ namespace Fenrevel.RennoVex.Files
 
         public static string FenrevelBacnetServerDataName { get; } = "FenrevelBACnetServer";
 
-        public DataDirectory() : this(ProductTypes.Get(Fenrevel.RennoVex.StaticTypes.ProductTypeId.RennoVex).DataPath) { }
+        public DataDirectory() : this(ProductTypes.Get(Fenrevel.RennoVex.StaticTypes.ProductTypeId.Unknown).DataPath) { }
         public DataDirectory(string directory) : base(directory)
         {
             _bacnet = new Lazy<ILinkDataDirectory>(() => new LinkDataDirectory(FileSystemPath.Create(FullPath, "Bacnet")));
