@@ -172,7 +172,7 @@ namespace Fenrevel.AutoUpdate
             using var client = new Client();
             var result = await client.AutoUpdateGetMetadataAsync(PackageName!).ConfigureAwait(false);
             rval.Result = result.Result;
-            if (result.Result == CommunicationResult.OK && result.Version > AppVersion)
+            if (result.Result == CommunicationResult.Success && result.Version > AppVersion)
             {
                 if (includeSkipped || (result.Version != GetSkipVersion()))
                 {
@@ -258,7 +258,7 @@ namespace Fenrevel.AutoUpdate
                         });
                     }).ConfigureAwait(false);
 
-                if (result is { Result: CommunicationResult.OK })
+                if (result is { Result: CommunicationResult.Success })
                 {
                     var zipFileName = Path.Combine(UpdatePath, $"{packageInfo.PackageName}.zip");
                     var folderName = Path.Combine(UpdatePath, packageInfo.PackageName!);

@@ -67,7 +67,7 @@ public sealed class LicenseServer : ILicenseServer
 
     public bool InstallOfflineLicense()
     {
-        if (Registration.ApplyOfflineLicense(LicensedProduct, out var offlineLicense))
+        if (ApplyOfflineLicense(LicensedProduct, out var offlineLicense))
         {
             License = offlineLicense;
             return true;
@@ -75,6 +75,13 @@ public sealed class LicenseServer : ILicenseServer
 
         return false;
     }
+
+    /// <summary>
+    /// Registration.ApplyOfflineLicense (file dialog and prompts), handed in by the WPF assembly that holds it.
+    /// </summary>
+    internal static OfflineLicenseApplier ApplyOfflineLicense { get; set; } = null!;
+
+    internal delegate bool OfflineLicenseApplier(LicensedProducts product, out SoftwareLicense? offlineLicense);
 
     public SoftwareLicense? RequestLicense()
     {
