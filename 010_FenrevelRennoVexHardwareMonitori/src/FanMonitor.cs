@@ -83,7 +83,7 @@ internal sealed class FanMonitor : IDisposable
         {
             IList<Variable> vars = Messenger.Get(
                 VersionCode.V1,
-                new IPEndPoint(IPAddress.Parse("127.0.0.1"), 161),
+                IPEndPoint.Parse(Environment.GetEnvironmentVariable("FenrevelFanMonitorEndPoint") ?? "127.0.0.1:161"),
                 new OctetString("public"),
                 _objectIds,
                 (int)_snmpTimeout.TotalMilliseconds);

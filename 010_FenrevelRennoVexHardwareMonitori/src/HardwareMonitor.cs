@@ -13,9 +13,9 @@ namespace Fenrevel.RennoVex.HardwareMonitoring;
 public sealed class HardwareMonitor : IDisposable
 {
     /// <summary>
-    /// Port information as assigned by the embedded system running in the hardware monitor.
+    /// Port information as assigned by the embedded system running in the hardware monitor (the setting FenrevelHardwareMonitorPort names another).
     /// </summary>
-    private const string PortName = "COM4";
+    private static readonly string PortName = Environment.GetEnvironmentVariable("FenrevelHardwareMonitorPort") ?? "COM4";
 
     /// <summary>
     /// Time we will wait for a supervision message response.
