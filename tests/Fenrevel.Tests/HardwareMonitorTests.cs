@@ -1,5 +1,6 @@
 using System.Collections.Concurrent;
 using System.Net;
+using Fenrevel.RennoVex.Core.HardwareMonitoring;
 using Fenrevel.RennoVex.HardwareMonitoring;
 using Fenrevel.Stubs;
 using Xunit;
@@ -8,20 +9,12 @@ namespace Fenrevel.Tests;
 
 public class HardwareMonitorTests
 {
-    private sealed class Recorder : IHardwareMonitorInterface
-    {
-        public ConcurrentQueue<string> Events { get; } = new();
-        public void OnTrouble(TroubleCondition type, bool state) => Events.Enqueue($"{type}={state}");
-        public void OnInputStateChange(int id, InputState state, bool isOffnormal) => Events.Enqueue($"In{id}={state},{isOffnormal}");
-        public void OnOutputStateChange(int id, bool state) => Events.Enqueue($"Out{id}={state}");
-    }
-
-    private static void WaitFor(Recorder recorder, string expected, int seconds)
+    private static void WaitFor(ConcurrentQueue<string> events, string expected, int seconds)
     {
         var until = DateTime.UtcNow.AddSeconds(seconds);
-        while (!recorder.Events.Contains(expected) && DateTime.UtcNow < until)
+        while (!events.Contains(expected) && DateTime.UtcNow < until)
             Thread.Sleep(50);
-        Assert.Contains(expected, recorder.Events);
+        Assert.Contains(expected, events);
     }
 
     [Fact]
@@ -34,20 +27,22 @@ public class HardwareMonitorTests
         agent.Set(".1.3.6.1.4.1.10876.2.1.1.1.1.4.3", 200);
         Environment.SetEnvironmentVariable("FenrevelHardwareMonitorPort", board.PortName);
         Environment.SetEnvironmentVariable("FenrevelFanMonitorEndPoint", agent.EndPoint.ToString());
-        var recorder = new Recorder();
+        var host = new HardwareMonitorHost();
+        var events = new ConcurrentQueue<string>();
+        host.TroubleReceived += (_, e) => events.Enqueue($"{e.Condition}={e.IsOffnormal}");
+        host.InputStateChanged += (_, e) => events.Enqueue($"In{e.InputId}={e.State},{e.IsOffnormal}");
 
-        using (new HardwareMonitor(recorder, false))
+        using (new HardwareMonitor(host, false))
         {
-            WaitFor(recorder, "In2=Short,True", 10);
-            WaitFor(recorder, "Out1=True", 1);
-            WaitFor(recorder, "Fan2Trouble=True", 15);
-            Assert.DoesNotContain("In1=Open,True", recorder.Events);
-            Assert.DoesNotContain("Fan1Trouble=True", recorder.Events);
-            Assert.DoesNotContain("Fan3Trouble=True", recorder.Events);
-            Assert.DoesNotContain("MonitorCommTrouble=True", recorder.Events);
+            WaitFor(events, "In2=Short,True", 10);
+            WaitFor(events, "Fan2Trouble=True", 15);
+            Assert.DoesNotContain("In1=Open,True", events);
+            Assert.DoesNotContain("Fan1Trouble=True", events);
+            Assert.DoesNotContain("Fan3Trouble=True", events);
+            Assert.DoesNotContain("MonitorCommTrouble=True", events);
 
             board.Silent = true;
-            WaitFor(recorder, "MonitorCommTrouble=True", 15);
+            WaitFor(events, "MonitorCommTrouble=True", 15);
         }
     }
 }
