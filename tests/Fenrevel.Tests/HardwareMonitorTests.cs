@@ -1,0 +1,48 @@
+using System.Collections.Concurrent;
+using System.Net;
+using Fenrevel.RennoVex.Core.HardwareMonitoring;
+using Fenrevel.RennoVex.HardwareMonitoring;
+using Fenrevel.Stubs;
+using Xunit;
+
+namespace Fenrevel.Tests;
+
+public class HardwareMonitorTests
+{
+    private static void WaitFor(ConcurrentQueue<string> events, string expected, int seconds)
+    {
+        var until = DateTime.UtcNow.AddSeconds(seconds);
+        while (!events.Contains(expected) && DateTime.UtcNow < until)
+            Thread.Sleep(50);
+        Assert.Contains(expected, events);
+    }
+
+    [Fact]
+    public void ReportsAnInputShortAFanUnder200AndALostBoard()
+    {
+        using var board = new HardwareMonitorBoard { Inputs = "0200", Output1 = true };
+        using var agent = new SnmpAgent(new IPEndPoint(IPAddress.Loopback, 0));
+        agent.Set(".1.3.6.1.4.1.10876.2.1.1.1.1.4.1", 2400);
+        agent.Set(".1.3.6.1.4.1.10876.2.1.1.1.1.4.2", 199);
+        agent.Set(".1.3.6.1.4.1.10876.2.1.1.1.1.4.3", 200);
+        Environment.SetEnvironmentVariable("FenrevelHardwareMonitorPort", board.PortName);
+        Environment.SetEnvironmentVariable("FenrevelFanMonitorEndPoint", agent.EndPoint.ToString());
+        var host = new HardwareMonitorHost();
+        var events = new ConcurrentQueue<string>();
+        host.TroubleReceived += (_, e) => events.Enqueue($"{e.Condition}={e.IsOffnormal}");
+        host.InputStateChanged += (_, e) => events.Enqueue($"In{e.InputId}={e.State},{e.IsOffnormal}");
+
+        using (new HardwareMonitor(host, false))
+        {
+            WaitFor(events, "In2=Short,True", 10);
+            WaitFor(events, "Fan2Trouble=True", 15);
+            Assert.DoesNotContain("In1=Open,True", events);
+            Assert.DoesNotContain("Fan1Trouble=True", events);
+            Assert.DoesNotContain("Fan3Trouble=True", events);
+            Assert.DoesNotContain("MonitorCommTrouble=True", events);
+
+            board.Silent = true;
+            WaitFor(events, "MonitorCommTrouble=True", 15);
+        }
+    }
+}
