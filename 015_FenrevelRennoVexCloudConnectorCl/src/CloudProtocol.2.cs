@@ -495,7 +495,8 @@ namespace Fenrevel.RennoVex.CloudConnector.CloudProtocol
 			BRTE_CONFIG = 0,
 			BRTE_FOO_TXT = 1,
 			BRTE_DS_CSV = 2,
-			BRTE_CANCEL_OPERATION = 3
+			BRTE_CANCEL_OPERATION = 3,
+			BRTE_VERSION = 4
 		}
 
 		public const ushort MessageEnum = 31;
