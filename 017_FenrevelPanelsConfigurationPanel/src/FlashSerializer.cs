@@ -19,7 +19,7 @@ namespace Fenrevel.Panels.Configuration.PanelFlash
         /// <param name="stream">A stream of raw bytes to read.</param>
         /// <returns>A sequence of flash records read from the stream.</returns>
         /// <exception cref="InvalidOperationException">Input data is corrupt or invalid.</exception>
-        public static IEnumerable<IFlashRecord> ReadStructures(Stream stream)
+        public static IEnumerable<IFlashRecord> ReadStructures(this Stream stream)
         {
             // Starts as gen 1, unlike the writer's default. This has no effect, though, because
             // the first record is always SoftwareAndVersion, which sets the flag before any
@@ -472,7 +472,7 @@ namespace Fenrevel.Panels.Configuration.PanelFlash
         /// <param name="stream">A target stream to write the raw bytes to.</param>
         /// <param name="structures">A sequence of flash records to be written.</param>
         /// <exception cref="InvalidOperationException">Input data is corrupt or invalid.</exception>
-        public static void WriteStructures(Stream stream, IEnumerable<IFlashRecord> structures)
+        public static void WriteStructures(this Stream stream, IEnumerable<IFlashRecord> structures)
         {
             // True until we process an application structure
             bool isGen2Panel = true;

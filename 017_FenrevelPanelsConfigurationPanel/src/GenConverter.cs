@@ -14,7 +14,7 @@ internal static class GenConverter
     /// Only the first min(target, source) dialer tables are converted; surplus source tables are
     /// dropped and surplus target tables keep their defaults.
     /// </summary>
-    public static Dialer Up(Gen1.Dialer v) => Transform<Dialer, Gen1.Dialer>(
+    public static Dialer Up(this Gen1.Dialer v) => Transform<Dialer, Gen1.Dialer>(
         modified =>
         {
             for (var i = 0; i < MinLength(modified.DialerTables, v.DialerTables); i++)
@@ -28,7 +28,7 @@ internal static class GenConverter
         },
         v);
 
-    public static Gen1.Dialer Down(Dialer v) => Transform<Gen1.Dialer, Dialer>(
+    public static Gen1.Dialer Down(this Dialer v) => Transform<Gen1.Dialer, Dialer>(
         modified =>
         {
             for (var i = 0; i < MinLength(modified.DialerTables, v.DialerTables); i++)
@@ -40,7 +40,7 @@ internal static class GenConverter
         },
         v);
 
-    public static IPDialer Up(Gen1.IPDialer v) => Transform<IPDialer, Gen1.IPDialer>(
+    public static IPDialer Up(this Gen1.IPDialer v) => Transform<IPDialer, Gen1.IPDialer>(
         modified =>
         {
             modified.UdpProtocolPort = v.UdpProtocolPort;
@@ -51,7 +51,7 @@ internal static class GenConverter
         },
         v);
 
-    public static Gen1.IPDialer Down(IPDialer v) => Transform<Gen1.IPDialer, IPDialer>(
+    public static Gen1.IPDialer Down(this IPDialer v) => Transform<Gen1.IPDialer, IPDialer>(
         modified =>
         {
             modified.UdpProtocolPort = v.UdpProtocolPort;
@@ -66,43 +66,43 @@ internal static class GenConverter
     /// Each device converter copies the device header from the source and maps its points by
     /// position, as the PointData helpers below do.
     /// </summary>
-    public static SlcLoop Up(Gen1.SlcLoop v) => Transform<SlcLoop, Gen1.SlcLoop>(modified => Up(modified.Points, v.Points), v);
+    public static SlcLoop Up(this Gen1.SlcLoop v) => Transform<SlcLoop, Gen1.SlcLoop>(modified => Up(modified.Points, v.Points), v);
 
-    public static Gen1.SlcLoop Down(SlcLoop v) => Transform<Gen1.SlcLoop, SlcLoop>(modified => Down(modified.Points, v.Points), v);
+    public static Gen1.SlcLoop Down(this SlcLoop v) => Transform<Gen1.SlcLoop, SlcLoop>(modified => Down(modified.Points, v.Points), v);
 
-    public static PowerSupply Up(Gen1.PowerSupply v) => Transform<PowerSupply, Gen1.PowerSupply>(modified => Up(modified.Points, v.Points), v);
+    public static PowerSupply Up(this Gen1.PowerSupply v) => Transform<PowerSupply, Gen1.PowerSupply>(modified => Up(modified.Points, v.Points), v);
 
-    public static Gen1.PowerSupply Down(PowerSupply v) => Transform<Gen1.PowerSupply, PowerSupply>(modified => Down(modified.Points, v.Points), v);
+    public static Gen1.PowerSupply Down(this PowerSupply v) => Transform<Gen1.PowerSupply, PowerSupply>(modified => Down(modified.Points, v.Points), v);
 
-    public static Pfc6006SmpPowerSupply Up(Gen1.Pfc6006SmpPowerSupply v) => Transform<Pfc6006SmpPowerSupply, Gen1.Pfc6006SmpPowerSupply>(modified => Up(modified.Points, v.Points), v);
+    public static Pfc6006SmpPowerSupply Up(this Gen1.Pfc6006SmpPowerSupply v) => Transform<Pfc6006SmpPowerSupply, Gen1.Pfc6006SmpPowerSupply>(modified => Up(modified.Points, v.Points), v);
 
-    public static Gen1.Pfc6006SmpPowerSupply Down(Pfc6006SmpPowerSupply v) => Transform<Gen1.Pfc6006SmpPowerSupply, Pfc6006SmpPowerSupply>(modified => Down(modified.Points, v.Points), v);
+    public static Gen1.Pfc6006SmpPowerSupply Down(this Pfc6006SmpPowerSupply v) => Transform<Gen1.Pfc6006SmpPowerSupply, Pfc6006SmpPowerSupply>(modified => Down(modified.Points, v.Points), v);
 
-    public static Pfc6500PowerSupply Up(Gen1.Pfc6500PowerSupply v) => Transform<Pfc6500PowerSupply, Gen1.Pfc6500PowerSupply>(modified => Up(modified.Points, v.Points), v);
+    public static Pfc6500PowerSupply Up(this Gen1.Pfc6500PowerSupply v) => Transform<Pfc6500PowerSupply, Gen1.Pfc6500PowerSupply>(modified => Up(modified.Points, v.Points), v);
 
-    public static Gen1.Pfc6500PowerSupply Down(Pfc6500PowerSupply v) => Transform<Gen1.Pfc6500PowerSupply, Pfc6500PowerSupply>(modified => Down(modified.Points, v.Points), v);
+    public static Gen1.Pfc6500PowerSupply Down(this Pfc6500PowerSupply v) => Transform<Gen1.Pfc6500PowerSupply, Pfc6500PowerSupply>(modified => Down(modified.Points, v.Points), v);
 
-    public static Psn1000PowerSupply Up(Gen1.Psn1000PowerSupply v) => Transform<Psn1000PowerSupply, Gen1.Psn1000PowerSupply>(modified => Up(modified.Points, v.Points), v);
+    public static Psn1000PowerSupply Up(this Gen1.Psn1000PowerSupply v) => Transform<Psn1000PowerSupply, Gen1.Psn1000PowerSupply>(modified => Up(modified.Points, v.Points), v);
 
-    public static Gen1.Psn1000PowerSupply Down(Psn1000PowerSupply v) => Transform<Gen1.Psn1000PowerSupply, Psn1000PowerSupply>(modified => Down(modified.Points, v.Points), v);
+    public static Gen1.Psn1000PowerSupply Down(this Psn1000PowerSupply v) => Transform<Gen1.Psn1000PowerSupply, Psn1000PowerSupply>(modified => Down(modified.Points, v.Points), v);
 
-    public static Drv50 Up(Gen1.Drv50 v) => Transform<Drv50, Gen1.Drv50>(modified => Up(modified.Points, v.Points), v);
+    public static Drv50 Up(this Gen1.Drv50 v) => Transform<Drv50, Gen1.Drv50>(modified => Up(modified.Points, v.Points), v);
 
-    public static Gen1.Drv50 Down(Drv50 v) => Transform<Gen1.Drv50, Drv50>(modified => Down(modified.Points, v.Points), v);
+    public static Gen1.Drv50 Down(this Drv50 v) => Transform<Gen1.Drv50, Drv50>(modified => Down(modified.Points, v.Points), v);
 
-    public static Rly5 Up(Gen1.Rly5 v) => Transform<Rly5, Gen1.Rly5>(modified => Up(modified.Points, v.Points), v);
+    public static Rly5 Up(this Gen1.Rly5 v) => Transform<Rly5, Gen1.Rly5>(modified => Up(modified.Points, v.Points), v);
 
-    public static Gen1.Rly5 Down(Rly5 v) => Transform<Gen1.Rly5, Rly5>(modified => Down(modified.Points, v.Points), v);
+    public static Gen1.Rly5 Down(this Rly5 v) => Transform<Gen1.Rly5, Rly5>(modified => Down(modified.Points, v.Points), v);
 
-    public static Led16 Up(Gen1.Led16 v) => Transform<Led16, Gen1.Led16>(modified => Up(modified.Points, v.Points), v);
+    public static Led16 Up(this Gen1.Led16 v) => Transform<Led16, Gen1.Led16>(modified => Up(modified.Points, v.Points), v);
 
-    public static Gen1.Led16 Down(Led16 v) => Transform<Gen1.Led16, Led16>(modified => Down(modified.Points, v.Points), v);
+    public static Gen1.Led16 Down(this Led16 v) => Transform<Gen1.Led16, Led16>(modified => Down(modified.Points, v.Points), v);
 
     /// <summary>
     /// System options differ only in the record header type handling; every listed field is copied
     /// as is, so a field added to either generation must be added here and in Down.
     /// </summary>
-    public static SystemOptions Up(Gen1.SystemOptions v) => TransformRecord<SystemOptions, Gen1.SystemOptions>(
+    public static SystemOptions Up(this Gen1.SystemOptions v) => TransformRecord<SystemOptions, Gen1.SystemOptions>(
         modified =>
         {
             modified.RemoteAccessUsername = v.RemoteAccessUsername;
@@ -129,7 +129,7 @@ internal static class GenConverter
         },
         v);
 
-    public static Gen1.SystemOptions Down(SystemOptions v) => TransformRecord<Gen1.SystemOptions, SystemOptions>(
+    public static Gen1.SystemOptions Down(this SystemOptions v) => TransformRecord<Gen1.SystemOptions, SystemOptions>(
         modified =>
         {
             modified.RemoteAccessUsername = v.RemoteAccessUsername;
@@ -161,7 +161,7 @@ internal static class GenConverter
     /// default zones past the source's count. For example, 10 source zones into a 16-slot target
     /// gives 10 zones.
     /// </summary>
-    public static Zone Up(Gen1.Zone v) => TransformRecord<Zone, Gen1.Zone>(
+    public static Zone Up(this Gen1.Zone v) => TransformRecord<Zone, Gen1.Zone>(
         modified =>
         {
             for (var i = 0; i < MinLength(modified.ZoneData, v.ZoneData); i++)
@@ -175,7 +175,7 @@ internal static class GenConverter
         },
         v);
 
-    public static Gen1.Zone Down(Zone v) => TransformRecord<Gen1.Zone, Zone>(
+    public static Gen1.Zone Down(this Zone v) => TransformRecord<Gen1.Zone, Zone>(
         modified =>
         {
             for (var i = 0; i < MinLength(modified.ZoneData, v.ZoneData); i++)

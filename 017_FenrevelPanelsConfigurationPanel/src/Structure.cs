@@ -5,7 +5,7 @@ using Fenrevel.Localization;
 namespace Fenrevel.Panels.Configuration.PanelFlash;
 
 public static class Structure {
-	public static void InitFields<T>(T structure) where T : class {
+	public static void InitFields<T>(this T structure) where T : class {
 		object data = structure;
 
 		foreach (var variable in typeof(T).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)) {
@@ -96,7 +96,7 @@ public static class Structure {
 		return array;
 	}
 
-	public static void SerializeInt<T>(Stream stream, T value, Type type) where T : struct {
+	public static void SerializeInt<T>(this Stream stream, T value, Type type) where T : struct {
 		if (type == typeof(short)) {
 			byte[] data = BitConverter.GetBytes((short)(object)value);
 			stream.Write(data, 0, data.Length);
@@ -122,7 +122,7 @@ public static class Structure {
 		}
 	}
 
-	public static T DeserializeInt<T>(Stream stream, Type type) where T : struct {
+	public static T DeserializeInt<T>(this Stream stream, Type type) where T : struct {
 		if (type == typeof(byte)) {
 			return ConvertTo<T>((byte)stream.ReadByte());
 		} else if (type == typeof(short)) {

@@ -3,7 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace System.Net;
 
-public static class IPAddressExtensions
+public static partial class IPAddressExtensions
 {
     /// <summary>
     /// Returns false for null or for any failure while checking, so a true result also means source

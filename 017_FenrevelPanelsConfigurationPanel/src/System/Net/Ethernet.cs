@@ -3,7 +3,7 @@ using System.Net;
 
 namespace System.Net
 {
-    public static class IPAddressExtensions
+    public static partial class IPAddressExtensions
     {
         /// <summary>
         /// Widening to long, swapping and shifting right 32 gives the 32-bit value in network byte
