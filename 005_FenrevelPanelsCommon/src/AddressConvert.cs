@@ -20,43 +20,43 @@ namespace Fenrevel.Panels.Common
         {
             _pLinkTypeNames = new BidirectionalDictionary<PLinkDeviceType, string>
             {
-            { PLinkDeviceType.RA_6075, "RA-6075" },
-            { PLinkDeviceType.UD_1000, "UD-1000" },
-            { PLinkDeviceType.SLCE_127, "SLCE-127" },
-            { PLinkDeviceType.PAD_SLCE,"PAD-SLCE" },
-            { PLinkDeviceType.PWR_4, "PWR-4" },
-            { PLinkDeviceType.PWR_10, "PWR-10" },
-            { PLinkDeviceType.PWR_8, "PWR-8" },
-            { PLinkDeviceType.CA_6075, "CA-6075" },
-            { PLinkDeviceType.CA_6500, "CA-6500" },
-            { PLinkDeviceType.RA_6500, "RA-6500" },
-            { PLinkDeviceType.PSN_1000, "PSN-1000" },
-            { PLinkDeviceType.IP_DIALER, "IP Dialer" },
-            { PLinkDeviceType.DRV_50, "DRV-50" },
-            { PLinkDeviceType.RLY_5, "RLY-5" },
-            { PLinkDeviceType.LED_16, "LED-16" },
-            { PLinkDeviceType.FCB_1000, "FCB-1000" },
-            { PLinkDeviceType.SPG_1000, "SPG-1000" },
-            { PLinkDeviceType.FIB_1000, "FIB-1000" },
-            { PLinkDeviceType.MC_1000, "MC-1000" },
-            { PLinkDeviceType.MC_1000C, "MC-1000C" },
-            { PLinkDeviceType.PWR_5, "PWR-5" },
-            { PLinkDeviceType.RA_4064, "RA-4064" },
-            { PLinkDeviceType.IDC_6, "IDC-6" },
-            { PLinkDeviceType.INS_PV, "Ins-Pv" },
-            { PLinkDeviceType.AESIntf, "AES Interface" },
-            { PLinkDeviceType.UD_2000, "UD-2000" },
-            { PLinkDeviceType.PSEUDO_POINT, "PseudoPoint" },
-            { PLinkDeviceType.NCE_1000, "NCE-1000" },
-            { PLinkDeviceType.NCF_1000, "NCF-1000" },
-            { PLinkDeviceType.SCA, "SCA" },            
-            { PLinkDeviceType.DCA, "DCA" },
-            { PLinkDeviceType.IntegratedAmp, "Integrated Amplifier" },
-            { PLinkDeviceType.RM_1000, "RM-1000" },
-            { PLinkDeviceType.VM_1000, "VM-1000" },
-            { PLinkDeviceType.FFT_1000, "FFT-1000" },
-            { PLinkDeviceType.PSK_1000, "PSK-1000" },
-            { PLinkDeviceType.SCUI_1000, "SCUI-1000" }
+            { PLinkDeviceType.LcdAnnunciator2X16, "RA-6075" },
+            { PLinkDeviceType.FenrevelDact, "UD-1000" },
+            { PLinkDeviceType.SlcLoop, "SLCE-127" },
+            { PLinkDeviceType.Gen2SlcLoop,"PAD-SLCE" },
+            { PLinkDeviceType.PwrSupply, "PWR-4" },
+            { PLinkDeviceType.Pfc6500IntPowerSupply, "PWR-10" },
+            { PLinkDeviceType.Pfc6006Smp, "PWR-8" },
+            { PLinkDeviceType.ClassACard, "CA-6075" },
+            { PLinkDeviceType.Ca6500ClassACard, "CA-6500" },
+            { PLinkDeviceType.LcdAnnunciator4X40, "RA-6500" },
+            { PLinkDeviceType.Psn1000PowerSupply, "PSN-1000" },
+            { PLinkDeviceType.IPDialer, "IP Dialer" },
+            { PLinkDeviceType.Drv50, "DRV-50" },
+            { PLinkDeviceType.Rly5, "RLY-5" },
+            { PLinkDeviceType.Led16, "LED-16" },
+            { PLinkDeviceType.Fcb1000, "FCB-1000" },
+            { PLinkDeviceType.Spg1000, "SPG-1000" },
+            { PLinkDeviceType.Fib1000, "FIB-1000" },
+            { PLinkDeviceType.Mc1000HostSide, "MC-1000" },
+            { PLinkDeviceType.Mc1000ClientSide, "MC-1000C" },
+            { PLinkDeviceType.Pfc4064IntPowerSupply, "PWR-5" },
+            { PLinkDeviceType.LcdAnnunciator4X20, "RA-4064" },
+            { PLinkDeviceType.ConvIdc6, "IDC-6" },
+            { PLinkDeviceType.InsPv, "Ins-Pv" },
+            { PLinkDeviceType.AesInterface, "AES Interface" },
+            { PLinkDeviceType.Ud2000Dact, "UD-2000" },
+            { PLinkDeviceType.PseudoPoint, "PseudoPoint" },
+            { PLinkDeviceType.Nce1000, "NCE-1000" },
+            { PLinkDeviceType.Ncf1000, "NCF-1000" },
+            { PLinkDeviceType.DistributedAmpSingleChannel, "SCA" },            
+            { PLinkDeviceType.DistributedAmpDualChannel, "DCA" },
+            { PLinkDeviceType.IntegratedAmplifier, "Integrated Amplifier" },
+            { PLinkDeviceType.Rm1000, "RM-1000" },
+            { PLinkDeviceType.Vm1000, "VM-1000" },
+            { PLinkDeviceType.Fft1000, "FFT-1000" },
+            { PLinkDeviceType.Psk1000, "PSK-1000" },
+            { PLinkDeviceType.Scui1000, "SCUI-1000" }
         };
         }
 
@@ -227,7 +227,7 @@ namespace Fenrevel.Panels.Common
 
         public static string ToUniqueId(string uriSuffix)
         {
-            return ToUniqueId(uriSuffix, SignalTypeId.Signal);
+            return ToUniqueId(uriSuffix, SignalTypeId.Unknown);
         }
 
         /// <summary>

@@ -340,7 +340,7 @@ public sealed class DBFetcher : IDisposable
                 {
                     for (var i = 0; i < building.Panels.Length; i++)
                     {
-                        if (building.Panels[i] == null && networkDefinition.Panels[i].Flags == NetworkPanelFlags.Valid)
+                        if (building.Panels[i] == null && networkDefinition.Panels[i].Flags == NetworkPanelFlags.NetworkPanelInUse)
                         {
                             names.Add(networkDefinition.Panels[i].PanelName);
                         }

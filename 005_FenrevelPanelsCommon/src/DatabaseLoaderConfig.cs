@@ -27,7 +27,7 @@ namespace Fenrevel.Panels.Common
 
         private const string Gtsa7Config = "Blob001_000";
 
-        public const int TftpPort = 69;
+        public static int TftpPort { get; set; } = 69;
 
         public const int GtsaTftpPort = 10069;
 
@@ -462,7 +462,7 @@ namespace Fenrevel.Panels.Common
 
         private async Task<IPEndPoint> GetAudioEndpoint(CancellationToken token)
         {
-            var file = "foo_txt";
+            var file = "foo.txt";
             var transport = new DatabaseLoaderTftpTransport(
                 _connection,
                 file,
@@ -969,7 +969,7 @@ namespace Fenrevel.Panels.Common
 
         public async Task<bool> Put(byte[] data, TftpClient.UpdateProgress onProgress)
         {
-            var tftpClient = new TftpClient(_endpoint.Address.ToString(), _endpoint.Port, _exiter);
+            var tftpClient = new TftpClient(_endpoint.Address.ToString(), _port, _exiter);
             return await tftpClient.Send(_file, _token, data, onProgress);
         }
 

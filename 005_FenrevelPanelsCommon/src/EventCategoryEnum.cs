@@ -32,6 +32,10 @@ namespace Fenrevel.Panels.Common
         EcsPointTrouble,
         EcsReset,
         Active,
-        SmokeControl
+        SmokeControl,
+        Restore,
+        Cancel,
+        RemoteDevice,
+        Disable
     }
 }

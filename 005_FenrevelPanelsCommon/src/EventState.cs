@@ -48,6 +48,7 @@ namespace Fenrevel.Panels.Common
         /// Alarm
         /// </summary>
         [XmlEnum(Name = "Alarm")]
-        Alarm = 6
+        Alarm = 6,
+        [XmlEnum(Name = "Disable")] Disable = 7
     }
 }

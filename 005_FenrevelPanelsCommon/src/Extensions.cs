@@ -138,7 +138,7 @@ public static class Extensions
 	/// </summary>
 	public static bool IsValidPoint(this PanelConfiguration panel, IFlashDeviceWithPointsRecord pLink, PointData point)
 	{
-		if (pLink.DeviceHeader.DeviceType == PLinkDeviceType.PAD)
+		if (pLink.DeviceHeader.DeviceType == PLinkDeviceType.Gen2SlcLoop)
 		{
 			if ((point.PointType != 0) && (point.Function != 0))
 			{
@@ -147,10 +147,10 @@ public static class Extensions
 
 			switch (point.PointType)
 			{
-				case PadDevicePointType.SounderBase:
+				case PadDevicePointType.Pad100Sb:
 					return true;
 
-				case PadDevicePointType.AR100E:
+				case PadDevicePointType.Pad100Rm:
 					return true;
 
 				default:

@@ -15,6 +15,8 @@ namespace Fenrevel.Panels.Common
         /// <summary>
         /// Unsupervised login type
         /// </summary>
-        Unsupervised
+        Unsupervised,
+
+        NotSupported
     }
 }

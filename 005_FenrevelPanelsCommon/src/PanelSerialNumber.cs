@@ -14,18 +14,18 @@ namespace Fenrevel.Panels.Common
             = new Dictionary<string, ObjectTypeId>()
         {
             // A series
-            { "AFC50", ObjectTypeId.AFC50 },
-            { "AFC100", ObjectTypeId.AFC100 },
-            { "AFC1000", ObjectTypeId.AFC1000 },
+            { "AFC50", ObjectTypeId.Afc50 },
+            { "AFC100", ObjectTypeId.Afc100 },
+            { "AFC1000", ObjectTypeId.Afc1000 },
             // IPA
-            { "IPA60", ObjectTypeId.IPA60 },
-            { "IPA100", ObjectTypeId.IPA100 },
-            { "IPA4000", ObjectTypeId.IPA4000 },
+            { "IPA60", ObjectTypeId.Ipa60 },
+            { "IPA100", ObjectTypeId.Ipa100 },
+            { "IPA4000", ObjectTypeId.Ipa4000 },
             // IPX 
-            { "IPX4000", ObjectTypeId.IPA4000 },
-            { "ARC100", ObjectTypeId.ARC100 },
-            { "PFC4064", ObjectTypeId.PFC4064 },
-            { "GTSA7", ObjectTypeId.SwHandset }
+            { "IPX4000", ObjectTypeId.Ipa4000 },
+            { "ARC100", ObjectTypeId.Arc100 },
+            { "PFC4064", ObjectTypeId.Pfc4064 },
+            { "GTSA7", ObjectTypeId.Gtsa7 }
         };
 
         public static ObjectTypeId GetDeviceType(string serialNumber)
@@ -68,15 +68,15 @@ namespace Fenrevel.Panels.Common
         {
             // SLD400 counts as a panel here even though no part number maps to it.
             return source.In(
-                ObjectTypeId.IPA60,
-                ObjectTypeId.IPA100,
-                ObjectTypeId.IPA4000,
-                ObjectTypeId.SwHandset,
-                ObjectTypeId.AFC50,
-                ObjectTypeId.AFC100,
-                ObjectTypeId.AFC1000,
-                ObjectTypeId.ARC100,
-                ObjectTypeId.PFC4064,
+                ObjectTypeId.Ipa60,
+                ObjectTypeId.Ipa100,
+                ObjectTypeId.Ipa4000,
+                ObjectTypeId.Gtsa7,
+                ObjectTypeId.Afc50,
+                ObjectTypeId.Afc100,
+                ObjectTypeId.Afc1000,
+                ObjectTypeId.Arc100,
+                ObjectTypeId.Pfc4064,
                 ObjectTypeId.SLD400);
         }
     }

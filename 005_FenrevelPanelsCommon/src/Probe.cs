@@ -23,7 +23,7 @@ public sealed class Probe : IClientPanelConnection, IDisposable
     public Probe(IApplicationExit exiter, IPEndPoint endPoint, string password)
     {
         _exiter = exiter;
-        _panelConnection = new ClientConnection(this, exiter, endPoint, string.Empty, string.Empty, password);
+        _panelConnection = new ClientConnection(this, exiter, endPoint, string.Empty, string.Empty, password, null);
         _highestState = ProbeState.Nonexistant;
     }
 
@@ -97,9 +97,9 @@ public sealed class Probe : IClientPanelConnection, IDisposable
             case ConnectionState.Connected:
                 SetState(ProbeState.Established);
                 // Asking for the version after connecting lets a reply raise the state to Valid.
-                connection.RequestVersion();
+                connection.RequestVersion(0);
                 break;
-            case ConnectionState.PasswordRefused:
+            case ConnectionState.InvalidLogin:
             case ConnectionState.Disconnected:
             default:
                 break;

@@ -40,5 +40,6 @@ public enum ProbeState
     /// <summary>
     /// The address appears to be valid.
     /// </summary>
-    Valid
+    Valid,
+    Unusable
 }

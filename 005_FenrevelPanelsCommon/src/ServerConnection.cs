@@ -234,7 +234,7 @@ namespace Fenrevel.Panels.Common
             string timeText;
             var dateTimeText = utcNow.ToString(DateTimeFormat);
             if ((this._server.PanelConfiguration.GetStruct<SystemOptions>().SystemOptionFlags &
-                SystemOptions.SystemOptionFlag.DispTime) != 0)
+                SystemOptionFlags.AmPmTimeDisplay) != 0)
             {
                 timeText = now.ToString(TimeFormat);
             }
@@ -493,7 +493,7 @@ namespace Fenrevel.Panels.Common
                 }
                 else
                 {
-                    errorNode.InnerText = ((int)RennoVexError.NoError).ToString(provider: CultureInfo.InvariantCulture);
+                    errorNode.InnerText = ((int)RennoVexError.Error).ToString(provider: CultureInfo.InvariantCulture);
                     nameNode.InnerText = "Fail";
                 }
 

@@ -129,7 +129,7 @@ namespace Fenrevel.Panels.Common
             // A restore that is not itself a Restore or Trouble category takes its category from
             // the cached active event. That way a restored fire point is still reported as Fire.
             // If nothing is cached, LookupCategory falls back to Trouble or Disable.
-            if (!offnormal && category != (int)EventCategoryEnum.Restore && category != (int)EventCategoryEnum.Trouble)
+            if (!offnormal && category != (int)EventCategoryEnum.Restore && category != (int)EventCategoryEnum.PointTrouble)
             {
                 // Look up the event
                 cat = LookupCategory(strUnique);
@@ -165,7 +165,7 @@ namespace Fenrevel.Panels.Common
             var utcTime = DateTime.UtcNow;
             // When the Fmt2412 option bit is set, the time uses the 12-hour clock with AM/PM;
             // otherwise it uses the 24-hour clock.
-            var timeFormat = (_server.PanelConfiguration.GetStruct<PanelFlash.SystemOptions>().SystemOptionFlags & PanelFlash.SystemOptionFlag.Fmt2412) != 0
+            var timeFormat = (_server.PanelConfiguration.GetStruct<PanelFlash.SystemOptions>().SystemOptionFlags & PanelFlash.SystemOptionFlags.AmPmTimeDisplay) != 0
                 ? TimeFormat
                 : MilitaryTimeFormat;
 
@@ -234,7 +234,7 @@ namespace Fenrevel.Panels.Common
             // to clients but never enter the cache. Refresh therefore never replays them.
             if (cat != (int)EventCategoryEnum.Silence
                 && cat != (int)EventCategoryEnum.Cancel
-                && cat != (int)EventCategoryEnum.ResetButton
+                && cat != (int)EventCategoryEnum.Reset
                 && troubleType != (int)PanelFlash.PanelTroubles.SilenceSwitch
                 && troubleType != (int)PanelFlash.PanelTroubles.ResoundSwitch)
             {
@@ -320,7 +320,7 @@ namespace Fenrevel.Panels.Common
                 // look through the event cache for ECS category items
                 foreach (var evt in EventCache)
                 {
-                    if (evt.Value.Category == (int)EventCategoryEnum.Ecs ||
+                    if (evt.Value.Category == (int)EventCategoryEnum.EcsAlarm ||
                         evt.Value.Category == (int)EventCategoryEnum.RemoteDevice)
                     {
                         var current = evt.Value;
@@ -347,7 +347,7 @@ namespace Fenrevel.Panels.Common
                 // Update the event cache
                 this.EventCache = newcache;
 
-                _server.EventQueue.SendEvent(true, false, new PointAddress { PLinkType = (PanelFlash.PLinkDeviceType)8, PLinkId = -1, PointId = -1, SubpointId = -1 }, (int)EventCategoryEnum.ResetButton, 0, EventState.Info, PointFunction.ResetSwitch, 0, "Reset");
+                _server.EventQueue.SendEvent(true, false, new PointAddress { PLinkType = (PanelFlash.PLinkDeviceType)8, PLinkId = -1, PointId = -1, SubpointId = -1 }, (int)EventCategoryEnum.Reset, 0, EventState.Info, PointFunction.ResetSwitch, 0, "Reset");
 
                 SendSilenceStatus(false);
             }
@@ -437,7 +437,7 @@ namespace Fenrevel.Panels.Common
         /// under Fire, CO, Supervisory and so on.
         /// </summary>
         public void Activate(PointAddress address, bool toActivate)
-            => SendEvent(toActivate, false, address, (int)GetCategoryValue(address), 0, toActivate ? EventState.Active : EventState.Restore, PointFunction.Firedrill, 1, null);
+            => SendEvent(toActivate, false, address, (int)GetCategoryValue(address), 0, toActivate ? EventState.Alarm : EventState.Restore, PointFunction.Firedrill, 1, null);
 
         /// <summary>
         /// The flag is stored before taking the lock so that Refresh can resend the latest silence
@@ -464,7 +464,7 @@ namespace Fenrevel.Panels.Common
         public void SendPcConnectEvent(bool inTrouble, bool ack, int index)
         {
             PcConnectTrouble = inTrouble;
-            _server.EventQueue.SendEvent(inTrouble, false, new PointAddress { PLinkType = (PanelFlash.PLinkDeviceType)8, PLinkId = -1, PointId = -1, SubpointId = index }, (int)EventCategoryEnum.Trouble, (int)PanelFlash.PanelTroubles.PcConnectTrobuleSection, EventState.Trouble, PointFunction.Firedrill, 0, $"PC Connect {index}");
+            _server.EventQueue.SendEvent(inTrouble, false, new PointAddress { PLinkType = (PanelFlash.PLinkDeviceType)8, PLinkId = -1, PointId = -1, SubpointId = index }, (int)EventCategoryEnum.PointTrouble, (int)PanelFlash.PanelTroubles.PcConnectTrobuleSection, EventState.Trouble, PointFunction.Firedrill, 0, $"PC Connect {index}");
             OnPcConnectChanged?.Invoke(index, inTrouble);
         }
 
@@ -478,12 +478,12 @@ namespace Fenrevel.Panels.Common
 
         public void SendWalkTestStartEvent()
         {
-            _server.EventQueue.SendEvent(true, false, new PointAddress { PLinkType = (PanelFlash.PLinkDeviceType)8, PLinkId = -1, PointId = -1, SubpointId = -1 }, (int)EventCategoryEnum.Trouble, (int)PanelFlash.PanelTroubles.TestModeSwitch, EventState.Info, PointFunction.Firedrill, 0, "Walk Test Start");
+            _server.EventQueue.SendEvent(true, false, new PointAddress { PLinkType = (PanelFlash.PLinkDeviceType)8, PLinkId = -1, PointId = -1, SubpointId = -1 }, (int)EventCategoryEnum.PointTrouble, (int)PanelFlash.PanelTroubles.TestModeSwitch, EventState.Info, PointFunction.Firedrill, 0, "Walk Test Start");
         }
 
         public void SendWalkTestEndEvent()
         {
-            _server.EventQueue.SendEvent(true, false, new PointAddress { PLinkType = (PanelFlash.PLinkDeviceType)8, PLinkId = -1, PointId = -1, SubpointId = -1 }, (int)EventCategoryEnum.Trouble, (int)PanelFlash.PanelTroubles.TestCompleteIndication, EventState.Info, PointFunction.Firedrill, 0, "Walk Test End");
+            _server.EventQueue.SendEvent(true, false, new PointAddress { PLinkType = (PanelFlash.PLinkDeviceType)8, PLinkId = -1, PointId = -1, SubpointId = -1 }, (int)EventCategoryEnum.PointTrouble, (int)PanelFlash.PanelTroubles.TestCompleteIndication, EventState.Info, PointFunction.Firedrill, 0, "Walk Test End");
         }
 
         public void SendResound24HourEvent()
@@ -536,7 +536,7 @@ namespace Fenrevel.Panels.Common
             }
             else if (unique.Substring(0, 5) == "panel")
             {
-                return (int)EventCategoryEnum.Trouble;
+                return (int)EventCategoryEnum.PointTrouble;
             }
             else
             {
@@ -559,29 +559,29 @@ namespace Fenrevel.Panels.Common
 
                 switch (pointFunc)
                 {
-                    case PanelFlash.PadDevicePointFunction.Supervisory:
+                    case PanelFlash.PadDevicePointFunction.ContactInputSupervisory:
                         return EventCategoryEnum.Supervisory;
-                    case PanelFlash.PadDevicePointFunction.Rate_of_Rise:
-                    case PanelFlash.PadDevicePointFunction.Regular:
-                    case PanelFlash.PadDevicePointFunction.Heat:
+                    case PanelFlash.PadDevicePointFunction.AddressableDetectorHeatCombo:
+                    case PanelFlash.PadDevicePointFunction.AddressableDetectorPhoto:
+                    case PanelFlash.PadDevicePointFunction.AddressableDetectorHeatFixed:
                         // A rate-of-rise, regular or heat function on a CO sensor is reported as
                         // CO rather than Fire.
-                        return (pointType == PanelFlash.PadDevicePointType.COSensor) ? EventCategoryEnum.CO : EventCategoryEnum.Fire;
-                    case PanelFlash.PadDevicePointFunction.CarbonMonoxide:
+                        return (pointType == PanelFlash.PadDevicePointType.Pad100Cd) ? EventCategoryEnum.CO : EventCategoryEnum.Fire;
+                    case PanelFlash.PadDevicePointFunction.ContactInputCoAlarm:
                         return EventCategoryEnum.CO;
-                    case PanelFlash.PadDevicePointFunction.MedicalAlert:
+                    case PanelFlash.PadDevicePointFunction.ContactInputMedAlert:
                         return EventCategoryEnum.MedAlert;
-                    case PanelFlash.PadDevicePointFunction.TornadoAlert:
+                    case PanelFlash.PadDevicePointFunction.ContactInputTornadoAlert:
                         return EventCategoryEnum.TornadoAlert;
-                    case PanelFlash.PadDevicePointFunction.ProcessAlert:
+                    case PanelFlash.PadDevicePointFunction.ContactInputProcessAlert:
                         return EventCategoryEnum.ProcessAlert;
-                    case PanelFlash.PadDevicePointFunction.SecurityAlert:
+                    case PanelFlash.PadDevicePointFunction.ContactInputSecurityAlert:
                         return EventCategoryEnum.SecurityAlert;
-                    case PanelFlash.PadDevicePointFunction.AuxiliaryInput:
+                    case PanelFlash.PadDevicePointFunction.ContactInputAux:
                         return EventCategoryEnum.InputAux;
-                    case PanelFlash.PadDevicePointFunction.Ecs:
+                    case PanelFlash.PadDevicePointFunction.InputEcs:
                         return EventCategoryEnum.EcsAlarm;
-                    case PanelFlash.PadDevicePointFunction.Normal:
+                    case PanelFlash.PadDevicePointFunction.Unused:
                         return EventCategoryEnum.PointTrouble;
                     default:
                         return EventCategoryEnum.Fire;

@@ -5,5 +5,7 @@ namespace Fenrevel.Panels.Common;
 /// </summary>
 public enum Slc : byte
 {
+    None = 0,
+    All = 254,
     Builtin = 255
 }

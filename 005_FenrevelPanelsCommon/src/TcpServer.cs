@@ -304,12 +304,54 @@ namespace Fenrevel.Panels.Common
         }
 
         /// <summary>
+        /// Serves a file a PC reads. "user_code.Fenrevel_login" (also "foo.txt", the login test)
+        /// gives the login reply: successful from a connection, which has logged in, or when the
+        /// code is a user code of the configuration, else failed; a configuration read with a
+        /// wrong code gives the failed reply as well. "*.Fenrevel_cfg" gives the configuration
+        /// file. The dummy login is the header of every read over the connection. Null for other
+        /// names.
+        /// </summary>
+        public MemoryStream TftpFileGetter(string name, ServerConnection connection)
+        {
+            var code = name.Split('.')[0].Split('_').Last();
+            var loggedIn = connection != null ||
+                PanelConfiguration.GetStruct<UserProfiles>().Profiles.Any(p => !string.IsNullOrEmpty(p.UserCode) && p.UserCode == code);
+            string reply;
+            if (name.EndsWith(".Fenrevel_dummy_login", StringComparison.Ordinal))
+                reply = LoginSuccessString();
+            else if (name.EndsWith(".Fenrevel_not_loggedin", StringComparison.Ordinal))
+                reply = NotLoggedInString();
+            else if (name.EndsWith(".Fenrevel_panel_not_enabled", StringComparison.Ordinal))
+                reply = PanelNotEnabledString();
+            else if (name.EndsWith(".Fenrevel_login", StringComparison.Ordinal) || name.EndsWith("foo.txt", StringComparison.Ordinal))
+                reply = loggedIn ? LoginSuccessString() : LoginFailedString();
+            else if (name.EndsWith(".Fenrevel_cfg", StringComparison.Ordinal) && !loggedIn)
+                reply = LoginFailedString();
+            else if (name.EndsWith(".Fenrevel_cfg", StringComparison.Ordinal))
+            {
+                var stream = new MemoryStream();
+                new PanelConfigurationFileWriter().WriteToStream(stream, new PanelConfigurationFile { PanelConfiguration });
+                return stream;
+            }
+            else
+                return null;
+
+            return new MemoryStream(System.Text.Encoding.ASCII.GetBytes(reply));
+        }
+
+        /// <summary>
+        /// Marks the connection whose configuration upload is under way; TftpFilePutter ends it.
+        /// </summary>
+        internal void BeginConfigurationWrite(ServerConnection connection) => _configurationWriter = connection;
+
+        /// <summary>
         /// Stores a completed upload by file name. Audio blob files are held until the next
         /// configuration file arrives, which takes the held blob. Returns false for unknown names
         /// or an unreadable configuration.
         /// </summary>
         public bool TftpFilePutter(string name, MemoryStream memStream)
         {
+            _configurationWriter = null;
             if (name.IndexOf(".Fenrevel_cfg", StringComparison.InvariantCulture) != -1)
             {
                 try
@@ -388,10 +430,10 @@ namespace Fenrevel.Panels.Common
                 {
                     if (profile.UserCode.Equals(key))
                     {
-                        if ((profile.AccessFlags & (long)UserAccessFlags.UacsRemote) != 0)
+                        if ((profile.AccessFlags & UserProfileAccessFlags.PcConnect) != 0)
                             return LoginType.Unsupervised;
 
-                        if ((profile.AccessFlags & (long)UserAccessFlags.UacsPc) != 0)
+                        if ((profile.AccessFlags & UserProfileAccessFlags.PcConnectSupervised) != 0)
                         {
                             if (!_supervisedConnections.Reverse.Contains(index))
                                 return LoginType.Supervised;
@@ -423,7 +465,7 @@ namespace Fenrevel.Panels.Common
                     int index = 1;
                     foreach (UserProfile profile in PanelConfiguration.GetStruct<UserProfiles>().Profiles)
                     {
-                        if ((profile.AccessFlags & (long)UserAccessFlags.UacsPc) != 0)
+                        if ((profile.AccessFlags & UserProfileAccessFlags.PcConnectSupervised) != 0)
                             if (!_supervisedConnections.Reverse.Contains(index))
                                 EventQueue.SendPcConnectEvent(true, false, index);
 

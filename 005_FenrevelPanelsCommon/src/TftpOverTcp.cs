@@ -54,9 +54,8 @@ namespace Fenrevel.Panels.Common
                 {
                     _readFileBuf = data.ToArray();
                     // The requested block number sets the starting offset, clamped to the file
-                    // length; block 1 starts at byte 512, so the first 512 bytes are skipped
-                    // unless block 0 is requested.
-                    _readFileOffset = (int)Math.Clamp((long)block * BlockSize, 0L, _readFileBuf.Length);
+                    // length; block 1 starts at byte 0, as RetrieveNext numbers them.
+                    _readFileOffset = (int)Math.Clamp((long)(block - 1) * BlockSize, 0L, _readFileBuf.Length);
                     // Marked acked so RetrieveNext sends the first data block without waiting.
                     _readFileAcked = true;
                 }
@@ -77,6 +76,7 @@ namespace Fenrevel.Panels.Common
             else
             {
                 stream = _server.TftpFileGetter("1234_1234.Fenrevel_login", _connection);
+                _server.BeginConfigurationWrite(_connection);
                 _writeFileName = msg.InnerText;
                 _writeFileBuf = new MemoryStream();
             }

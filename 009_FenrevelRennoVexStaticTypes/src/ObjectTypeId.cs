@@ -37,6 +37,7 @@ namespace Fenrevel.RennoVex.StaticTypes
 		Pfc4064,
 		Pfc6006,
 		Gtsa7,
+		SLD400,
 
 		//PLink
 		PLinkLcdAnnunciator2X16 = NetworkOffsets.Fenrevel + FirePanelNetworkOffsets.PLink + 3,
@@ -225,6 +226,13 @@ namespace Fenrevel.RennoVex.StaticTypes
 		Pad100ZMSplit = Pad100OroiSplit + 256,
 		Pad100LedkSplit = Pad100ZMSplit + 768,
 		Pad100SMSplit = Pad100LedkSplit + 256,
+		DeviceNotPresent,
+		Input_Module,
+		CLIP1_Input_Module,
+		CLIP2_Input_Module,
+		CLIP3_Input_Module,
+		CLIP4_Input_Module,
+		OSI1_Input_Module,
 
 		//Zone
 		AlarmZone = NetworkOffsets.Fenrevel + FirePanelNetworkOffsets.Zone + 1,
@@ -246,6 +254,7 @@ namespace Fenrevel.RennoVex.StaticTypes
 		NetworkPageZone,
 		TroubleZone,
 		FsaeZone,
+		ZoneUnused,
 
 		//Bacnet System
 		BacnetAnalogInput = NetworkOffsets.Bacnet + BacnetOffsets.Device,

@@ -56,5 +56,18 @@ namespace Fenrevel.Panels.Configuration.PanelFlash
         IntegratedAmplifier = 42,
         Psk1000,
         Scui1000,
+
+        /// <summary>
+        /// Device types that 005 tests for but that this product's panels do not report; they sit
+        /// apart from the panel's own values so no record matches them.
+        /// </summary>
+        Remote_Annunciator_Or_XRM = 200,
+        ModeIO_or_ModeIII_P_LINK,
+        ModeIII_P_LINK_2,
+        SPN_1000,
+        FPP,
+        Tri_Voice_Power_Supply,
+        Nvrn,
+        Nvrn24,
     }
 }

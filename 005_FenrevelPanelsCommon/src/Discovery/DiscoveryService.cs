@@ -100,7 +100,7 @@ namespace Fenrevel.Panels.Common.Discovery
                     {
                         Address = AddressConvert.ZoneSegment,
                         Name = AddressConvert.ZoneSegmentName,
-                        Type = ObjectTypeId.Zone
+                        Type = ObjectTypeId.ZonePlaceholder
                     });
                 }
                 // Sorting uses GetPLinkSortKey, so entries whose address starts with "#" come
@@ -284,7 +284,7 @@ namespace Fenrevel.Panels.Common.Discovery
                         else
                         {
                             result.Name = "Zones";
-                            result.Type = ObjectTypeId.Zone;
+                            result.Type = ObjectTypeId.ZonePlaceholder;
                         }
                         break;
                     }
@@ -394,7 +394,7 @@ namespace Fenrevel.Panels.Common.Discovery
         {
             // Module type ids are built from family 1 plus the raw device type value, so a new
             // device type needs a matching ObjectTypes entry.
-            return (ObjectTypeId)NetworkIdentifier.Create(NetworkTypeId.Fenrevel_RennoVex_1, 1, (uint)pLink.DeviceHeader.DeviceType);
+            return (ObjectTypeId)NetworkIdentifier.Create(NetworkTypeId.Fenrevel, 1, (uint)pLink.DeviceHeader.DeviceType);
         }
 
         private static ObjectTypeId GetPanelObjectType(SoftwareAndVersion softwareAndVersion)
@@ -418,13 +418,13 @@ namespace Fenrevel.Panels.Common.Discovery
                 // Functions in the AvcAcr..Ackr_Flow range share function codes across point
                 // types, so the point type goes in the upper byte: e.g. type 3, function 0x41
                 // gives 0x341. This relies on the enum values in that range staying contiguous.
-                if (function >= PadDevicePointFunction.AvcAcr && function <= PadDevicePointFunction.Ackr_Flow)
+                if (function >= PadDevicePointFunction.SplitModule && function <= PadDevicePointFunction.SensorWithDuctRelay)
                 {
-                    return (ObjectTypeId)NetworkIdentifier.Create(NetworkTypeId.Fenrevel_RennoVex_1, 2, ((uint)point.PointType << 8) + (uint)point.Function);
+                    return (ObjectTypeId)NetworkIdentifier.Create(NetworkTypeId.Fenrevel, 2, ((uint)point.PointType << 8) + (uint)point.Function);
                 }
                 else
                 {
-                    return (ObjectTypeId)NetworkIdentifier.Create(NetworkTypeId.Fenrevel_RennoVex_1, 2, (uint)point.Function);
+                    return (ObjectTypeId)NetworkIdentifier.Create(NetworkTypeId.Fenrevel, 2, (uint)point.Function);
                 }
             }
 
@@ -437,25 +437,25 @@ namespace Fenrevel.Panels.Common.Discovery
             var typeMap = new Dictionary<ZoneStyle, ObjectTypeId>
             {
                 { ZoneStyle.Unused, ObjectTypeId.ZoneUnused },
-                { ZoneStyle.Alarm, ObjectTypeId.ZoneAlarmCircuit },
-                { ZoneStyle.Supervisory, ObjectTypeId.ZoneSupervisoryCircuit },
-                { ZoneStyle.PositiveAlarmSequence, ObjectTypeId.ZonePositiveAlarmSequence },
-                { ZoneStyle.Aux, ObjectTypeId.ZoneAux },
-                { ZoneStyle.Releasing, ObjectTypeId.ZoneReleasing },
-                { ZoneStyle.FireDrill, ObjectTypeId.ZoneFireDrill },
-                { ZoneStyle.SystemAlarm, ObjectTypeId.ZoneSystemAlarm },
-                { ZoneStyle.SystemSupervisory, ObjectTypeId.ZoneSystemSupervisory },
-                { ZoneStyle.SystemTrouble, ObjectTypeId.ZoneSystemTrouble },
-                { ZoneStyle.AlarmSignal, ObjectTypeId.ZoneAlarmSignal },
-                { ZoneStyle.Alert, ObjectTypeId.ZoneAlert },
-                { ZoneStyle.Waterflow, ObjectTypeId.ZoneWaterflow },
-                { ZoneStyle.COAlarm, ObjectTypeId.ZoneCOAlarm },
-                { ZoneStyle.COSupervisory, ObjectTypeId.ZoneCOSupervisory },
-                { ZoneStyle.SmokeControl, ObjectTypeId.ZoneSmokeControl },
-                { ZoneStyle.Ecs, ObjectTypeId.ZoneECS },
-                { ZoneStyle.NetworkPage, ObjectTypeId.ZoneNetworkPage },
-                { ZoneStyle.Trouble, ObjectTypeId.ZoneTrouble },
-                { ZoneStyle.Fsae, ObjectTypeId.ZoneFSAE },
+                { ZoneStyle.Alarm, ObjectTypeId.AlarmZone },
+                { ZoneStyle.Supervisory, ObjectTypeId.SupervisoryZone },
+                { ZoneStyle.PositiveAlarmSequence, ObjectTypeId.PosAlarmSeqZone },
+                { ZoneStyle.Aux, ObjectTypeId.AuxZone },
+                { ZoneStyle.Releasing, ObjectTypeId.ReleasingZone },
+                { ZoneStyle.Firedrill, ObjectTypeId.FireDrillZone },
+                { ZoneStyle.SystemAlarm, ObjectTypeId.SysAlarmZone },
+                { ZoneStyle.SystemSupervisory, ObjectTypeId.SysSupervisoryZone },
+                { ZoneStyle.SystemTrouble, ObjectTypeId.SysTroubleZone },
+                { ZoneStyle.AlarmSignal, ObjectTypeId.AlarmSignalZone },
+                { ZoneStyle.Alert, ObjectTypeId.AlertZone },
+                { ZoneStyle.Waterflow, ObjectTypeId.WaterflowZone },
+                { ZoneStyle.CoAlarm, ObjectTypeId.COAlarmZone },
+                { ZoneStyle.CoSupervisory, ObjectTypeId.COSupervisoryZone },
+                { ZoneStyle.SmokeControl, ObjectTypeId.SmkCtrlZone },
+                { ZoneStyle.Ecs, ObjectTypeId.EcsZone },
+                { ZoneStyle.NetworkPage, ObjectTypeId.NetworkPageZone },
+                { ZoneStyle.Trouble, ObjectTypeId.TroubleZone },
+                { ZoneStyle.Fsae, ObjectTypeId.FsaeZone },
             };
 
             return typeMap.GetValueOrDefault(style, ObjectTypeId.Unknown);
@@ -530,7 +530,7 @@ namespace Fenrevel.Panels.Common.Discovery
 
             switch (pLink.DeviceHeader.DeviceType)
             {
-                case PLinkDeviceType.NanoBACS_Router:
+                case PLinkDeviceType.Vm1000:
                     {
                         // The cast assumes every NanoBACS_Router record is a Vm1000; any other
                         // record type makes vm1000 null and the next line throws.
@@ -538,7 +538,7 @@ namespace Fenrevel.Panels.Common.Discovery
                         result.Add(PropertyKeys.PLinkNetworkId, Resources.Network_ID, vm1000.DeviceOptions.Ethernet.NetBiosName);
                         // With DHCP set, the static IP, gateway and mask are not reported since
                         // they are not in effect.
-                        if ((vm1000.DeviceOptions.Ethernet.Flags & EthernetOptionsFlags.DhcpMode) != 0)
+                        if ((vm1000.DeviceOptions.Ethernet.Flags & EthernetConfigurationFlags.DhcpEnabled) != 0)
                         {
                             result.Add(PropertyKeys.PLinkLocalIp, Resources.Local_IP, Resources.Obtain_Automatically);
                         }
@@ -549,10 +549,10 @@ namespace Fenrevel.Panels.Common.Discovery
                             result.Add(PropertyKeys.PLinkSubnetMask, Resources.Subnet_Mask, vm1000.DeviceOptions.Ethernet.NetworkSubmask.ToString());
                         }
 
-                        result.Add(PropertyKeys.PLinkSb24_1, Resources.SB24_1, vm1000.DeviceOptions.Mask.HasFlag(Sb24Flags.Sb24_1));
-                        result.Add(PropertyKeys.PLinkSb24_2, Resources.SB24_2, vm1000.DeviceOptions.Mask.HasFlag(Sb24Flags.Sb24_2));
-                        result.Add(PropertyKeys.PLinkSb24_3, Resources.SB24_3, vm1000.DeviceOptions.Mask.HasFlag(Sb24Flags.Sb24_3));
-                        result.Add(PropertyKeys.PLinkSb24_4, Resources.SB24_4, vm1000.DeviceOptions.Mask.HasFlag(Sb24Flags.Sb24_4));
+                        result.Add(PropertyKeys.PLinkSb24_1, Resources.SB24_1, vm1000.DeviceOptions.Mask.HasFlag(Sb24Flags._1));
+                        result.Add(PropertyKeys.PLinkSb24_2, Resources.SB24_2, vm1000.DeviceOptions.Mask.HasFlag(Sb24Flags._2));
+                        result.Add(PropertyKeys.PLinkSb24_3, Resources.SB24_3, vm1000.DeviceOptions.Mask.HasFlag(Sb24Flags._3));
+                        result.Add(PropertyKeys.PLinkSb24_4, Resources.SB24_4, vm1000.DeviceOptions.Mask.HasFlag(Sb24Flags._4));
 
                         break;
                     }
@@ -625,7 +625,7 @@ namespace Fenrevel.Panels.Common.Discovery
                 result.Add(PropertyKeys.PointFirstZoneAddress, Resources.First_Zone_Address, zoneAssignment.ToString());
             }
 
-            if (pLink.DeviceHeader.DeviceType == PLinkDeviceType.SensorModule)
+            if (pLink.DeviceHeader.DeviceType == PLinkDeviceType.Gen2SlcLoop)
             {
                 // Live detector readings exist only for sensor modules; without a status table or
                 // an entry, only the common flag properties are shown.
@@ -666,7 +666,7 @@ namespace Fenrevel.Panels.Common.Discovery
                     {
                         // The low-temperature signal option reuses the Class B circuit flag bit on
                         // heat points.
-                        result.Add(PropertyKeys.PointHeatSignalForLowTemperature, Resources.Signal_for_Low_Temperature, point.Flags.HasFlag(PointDataFlags.Class_B_Circuit));
+                        result.Add(PropertyKeys.PointHeatSignalForLowTemperature, Resources.Signal_for_Low_Temperature, point.Flags.HasFlag(PointDataFlags.LowTempTrouble));
                         result.Add(PropertyKeys.PointHeatCurrent, Resources.Heat_Current, detectorStatusEntry.Heat.Current);
                         result.Add(PropertyKeys.PointHeatPeak, Resources.Heat_Peak, detectorStatusEntry.Heat.Peak);
                         result.Add(PropertyKeys.PointHeatAlarmSetPoint, Resources.Heat_Alarm_Set_Point, detectorStatusEntry.Heat.AlarmSetPoint);
@@ -716,9 +716,9 @@ namespace Fenrevel.Panels.Common.Discovery
                 type != ObjectTypeId.OSI1_Input_Module)
             {
                 result.Add(PropertyKeys.PointSupervisory, Resources.Supervisory, point.Flags.HasFlag(PointDataFlags.Supervisory));
-                result.Add(PropertyKeys.PointAlarmVerification, Resources.Alarm_Verification, point.Flags.HasFlag(PointDataFlags.AnalogAlarmVerification));
-                result.Add(PropertyKeys.PointSlcBlinkDisabled, Resources.SLC_Blink_Disabled, point.Flags.HasFlag(PointDataFlags.SLCDeviceBlinkDisable));
-                result.Add(PropertyKeys.PointClassAEnabled, Resources.Class_A_Enabled, point.Flags.HasFlag(PointDataFlags.Class_A_Circuit));
+                result.Add(PropertyKeys.PointAlarmVerification, Resources.Alarm_Verification, point.Flags.HasFlag(PointDataFlags.AlarmVerification));
+                result.Add(PropertyKeys.PointSlcBlinkDisabled, Resources.SLC_Blink_Disabled, point.Flags.HasFlag(PointDataFlags.SlcBlinkDisabled));
+                result.Add(PropertyKeys.PointClassAEnabled, Resources.Class_A_Enabled, point.Flags.HasFlag(PointDataFlags.ClassAEnabled));
             }
         }
 
@@ -734,16 +734,16 @@ namespace Fenrevel.Panels.Common.Discovery
                 result.Add(PropertyKeys.ZoneNumber, Resources.Zone_Number, zoneAddress);
                 result.Add(PropertyKeys.ZoneStyle, Resources.Style, ToStyle(zone.ZoneStyle));
                 result.Add(PropertyKeys.ZoneAlarmCount, Resources.Alarm_Count, zone.AlarmCount);
-                result.Add(PropertyKeys.ZoneSilenceable, Resources.Silenceable, zone.Flags.HasFlag(ZoneFlags.ZoneSilenceable));
-                result.Add(PropertyKeys.ZoneSilenceAlert, Resources.Silence_Alert, zone.Flags.HasFlag(ZoneFlags.ZoneSilenceAlert));
-                result.Add(PropertyKeys.ZoneLatching, Resources.Latching, zone.Flags.HasFlag(ZoneFlags.ZoneEnableLatch));
-                result.Add(PropertyKeys.ZoneLocal, Resources.Local, zone.Flags.HasFlag(ZoneFlags.ZoneLocal));
+                result.Add(PropertyKeys.ZoneSilenceable, Resources.Silenceable, zone.Flags.HasFlag(ZoneFlags.Silenceable));
+                result.Add(PropertyKeys.ZoneSilenceAlert, Resources.Silence_Alert, zone.Flags.HasFlag(ZoneFlags.AlertsAreSilent));
+                result.Add(PropertyKeys.ZoneLatching, Resources.Latching, zone.Flags.HasFlag(ZoneFlags.Latching));
+                result.Add(PropertyKeys.ZoneLocal, Resources.Local, zone.Flags.HasFlag(ZoneFlags.Local));
                 result.Add(PropertyKeys.ZoneOutputPattern, Resources.Output_Pattern, ToPattern(zone.OutputPattern));
                 result.Add(PropertyKeys.ZoneDaySensitivity, Resources.Day_Sensitivity, ToSensitivityPercent(zone.DaySensitivity));
                 result.Add(PropertyKeys.ZoneNightSensitivity, Resources.Night_Sensitivity, ToSensitivityPercent(zone.NightSensitivity));
                 result.Add(PropertyKeys.ZoneHeatSensitivity, Resources.Heat_Sensitivity, ToSensitivityTemperature(zone.HeatSensitivity));
                 result.Add(PropertyKeys.ZoneLowTemperatureHeatSensitivity, Resources.Low_Temperature_Heat_Sensitivity, ToSensitivityTemperature(zone.LowTempHeatSensitivity));
-                result.Add(PropertyKeys.ZoneEnablePad100Ror, Resources.Enable_PAD100_ROR, zone.Flags.HasFlag(ZoneFlags.ZoneEnablePAD100ROR));
+                result.Add(PropertyKeys.ZoneEnablePad100Ror, Resources.Enable_PAD100_ROR, zone.Flags.HasFlag(ZoneFlags.HeatsAreRateOfRise));
                 result.Add(PropertyKeys.ZoneComboHeatSensitivity, Resources.Fixed_ROR_Heat_Sensitivity, ToSensitivityTemperature(zone.ComboHeatSensitivity));
                 result.Add(PropertyKeys.ZoneAutoSilenceMinTimer, Resources.Auto_Silence_Timer, ToMin(zone.AutoSilenceTimer));
                 result.Add(PropertyKeys.ZoneSilenceInhibitMinTimer, Resources.Silence_Inhibit_Timer, ToMin(zone.SilenceInhibitTimer));
@@ -753,7 +753,7 @@ namespace Fenrevel.Panels.Common.Discovery
                 result.Add(PropertyKeys.ZonePredischargeSecTimer, Resources.Prerelease_Timer, ToSec(zone.PreDischargeTimer));
                 result.Add(PropertyKeys.ZonePredischargeOutputPattern, Resources.Prerelease_Pattern, ToPattern(zone.PreDischargeOutputPattern));
                 result.Add(PropertyKeys.ZoneManRelPredischargeSecTimer, Resources.Manual_Release_Timer, ToSec(zone.ManualReleaseDischargeTimer));
-                result.Add(PropertyKeys.ZoneManualReleaseAbortAllowed, Resources.Manual_Release_Abort_Allowed, zone.Flags.HasFlag(ZoneFlags.ManReleaseAbortAllowed));
+                result.Add(PropertyKeys.ZoneManualReleaseAbortAllowed, Resources.Manual_Release_Abort_Allowed, zone.Flags.HasFlag(ZoneFlags.ManualReleaseAbortAllowed));
                 // Soak time is in whole minutes unless the deci-second flag is set, then in
                 // tenths: 125 gives "12.5 min".
                 result.Add(PropertyKeys.ZoneSoakTime, Resources.Soak_Time, ToSoakTimeMin(zone.Flags, zone.SoakTime));
@@ -801,7 +801,7 @@ namespace Fenrevel.Panels.Common.Discovery
                         }
                     }
                     result.Add(PropertyKeys.ZoneValidationTime, Resources.Smoke_Control_Validation_Time, ToSec(options.TimerDuration));
-                    result.Add(PropertyKeys.ZoneEnabledLedStatusTracking, Resources.Smoke_Control_Enable_LED_Status_Tracking, options.Flags.HasFlag(SmokeControlZoneOptionsFlags.EnableLedStatusTracking));
+                    result.Add(PropertyKeys.ZoneEnabledLedStatusTracking, Resources.Smoke_Control_Enable_LED_Status_Tracking, options.Flags.HasFlag(SmokeControlZoneOptionsFlags.EnableStatusLedTracking));
                     result.Add(PropertyKeys.ZoneAllowMultipleActivations, Resources.Smoke_Control_Allow_Multiple_Activations, options.Flags.HasFlag(SmokeControlZoneOptionsFlags.AllowMultipleActivations));
                 }
             }
@@ -817,15 +817,15 @@ namespace Fenrevel.Panels.Common.Discovery
                 { ZoneStyle.PositiveAlarmSequence, Resources.Pos_Alarm_Seq },
                 { ZoneStyle.Aux, Resources.Aux },
                 { ZoneStyle.Releasing, Resources.Releasing },
-                { ZoneStyle.FireDrill, Resources.Fire_Drill },
+                { ZoneStyle.Firedrill, Resources.Fire_Drill },
                 { ZoneStyle.SystemAlarm, Resources.Sys_Alarm },
                 { ZoneStyle.SystemSupervisory, Resources.Sys_Supervisory },
                 { ZoneStyle.SystemTrouble, Resources.Sys_Trouble },
                 { ZoneStyle.AlarmSignal, Resources.Alarm_Signal },
                 { ZoneStyle.Alert, Resources.Alert },
                 { ZoneStyle.Waterflow, Resources.Waterflow },
-                { ZoneStyle.COAlarm, Resources.CO_Alarm },
-                { ZoneStyle.COSupervisory, Resources.CO_Supervisory },
+                { ZoneStyle.CoAlarm, Resources.CO_Alarm },
+                { ZoneStyle.CoSupervisory, Resources.CO_Supervisory },
                 { ZoneStyle.SmokeControl, Resources.Smoke_Control },
                 { ZoneStyle.Ecs, Resources.ECS },
                 { ZoneStyle.NetworkPage, Resources.Network_Page },
@@ -846,10 +846,10 @@ namespace Fenrevel.Panels.Common.Discovery
             var map = new Dictionary<AbortSwitchStyle, string>
             {
                 { AbortSwitchStyle.None, Resources.None },
-                { AbortSwitchStyle.IRI, Resources.IRI },
-                { AbortSwitchStyle.ULI, Resources.ULI },
-                { AbortSwitchStyle.NYC, Resources.NYC },
-                { AbortSwitchStyle.AHJ, Resources.AHJ },
+                { AbortSwitchStyle.Iri, Resources.IRI },
+                { AbortSwitchStyle.Uli, Resources.ULI },
+                { AbortSwitchStyle.Nyc, Resources.NYC },
+                { AbortSwitchStyle.Ahj, Resources.AHJ },
             };
 
             if (map.TryGetValue(value, out string? res))
@@ -883,7 +883,7 @@ namespace Fenrevel.Panels.Common.Discovery
 
         private static string ToSoakTimeMin(ZoneFlags flags, ushort value)
         {
-            if ((flags & ZoneFlags.ZoneSoakTimerInDeciSecChangeEnabled) == 0)
+            if ((flags & ZoneFlags.SoakTimerIn6SecUnits) == 0)
             {
                 return string.Format(CultureInfo.InvariantCulture, "{0} min", value);
             }
@@ -898,10 +898,10 @@ namespace Fenrevel.Panels.Common.Discovery
             var map = new Dictionary<ZoneOutputPattern, string>
             {
                 { ZoneOutputPattern.Constant, Resources.Constant },
-                { ZoneOutputPattern.ANSI, Resources.ANSI },
+                { ZoneOutputPattern.Ansi, Resources.ANSI },
                 { ZoneOutputPattern.MarchCode, Resources.March_Code },
                 { ZoneOutputPattern.DoubleTime, Resources.Double_Time },
-                { ZoneOutputPattern.AnsiTemp_4, Resources.ANSI_Temp_4 },
+                { ZoneOutputPattern.AnsiTemp4, Resources.ANSI_Temp_4 },
             };
             if (map.TryGetValue(value, out string? res))
             {

@@ -243,12 +243,12 @@ namespace Fenrevel.Panels.Common.Tftp
                 }
                 else
                 {
-                    progressDelegate?.Invoke(operation.Success ? TftpWriteMode.Done : TftpWriteMode.Error, previousBytes, operation.Content?.Length ?? previousBytes);
+                    progressDelegate?.Invoke(operation.Success ? TftpWriteMode.Succeeded : TftpWriteMode.Failed, previousBytes, operation.Content?.Length ?? previousBytes);
                 }
             }
             else
             {
-                progressDelegate?.Invoke(operation.Success ? TftpWriteMode.Done : TftpWriteMode.Error, previousBytes, operation.Content?.Length ?? previousBytes);
+                progressDelegate?.Invoke(operation.Success ? TftpWriteMode.Succeeded : TftpWriteMode.Failed, previousBytes, operation.Content?.Length ?? previousBytes);
             }
             return operation.Success;
         }

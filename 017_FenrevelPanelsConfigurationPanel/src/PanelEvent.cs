@@ -1,0 +1,16 @@
+using System;
+
+namespace Fenrevel.Panels.Configuration.PanelFlash
+{
+    /// <summary>
+    /// Report flags of a panel event; 005's event queue sets 0x02 when a client acknowledges it.
+    /// </summary>
+    public static class PanelEvent
+    {
+        [Flags]
+        public enum EventFlags : ushort
+        {
+            AckedByIntellicom = 0x02,
+        }
+    }
+}
