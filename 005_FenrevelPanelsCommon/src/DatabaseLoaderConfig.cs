@@ -27,7 +27,12 @@ namespace Fenrevel.Panels.Common
 
         private const string Gtsa7Config = "Blob001_000";
 
-        public static int TftpPort { get; set; } = 69;
+        /// <summary>
+        /// 69, unless the environment variable FenrevelPanelTftpPort names another port (a panel
+        /// stand-in on this machine).
+        /// </summary>
+        public static int TftpPort =>
+            int.TryParse(Environment.GetEnvironmentVariable("FenrevelPanelTftpPort"), out var port) ? port : 69;
 
         public const int GtsaTftpPort = 10069;
 
