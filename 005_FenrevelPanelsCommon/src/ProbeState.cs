@@ -41,5 +41,13 @@ public enum ProbeState
     /// The address appears to be valid.
     /// </summary>
     Valid,
-    Unusable
+    Unusable,
+    /// <summary>
+    /// No probe answered for the address (011's status reply when no handler sets one).
+    /// </summary>
+    Offline,
+    /// <summary>
+    /// A configured panel's route watches the address (013 Server.LookupProbeStatus).
+    /// </summary>
+    Monitoring
 }
