@@ -8,7 +8,8 @@ namespace Fenrevel.RennoVex.Network.FenrevelProtocol
         /// </summary>
         public enum AdminCommandEnum
         {
-            AC_ACCEPT_INVALID_NODES = 0
+            AC_ACCEPT_INVALID_NODES = 0,
+            AC_RESTART = 1
         }
 
         public const ushort MessageEnum = (ushort) 46;

@@ -16,7 +16,10 @@ namespace Fenrevel.RennoVex.Network.FenrevelProtocol
             PC_PERSISTENT_ACTIVATE = 5,
             PC_MANUAL_OPEN_ON = 6,
             PC_MANUAL_CLOSED_OFF = 7,
-            PC_MANUAL_OVERRIDE = 8
+            PC_MANUAL_OVERRIDE = 8,
+            PC_BYPASS = 9,
+            PC_UNBYPASS = 10,
+            PC_OUT_OF_SERVICE = 11
         }
 
         public const ushort MessageEnum = (ushort) 42;

@@ -12,7 +12,9 @@ namespace Fenrevel.RennoVex.Network.FenrevelProtocol
             SC_REFRESH = 0,
             SC_SILENCE = 1,
             SC_RESET = 2,
-            SC_DRILL = 3
+            SC_DRILL = 3,
+            SC_CONTROL_RESET = 4,
+            SC_ACKNOWLEDGE = 5
         }
 
         /// <summary>

@@ -23,6 +23,10 @@ namespace Fenrevel.Panels.Common
         /// <summary>
         /// Initiate the fire drill
         /// </summary>
-        Drill = 3
+        Drill = 3,
+        /// <summary>
+        /// Control reset (013 PanelRoute); the panel connection sends nothing for it.
+        /// </summary>
+        ControlReset
     }
 }

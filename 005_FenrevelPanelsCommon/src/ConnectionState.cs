@@ -18,5 +18,11 @@ namespace Fenrevel.Panels.Common
         SentLogin,
         InvalidLogin,
         Connected,
+        /// <summary>
+        /// Refresh states that 013 PanelRoute ends a current-status refresh on.
+        /// </summary>
+        RefreshStart,
+        RefreshEnd,
+        RefreshError,
     }
 }

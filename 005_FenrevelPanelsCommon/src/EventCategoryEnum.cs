@@ -36,6 +36,22 @@ namespace Fenrevel.Panels.Common
         Restore,
         Cancel,
         RemoteDevice,
-        Disable
+        Disable,
+        /// <summary>
+        /// Categories 013 PanelRoute turns into signals, after those above.
+        /// </summary>
+        GetPanelStatus,
+        TbEvent,
+        ResetSilence,
+        OverrideStatus,
+        ResetTb,
+        AcknowledgeTb,
+        City24Hour,
+        GroundFault,
+        Prealarm,
+        KeyswitchDelayed,
+        SecondStageEnable,
+        ClassxEnabled,
+        RelayEnable
     }
 }

@@ -38,6 +38,15 @@ namespace Fenrevel.Panels.Common
         PCConnectionLost,
         PanelNetworkPanel,
         PanelNetworkRevision,
-        PanelIntellicomNotConnected
+        PanelIntellicomNotConnected,
+        /// <summary>
+        /// Panel troubles 013 PanelRoute names, after those above.
+        /// </summary>
+        Fire,
+        Earthquake,
+        Service,
+        Alarm,
+        Supervisory,
+        SlcLinkConnectionTrouble
     }
 }

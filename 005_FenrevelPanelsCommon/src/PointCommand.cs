@@ -21,6 +21,13 @@ namespace Fenrevel.Panels.Common
         /// <summary>
         /// Activate point, but it doesn't restore after PAD time
         /// </summary>
-        PersistentActivate = 3
+        PersistentActivate = 3,
+        /// <summary>
+        /// Bypass, unbypass and hoistway out-of-service (013 PanelRoute); the panel connection
+        /// sends nothing for them.
+        /// </summary>
+        Bypass,
+        Unbypass,
+        HwtOutOfService
     }
 }

@@ -10,5 +10,9 @@ public enum UniqueIdType
     PLinkHardware,
     Point,
     SubPoint,
-    Zone
+    Zone,
+    /// <summary>
+    /// A network panel's id (013 PanelRoute).
+    /// </summary>
+    Network
 }

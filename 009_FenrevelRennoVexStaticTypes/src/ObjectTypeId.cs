@@ -25,6 +25,10 @@ namespace Fenrevel.RennoVex.StaticTypes
 		/// </summary>
 		IntelliCom = Microphone + 5,
 		RennoVexIntelliViewPanels,
+		// routes 013 LocalServerRoute tells apart
+		objNetworkReader,
+		objNetworkIO,
+		objReadersObjectRouter,
 
 		//Panel
 		Afc50 = NetworkOffsets.Fenrevel + FirePanelNetworkOffsets.Panel,
@@ -233,6 +237,9 @@ namespace Fenrevel.RennoVex.StaticTypes
 		CLIP3_Input_Module,
 		CLIP4_Input_Module,
 		OSI1_Input_Module,
+		// output devices 013 PanelRoute reports zone activations of as outputs
+		Gts7118c,
+		Gts7118x,
 
 		//Zone
 		AlarmZone = NetworkOffsets.Fenrevel + FirePanelNetworkOffsets.Zone + 1,

@@ -7,7 +7,7 @@ namespace Fenrevel.RennoVex.StaticTypes;
 /// first touched. Get is the lookup path because it never returns null: any id without an entry
 /// resolves to the Unknown entry.
 /// </summary>
-public static class ObjectTypes
+public static partial class ObjectTypes
 {
     /// <summary>
     /// Builds a new list on every access, so each call costs one pass over the table and returns a

@@ -16,6 +16,12 @@ namespace Fenrevel.RennoVex.StaticTypes
 		BacnetLink,
 		AudioServer,
 		ModbusLink,
-		RennoVexIntelliViewPanels
+		RennoVexIntelliViewPanels,
+		// products 013 Server and LocalServerRoute tell apart; none is registered in ProductTypes
+		CloudSetup,
+		CloudConstanza,
+		CloudServer,
+		NetworkReader,
+		PanelIO
 	}
 }

@@ -838,4 +838,23 @@ public enum SignalTypeId
     /// 33947648 is 0x2060000, index 0 of middle-byte group 6.
     /// </summary>
     ReleaseInfo = 33947648,
+
+    /// <summary>
+    /// 0x2070000 on: panel events that 013 PanelRoute signals and the types above do not name
+    /// (middle-byte group 7, next after ReleaseInfo's). None has an entry in SignalTypes.
+    /// </summary>
+    Acknowledge = 34013184,
+    AuxiliaryIfMinusToPlus,
+    City24Hr,
+    ClassxEnabled,
+    ControlLedOn,
+    ControlLedOff,
+    Earthquake,
+    FireService,
+    GroundFault,
+    KeyswitchDelayed,
+    Prealarm,
+    RelayEnable,
+    ResetSilence,
+    SecondStageEnable,
 }

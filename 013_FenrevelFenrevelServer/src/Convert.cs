@@ -12,7 +12,7 @@ internal static class Convert
 {
     public static void RennoVexInfoCloudInfoConvert(ReceiveBuffer<ProtocolMessage, RoutingInfo> message, InformationPropertyData propertyData)
     {
-        if (message.Message.MessageType != ProtocolMessageTypes.INFORMATION_ELEMENT)
+        if (message.Message.MessageType != MessageTypes.Information)
         {
             return;
         }

@@ -22,7 +22,7 @@ internal sealed class DownloadData : IDisposable
 {
     public Stopwatch TimeOut { get; } = new();
 
-    public BlobAckStructEnum Status { get; set; } = BlobAckStructEnum.REQUESTED;
+    public BlobAckStructEnum Status { get; set; } = BlobAckStructEnum.BASE_WAITING;
 
     public DownloadData()
     {
@@ -67,9 +67,9 @@ internal sealed class DownloadData : IDisposable
 
     public void Download(Action<DownloadData, BlobAckStructEnum, uint, uint> func)
     {
-        if (RequestType == BlobRequestTypeEnum.CANCEL_REQUEST)
+        if (RequestType == BlobRequestTypeEnum.BRTE_CANCEL_OPERATION)
         {
-            Status = BlobAckStructEnum.UNKNOWN_ID;
+            Status = BlobAckStructEnum.BASE_UNKNOWN;
         }
         if (ToDownload)
         {
@@ -86,7 +86,7 @@ internal sealed class DownloadData : IDisposable
                 Route.Upload(this, func, (byte[] a) => _uploadResponse = a);
             }
         }
-        Status = BlobAckStructEnum.IN_PROCESS;
+        Status = BlobAckStructEnum.BASE_INPROGRESS;
     }
 
     public void Dispose()
@@ -147,7 +147,7 @@ internal sealed class DownloadData : IDisposable
                                         if (!await _client.Send(GetLoginId("VM1000cfg"), _cts.Token, config[0].Blob!,
                                             (m, p, t) => OnProgress(m, p, t, func)))
                                         {
-                                            Status = BlobAckStructEnum.FAILED;
+                                            Status = BlobAckStructEnum.BASE_FAILED;
                                         }
                                     }
                                     config[0].Blob = null;
@@ -177,7 +177,7 @@ internal sealed class DownloadData : IDisposable
                                 if (!await _client.Send(GetLoginId("Blob001000"), _cts.Token, config[0].Blob!,
                                     (m, p, t) => OnProgress(m, p, t, func)))
                                 {
-                                    Status = BlobAckStructEnum.FAILED;
+                                    Status = BlobAckStructEnum.BASE_FAILED;
                                 }
                                 config[0].Blob = null;
                                 using var ms2 = new MemoryStream();
@@ -191,40 +191,40 @@ internal sealed class DownloadData : IDisposable
                         }
                     }
 
-                    if (Status != BlobAckStructEnum.FAILED)
+                    if (Status != BlobAckStructEnum.BASE_FAILED)
                     {
                         _client = new TftpClient(addr.Address.ToString(), addr.Port, Exiter!);
                         if (await _client.Send(GetLoginId(), _cts.Token, Data, (m, p, t) => OnProgress(m, p, t, func)))
                         {
-                            Status = BlobAckStructEnum.OK;
+                            Status = BlobAckStructEnum.BASE_SUCCEEDED;
                         }
                         else
                         {
-                            Status = BlobAckStructEnum.FAILED;
+                            Status = BlobAckStructEnum.BASE_FAILED;
                         }
                     }
                 }
                 else if (msg.Length >= 17 && msg[..17] == "Panel Not Enabled")
                 {
-                    Status = BlobAckStructEnum.PANEL_NOT_ENABLED;
+                    Status = BlobAckStructEnum.BASE_PANEL_NOT_ENABLED;
                 }
                 else
                 {
-                    Status = BlobAckStructEnum.FAILED;
+                    Status = BlobAckStructEnum.BASE_FAILED;
                 }
             }
             else
             {
-                Status = BlobAckStructEnum.FAILED;
+                Status = BlobAckStructEnum.BASE_FAILED;
             }
         }
         else
         {
-            Status = BlobAckStructEnum.FAILED;
+            Status = BlobAckStructEnum.BASE_FAILED;
         }
         if (_cts.IsCancellationRequested)
         {
-            Status = BlobAckStructEnum.UNKNOWN_ID;
+            Status = BlobAckStructEnum.BASE_UNKNOWN;
         }
     }
 
@@ -236,16 +236,16 @@ internal sealed class DownloadData : IDisposable
             _client = new TftpClient(addr.Address.ToString(), addr.Port, Exiter!);
             if (await _client.Receive(GetLoginId(), _cts.Token, (m, p, t) => OnProgress(m, p, t, func)))
             {
-                Status = BlobAckStructEnum.OK;
+                Status = BlobAckStructEnum.BASE_SUCCEEDED;
             }
             else
             {
-                Status = BlobAckStructEnum.FAILED;
+                Status = BlobAckStructEnum.BASE_FAILED;
             }
         }
         else
         {
-            Status = BlobAckStructEnum.FAILED;
+            Status = BlobAckStructEnum.BASE_FAILED;
         }
     }
 
@@ -253,14 +253,14 @@ internal sealed class DownloadData : IDisposable
     {
         switch (m)
         {
-            case TftpWriteMode.BeginWriteFailed:
-                Status = BlobAckStructEnum.FAILED;
+            case TftpWriteMode.Failed:
+                Status = BlobAckStructEnum.BASE_FAILED;
                 break;
-            case TftpWriteMode.EndWrite:
-                Status = BlobAckStructEnum.UNKNOWN_ERROR;
+            case TftpWriteMode.Succeeded:
+                Status = BlobAckStructEnum.BASE_UNKNOWN;
                 break;
             default:
-                Status = BlobAckStructEnum.IN_PROCESS;
+                Status = BlobAckStructEnum.BASE_INPROGRESS;
                 break;
         }
         func(this, Status, (uint)progress, (uint)total);
@@ -290,11 +290,11 @@ internal sealed class DownloadData : IDisposable
         }
         switch (RequestType)
         {
-            case BlobRequestTypeEnum.DOWNLOAD_PROGRAM:
+            case BlobRequestTypeEnum.BRTE_CONFIG:
                 return User + "_" + Password + ".Fenrevel_cfg";
-            case BlobRequestTypeEnum.DOWNLOAD_FILE:
+            case BlobRequestTypeEnum.BRTE_FOO_TXT:
                 return "foo.txt";
-            case BlobRequestTypeEnum.DOWNLOAD_HIST_CSV:
+            case BlobRequestTypeEnum.BRTE_DS_CSV:
                 return User + "_" + Password + ".Fenrevel_ds_csv";
             default:
                 return User + "_" + Password + ".Fenrevel_cfg";

@@ -58,15 +58,15 @@ internal sealed class DownloadManager : IDisposable
 
         uint version = 0;
 
-        if (requestType == BlobRequestTypeEnum.CANCEL_REQUEST)
+        if (requestType == BlobRequestTypeEnum.BRTE_CANCEL_OPERATION)
         {
-            BlobAckStructEnum status = BlobAckStructEnum.OK;
+            BlobAckStructEnum status = BlobAckStructEnum.BASE_SUCCEEDED;
             if (route is not null)
             {
                 uint.TryParse(route.DBSignature, out version);
                 if (!Cancel(route))
                 {
-                    status = BlobAckStructEnum.FAILED;
+                    status = BlobAckStructEnum.BASE_FAILED;
                 }
             }
             responseFunc(source, msgSource, msgDest, tid, status, Array.Empty<byte>(), version);
@@ -132,7 +132,7 @@ internal sealed class DownloadManager : IDisposable
                 }
                 else
                 {
-                    ackFunc(source, msgSource, msgDest, tid, BlobAckStructEnum.RESPOND_DELAY, 0, 0);
+                    ackFunc(source, msgSource, msgDest, tid, BlobAckStructEnum.BASE_WAITING, 0, 0);
                 }
             }
         }
@@ -166,7 +166,7 @@ internal sealed class DownloadManager : IDisposable
                         _canceled[msgDest] = new Stopwatch();
                         _canceled[msgDest].Start();
                     }
-                    ackFunc(source, msgSource, msgDest, tid, BlobAckStructEnum.RESPOND_DELAY, 0, 0);
+                    ackFunc(source, msgSource, msgDest, tid, BlobAckStructEnum.BASE_WAITING, 0, 0);
                 }
             }
         }
@@ -177,7 +177,7 @@ internal sealed class DownloadManager : IDisposable
         lock (_inProgress)
         {
             dd.Status = status;
-            if (dd.Status == BlobAckStructEnum.IN_PROCESS)
+            if (dd.Status == BlobAckStructEnum.BASE_INPROGRESS)
             {
                 dd.TotalBytes = totalBytes;
                 dd.CurrentBytes = currentBytes;
@@ -196,17 +196,15 @@ internal sealed class DownloadManager : IDisposable
                 {
                     switch (dd.Status)
                     {
-                        case BlobAckStructEnum.REQUESTED:
-                        case BlobAckStructEnum.RESPOND_DELAY:
+                        case BlobAckStructEnum.BASE_WAITING:
                             dd.Download(OnStatus);
-                            dd.Status = BlobAckStructEnum.IN_PROCESS;
+                            dd.Status = BlobAckStructEnum.BASE_INPROGRESS;
                             break;
 
-                        case BlobAckStructEnum.OK:
-                        case BlobAckStructEnum.PANEL_NOT_ENABLED:
-                        case BlobAckStructEnum.UNKNOWN_ERROR:
-                        case BlobAckStructEnum.FAILED:
-                        case BlobAckStructEnum.UNKNOWN_ID:
+                        case BlobAckStructEnum.BASE_SUCCEEDED:
+                        case BlobAckStructEnum.BASE_PANEL_NOT_ENABLED:
+                        case BlobAckStructEnum.BASE_UNKNOWN:
+                        case BlobAckStructEnum.BASE_FAILED:
                             lock (_finished)
                             {
                                 _finished.Add(dd);
@@ -215,7 +213,7 @@ internal sealed class DownloadManager : IDisposable
                             if (!dd.ToDownload)
                             {
                                 var tmp = dd.UploadResult() ?? new byte[] { 0 };
-                                var tmp2 = (dd.Status == BlobAckStructEnum.FAILED || dd.Status == BlobAckStructEnum.UNKNOWN_ID) ? Array.Empty<byte>() : tmp;
+                                var tmp2 = (dd.Status == BlobAckStructEnum.BASE_FAILED || dd.Status == BlobAckStructEnum.BASE_UNKNOWN) ? Array.Empty<byte>() : tmp;
                                 dd.ResponseFunc(dd.Status, tmp2);
                             }
                             else

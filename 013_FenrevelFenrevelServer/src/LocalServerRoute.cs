@@ -19,7 +19,6 @@ using RennoVex.Protocols.Runtime;
 using Fenrevel.Panels.Common;
 using Fenrevel.Panels.Common.Tftp;
 using Fenrevel.Panels.Configuration;
-using RennoVex.Core.Log;
 using RennoVex.StaticTypes;
 using RennoVex.Util;
 using CloudProtocolPoco = RennoVex.CloudConnector.CloudProtocol;
@@ -84,7 +83,7 @@ internal sealed class LocalServerRoute : Route, ICloudClient
                 {
                     // Set signal
                     _cloudConfigurationTrouble = value;
-                    SendLocalSignal(SignalTypeId.CloudConfigurationTrouble, string.Empty,
+                    SendLocalSignal(SignalTypeId.IntelliViewConfigurationTrouble, string.Empty,
                                     _cloudConfigurationTrouble, !string.IsNullOrEmpty(_cloudConfigurationTrouble));
                 }
             }
@@ -106,7 +105,7 @@ internal sealed class LocalServerRoute : Route, ICloudClient
                 {
                     // Set signal
                     _cloudConnectionTrouble = value;
-                    SendLocalSignal(SignalTypeId.CloudConnectionTrouble, string.Empty,
+                    SendLocalSignal(SignalTypeId.IntelliViewConnectionTrouble, string.Empty,
                                     _cloudConnectionTrouble, !string.IsNullOrEmpty(_cloudConnectionTrouble));
                 }
             }
@@ -234,18 +233,15 @@ internal sealed class LocalServerRoute : Route, ICloudClient
                 var data = buffer.Message;
                 switch (data.MessageType)
                 {
-                    case ProtocolMessageStruct.HeartbeatMessageType:
+                    case MessageTypes.Heartbeat:
                         // Do nothing
                         break;
-                    case ProtocolMessageStruct.RegistrationMessageType:
-                        // Do nothing
-                        break;
-                    case ProtocolMessageStruct.ServerConfigurationResponseMessageType:
-                    case ProtocolMessageStruct.MaintenanceResponseMessageType:
+                    case MessageTypes.ServerConfigurationResponse:
+                    case MessageTypes.MaintenanceResponse:
                         // Do nothing
                         break;
 
-                    case ProtocolMessageStruct.SignalMessageType:
+                    case MessageTypes.Signal:
                         if (_cloudClient != null)
                         {
                             var sig = data.Signal;
@@ -263,42 +259,42 @@ internal sealed class LocalServerRoute : Route, ICloudClient
                         }
                         break;
 
-                    case ProtocolMessageStruct.SignalClearMessageType:
+                    case MessageTypes.SignalClear:
                         if (_cloudClient != null)
                         {
                             var source = CloudUri(buffer);
                             _cloudLog.Info($"SignalClear: Source: {source}");
                             _cloudClient.SendSignalClear(source,
-                                                         data.SignalClear.Scope == SignalClearStruct.SignalClearScopeEnum.Cascade,
+                                                         data.SignalClear.Scope == SignalClearStruct.SignalClearScopeEnum.SCS_CASCADE,
                                                          data.SignalClear.SignalType, data.SignalClear.SignalId);
                         }
                         break;
 
-                    case ProtocolMessageStruct.SignalSetNormalMessageType:
+                    case MessageTypes.SignalSetNormal:
                         if (_cloudClient != null)
                         {
                             var source = CloudUri(buffer);
                             _cloudLog.Info($"SignalNormal: Source: {source}");
                             _cloudClient.SendSignalSetNormal(source,
-                                                             data.SignalSetNormal.Scope == SignalSetNormalStruct.SignalSetNormalScopeEnum.Cascade);
+                                                             data.SignalSetNormal.Scope == SignalSetNormalStruct.SignalSetNormalScopeEnum.SSNS_CASCADE);
                         }
                         break;
 
-                    case ProtocolMessageStruct.SignalResponseMessageType:
+                    case MessageTypes.SignalResponse:
                         if (_cloudClient != null)
                         {
                             var sigcurrentstatusrsp = data.SignalResponse;
                             switch (sigcurrentstatusrsp.ResponseCode)
                             {
-                                case SignalResponseStruct.SignalResponseEnum.Start:
+                                case SignalResponseStruct.SignalResponseEnum.SR_SIGNAL_START:
 
                                     var source = CloudUri(buffer);
-                                    var cascade = sigcurrentstatusrsp.Scope == SignalResponseStruct.SignalResponseScopeEnum.Cascade;
+                                    var cascade = sigcurrentstatusrsp.Scope == SignalResponseStruct.SignalResponseScopeEnum.SRS_CASCADE;
 
                                     _cloudLog.Info($"SignalCurrentStatusStart: Source: {source}, Cascade: {cascade}");
                                     _cloudClient.SendSignalCurrentStatusStart(source, cascade);
                                     break;
-                                case SignalResponseStruct.SignalResponseEnum.End:
+                                case SignalResponseStruct.SignalResponseEnum.SR_SIGNAL_STOP:
                                     var en = CloudUri(buffer);
                                     _cloudLog.Info($"SignalCurrentStatusEnd: Source: {en}");
                                     _cloudClient.SendSignalCurrentStatusEnd(en);
@@ -307,17 +303,17 @@ internal sealed class LocalServerRoute : Route, ICloudClient
                         }
                         break;
 
-                    case ProtocolMessageStruct.VersionRequestMessageType:
+                    case MessageTypes.VersionRequest:
                         RetrieveVersionInformation(data, message);
                         SendBack(message, Router.UIPriority);
                         break;
 
-                    case ProtocolMessageStruct.ServerConfigurationRequestMessageType:
+                    case MessageTypes.ServerConfigurationRequest:
                         RetrieveConfigurationInformation(data, message);
                         SendBack(message, Router.UIPriority);
                         break;
 
-                    case ProtocolMessageStruct.ServerConfigurationSetMessageType:
+                    case MessageTypes.ServerConfiguration:
                         FormatConfigurationInformation(data, message);
                         SendBack(message, Router.UIPriority);
                         // Router refresh runs on a background task; a failure there stops the
@@ -325,27 +321,27 @@ internal sealed class LocalServerRoute : Route, ICloudClient
                         TaskExceptionLogger.WithLoggingAndStop(Task.Run(async () => await RouterInstance.Refresh(true)), Exiter);
                         break;
 
-                    case ProtocolMessageStruct.CommandMessageType:
+                    case MessageTypes.Command:
                         // Only the Restart admin command is acknowledged. It is answered with an
                         // ACK and nothing else is done here; all other commands are unsupported.
-                        if (data.Command.MessageType == CommandStruct.ResetMessageType &&
-                            data.Command.Admin.Command == AdminStruct.AdminCommandEnum.Restart)
+                        if (data.Command.MessageType == AdminStruct.MessageEnum &&
+                            data.Command.Admin.Command == AdminStruct.AdminCommandEnum.AC_RESTART)
                         {
                             // send ACK
-                            new TransmitBuffer<ProtocolMessage, RoutingInfo>(ProtocolMessageStruct.CommandResponseMessageType, message, data)
+                            new TransmitBuffer<ProtocolMessage, RoutingInfo>(MessageTypes.CommandResponse, message, data)
                             {
-                                Message = { CommandResponse = { ResponseType = CommandResponseStruct.ResponseTypeEnum.Ack } }
+                                Message = { CommandResponse = { ResponseType = CommandResponseStruct.ResponseTypeEnum.RT_OK } }
                             }.Close(ref message);
                             SendBack(message, Router.UIPriority);
                         }
                         else
                         {
-                            RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.UnsupportedData);
+                            RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.RT_UNPROCESSED_MESSAGE_TYPE);
                         }
                         break;
 
-                    case ProtocolMessageStruct.ObjectListMessageType:
-                        if (data.ObjectList.MessageType == ObjectListStruct.ObjectListResponseMessageType)
+                    case MessageTypes.ObjectList:
+                        if (data.ObjectList.MessageType == ObjectListRequestStruct.MessageEnum)
                         {
                             RouterInstance.GetRouteObjectList(message, data);
                             SendBack(message, Router.UIPriority);
@@ -353,23 +349,23 @@ internal sealed class LocalServerRoute : Route, ICloudClient
                         else
                         {
                             var respond = new TransmitBuffer<ProtocolMessage, RoutingInfo>(
-                                ProtocolMessageStruct.ObjectListMessageType, message, data);
-                            respond.Message.ObjectList.MessageType = ObjectListStruct.ObjectListErrorMessageType;
-                            respond.Message.ObjectList.Error.Error = ObjectListErrorStruct.ObjectListErrorResponseEnum.ObjectNotFound;
+                                MessageTypes.ObjectList, message, data);
+                            respond.Message.ObjectList.MessageType = ObjectListErrorStruct.MessageEnum;
+                            respond.Message.ObjectList.Error.Error = ObjectListErrorStruct.ObjectListErrorResponseEnum.DER_INVALIDURI;
                             respond.Close(ref message);
                             SendBack(message, Router.UIPriority);
                         }
                         break;
 
-                    case ProtocolMessageStruct.InformationMessageType:
+                    case MessageTypes.RequestInformation:
                         // Only requests addressed to this server (empty destination) are answered
                         // with local information.
                         if (string.IsNullOrEmpty(buffer.RoutingInfo().Dest))
                         {
                             // Local object information
                             var respond = new TransmitBuffer<ProtocolMessage, RoutingInfo>(
-                                ProtocolMessageStruct.InformationResponseMessageType, message, data);
-                            respond.Message.Information.MessageType = InformationStruct.InformationResponseMessageType;
+                                MessageTypes.Information, message, data);
+                            respond.Message.Information.MessageType = InformationFenrevelServerStruct.MessageEnum;
                             respond.Message.Information.Type = (uint)Type;
                             respond.Message.Information.Name = Name;
                             respond.Message.Information.FenrevelServer.ComputerName = Licensing.Cryptography.LocalMachine.Name();
@@ -400,16 +396,16 @@ internal sealed class LocalServerRoute : Route, ICloudClient
                         {
                             // Unsupported request
                             var respond = new TransmitBuffer<ProtocolMessage, RoutingInfo>(
-                                ProtocolMessageStruct.InformationResponseMessageType, message, data);
-                            respond.Message.Information.MessageType = InformationStruct.InformationErrorMessageType;
-                            respond.Message.Information.Error.Error = InformationErrorStruct.InformationErrorResponseEnum.InvalidInformationRequest;
+                                MessageTypes.Information, message, data);
+                            respond.Message.Information.MessageType = InformationErrorStruct.MessageEnum;
+                            respond.Message.Information.Error.Error = InformationErrorStruct.InformationErrorResponseEnum.IER_INVALIDURI;
 
                             respond.Close(ref message);
                         }
                         SendBack(message, Router.UIPriority);
                         break;
 
-                    case ProtocolMessageStruct.InformationResponseMessageType:
+                    case MessageTypes.Information:
                         // Information replies from reader object routers are not forwarded to the
                         // cloud.
                         if (_cloudClient != null && data.Information.Type != (uint)ObjectTypeId.objReadersObjectRouter)
@@ -424,7 +420,7 @@ internal sealed class LocalServerRoute : Route, ICloudClient
                                 _cloudLog.Info($"SendInformationResponse for {source}");
                                 var trans = _cloudTransactions[data.Tid];
                                 _cloudClient.SendInformationResponse(trans.Source, trans.Tid, source,
-                                    (data.Information.MessageType != InformationStruct.InformationErrorMessageType), data.Information.Type,
+                                    (data.Information.MessageType != InformationErrorStruct.MessageEnum), data.Information.Type,
                                     data.Information.Name, info);
                                 // The entry is removed once answered, so a duplicate reply for the
                                 // same tid is ignored.
@@ -433,7 +429,7 @@ internal sealed class LocalServerRoute : Route, ICloudClient
                         }
                         break;
 
-                    case ProtocolMessageStruct.MultipleInformationMessageType:
+                    case MessageTypes.MultipleInformation:
                         if (_cloudClient != null)
                         {
                             var dataOk = true;
@@ -472,7 +468,7 @@ internal sealed class LocalServerRoute : Route, ICloudClient
 
                         break;
 
-                    case ProtocolMessageStruct.CommandResponseMessageType:
+                    case MessageTypes.CommandResponse:
                         if (_cloudClient != null)
                         {
                             // Command replies are forwarded only while their transaction is still
@@ -482,7 +478,7 @@ internal sealed class LocalServerRoute : Route, ICloudClient
                             {
                                 var trans = _cloudTransactions[data.Tid];
                                 var source = CloudUri(buffer);
-                                var success = data.CommandResponse.ResponseType == CommandResponseStruct.ResponseTypeEnum.Ack;
+                                var success = data.CommandResponse.ResponseType == CommandResponseStruct.ResponseTypeEnum.RT_OK;
                                 _cloudLog.Info($"SendCommandResponse for {source}, tid: {trans.Tid}, success: {success}");
                                 _cloudClient.SendCommandResponse(trans.Source, trans.Tid, source, success);
                                 _cloudTransactions.Remove(data.Tid);
@@ -491,20 +487,20 @@ internal sealed class LocalServerRoute : Route, ICloudClient
 
                         break;
 
-                    case ProtocolMessageStruct.MaintenanceRequestMessageType:
-                        var type = MaintenanceResponseStruct.MaintenanceResponseTypeEnum.Failed;
-                        if (data.MaintenanceRequest.RequestType == MaintenanceRequestStruct.MaintenanceRequestTypeEnum.Delete)
+                    case MessageTypes.MaintenanceRequest:
+                        var type = MaintenanceResponseStruct.MaintenanceResponseTypeEnum.MR_FAILED;
+                        if (data.MaintenanceRequest.RequestType == MaintenanceRequestStruct.MaintenanceRequestTypeEnum.MT_REMOVE_PASSIVE)
                         {
                             // Deleting a passive route removes it from the stored configuration
                             // and queues its removal from the router. Every other request type
                             // reports Failed.
                             _config.RemovePassiveRoute(data.MaintenanceRequest.UriPrefix);
                             RouterInstance.AddRouteToDelete(data.MaintenanceRequest.UriPrefix);
-                            type = MaintenanceResponseStruct.MaintenanceResponseTypeEnum.Success;
+                            type = MaintenanceResponseStruct.MaintenanceResponseTypeEnum.MR_OK;
                         }
 
                         new TransmitBuffer<ProtocolMessage, RoutingInfo>(
-                            ProtocolMessageStruct.MaintenanceResponseMessageType, message, data)
+                            MessageTypes.MaintenanceResponse, message, data)
                         {
                             Message = { MaintenanceResponse = { ResponseType = type } }
                         }.Close(ref message);
@@ -513,13 +509,13 @@ internal sealed class LocalServerRoute : Route, ICloudClient
                         break;
 
                     default:
-                        RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.UnsupportedData);
+                        RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.RT_UNPROCESSED_MESSAGE_TYPE);
                         break;
                 }
             }
             else
             {
-                RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.BadData);
+                RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.RT_INVALID_PROTOCOL);
             }
         }
     }
@@ -840,7 +836,7 @@ internal sealed class LocalServerRoute : Route, ICloudClient
     private void RetrieveVersionInformation(ProtocolMessage incoming, ProtocolBuffer data)
     {
         var send = new TransmitBuffer<ProtocolMessage, RoutingInfo>(
-            ProtocolMessageStruct.VersionResponseMessageType, data, incoming);
+            MessageTypes.VersionResponse, data, incoming);
         VersionInfo.Get(out var major, out var minor, out var _, out var build);
         send.Message.VersionResponse.Major = (uint)major;
         send.Message.VersionResponse.Minor = (uint)minor;
@@ -859,18 +855,18 @@ internal sealed class LocalServerRoute : Route, ICloudClient
             _tftpSequencer?.Clear();
             SetConfiguration(incoming.ServerConfiguration);
             new TransmitBuffer<ProtocolMessage, RoutingInfo>(
-                ProtocolMessageStruct.ServerConfigurationResponseMessageType, data, incoming).Close(ref data);
+                MessageTypes.ServerConfigurationResponse, data, incoming).Close(ref data);
         }
         else
         {
             // Invalid configuration message
-            RouterInstance.RoutingError(data, RoutingStateStruct.ResponseTypeEnum.BadData);
+            RouterInstance.RoutingError(data, RoutingStateStruct.ResponseTypeEnum.RT_INVALID_PROTOCOL);
         }
     }
 
     private void RetrieveConfigurationInformation(ProtocolMessage incoming, ProtocolBuffer data)
     {
-        var send = new TransmitBuffer<ProtocolMessage, RoutingInfo>(ProtocolMessageStruct.ServerConfigurationResponseMessageType,
+        var send = new TransmitBuffer<ProtocolMessage, RoutingInfo>(MessageTypes.ServerConfiguration,
             data, incoming);
         _config.GetConfiguration(send.Message.ServerConfiguration);
         send.Close(ref data);
@@ -921,7 +917,7 @@ internal sealed class LocalServerRoute : Route, ICloudClient
                     break;
 
                 // Panel object types occupy ten consecutive ids starting at objPanel.
-                case >= ObjectTypeId.objPanel and <= ObjectTypeId.objPanel + 9:
+                case >= ObjectTypeId.Afc50 and <= ObjectTypeId.Afc50 + 9:
 
                     if (backup.ContainsKey(item.UriPrefix))
                     {
@@ -1114,7 +1110,7 @@ internal sealed class LocalServerRoute : Route, ICloudClient
         ct.Source = source;
         ct.Tid = message.Message.Tid;
 
-        var command = new TransmitBuffer<ProtocolMessage, RoutingInfo>(ProtocolMessageStruct.InformationMessageType, tid)
+        var command = new TransmitBuffer<ProtocolMessage, RoutingInfo>(MessageTypes.RequestInformation, tid)
         {
             Source = string.Empty,
             Dest = Uri + message.Dest()
@@ -1140,10 +1136,10 @@ internal sealed class LocalServerRoute : Route, ICloudClient
         ct.Source = source;
         ct.Tid = message.Message.Tid;
 
-        var command = new TransmitBuffer<ProtocolMessage, RoutingInfo>(ProtocolMessageStruct.CommandMessageType, tid);
-        command.Message.Command.MessageType = CommandStruct.SimpleCommandMessageType;
+        var command = new TransmitBuffer<ProtocolMessage, RoutingInfo>(MessageTypes.Command, tid);
+        command.Message.Command.MessageType = SimpleCommandStruct.MessageEnum;
         // A cloud silence is sent to the panel as an Acknowledge simple command.
-        command.Message.Command.SimpleCommand.Command = SimpleCommandStruct.SimpleCommandEnum.Acknowledge;
+        command.Message.Command.SimpleCommand.Command = SimpleCommandStruct.SimpleCommandEnum.SC_ACKNOWLEDGE;
         command.Source = string.Empty;
         command.Dest = Uri + message.Dest();
         command.Close();
@@ -1167,9 +1163,9 @@ internal sealed class LocalServerRoute : Route, ICloudClient
         ct.Source = source;
         ct.Tid = message.Message.Tid;
 
-        var command = new TransmitBuffer<ProtocolMessage, RoutingInfo>(ProtocolMessageStruct.CommandMessageType, tid);
-        command.Message.Command.MessageType = CommandStruct.SimpleCommandMessageType;
-        command.Message.Command.SimpleCommand.Command = SimpleCommandStruct.SimpleCommandEnum.Reset;
+        var command = new TransmitBuffer<ProtocolMessage, RoutingInfo>(MessageTypes.Command, tid);
+        command.Message.Command.MessageType = SimpleCommandStruct.MessageEnum;
+        command.Message.Command.SimpleCommand.Command = SimpleCommandStruct.SimpleCommandEnum.SC_RESET;
         command.Source = string.Empty;
         command.Dest = Uri + message.Dest();
         command.Close();
@@ -1193,9 +1189,9 @@ internal sealed class LocalServerRoute : Route, ICloudClient
         ct.Source = source;
         ct.Tid = message.Message.Tid;
 
-        var command = new TransmitBuffer<ProtocolMessage, RoutingInfo>(ProtocolMessageStruct.CommandMessageType, tid);
-        command.Message.Command.MessageType = CommandStruct.SimpleCommandMessageType;
-        command.Message.Command.SimpleCommand.Command = SimpleCommandStruct.SimpleCommandEnum.Drill;
+        var command = new TransmitBuffer<ProtocolMessage, RoutingInfo>(MessageTypes.Command, tid);
+        command.Message.Command.MessageType = SimpleCommandStruct.MessageEnum;
+        command.Message.Command.SimpleCommand.Command = SimpleCommandStruct.SimpleCommandEnum.SC_DRILL;
         command.Source = string.Empty;
         command.Dest = Uri + message.Dest();
         command.Close();
@@ -1219,34 +1215,34 @@ internal sealed class LocalServerRoute : Route, ICloudClient
         ct.Source = source;
         ct.Tid = message.Message.Tid;
 
-        var command = new TransmitBuffer<ProtocolMessage, RoutingInfo>(ProtocolMessageStruct.CommandMessageType, tid);
+        var command = new TransmitBuffer<ProtocolMessage, RoutingInfo>(MessageTypes.Command, tid);
         switch ((ZoneSelectors)message.Message.Command.Disable.ZoneSelector)
         {
-            case ZoneSelectors.Point:
+            case ZoneSelectors.None:
             default:
-                command.Message.Command.MessageType = PointCommandStruct.PointCommandMessageType;
-                command.Message.Command.PointCommand.Command = PointCommandStruct.PointCommandEnum.Disable;
+                command.Message.Command.MessageType = PointCommandStruct.MessageEnum;
+                command.Message.Command.PointCommand.Command = PointCommandStruct.PointCommandEnum.PC_DISABLE;
                 // The disable flag comes from the cloud's OffNormal: nonzero disables, zero
                 // re-enables. Unknown selectors are treated as a single point.
                 command.Message.Command.PointCommand.OffNormal = message.Message.Command.Disable.OffNormal;
                 break;
 
-            case ZoneSelectors.AllInputs:
-                command.Message.Command.MessageType = ZoneDisableCommandStruct.ZoneDisableCommandMessageType;
+            case ZoneSelectors.InputPoints:
+                command.Message.Command.MessageType = ZoneDisableCommandStruct.MessageEnum;
                 command.Message.Command.ZoneDisableCommand.Inputs = 1;
                 command.Message.Command.ZoneDisableCommand.Outputs = 0;
                 command.Message.Command.ZoneDisableCommand.Disable = message.Message.Command.Disable.OffNormal;
                 break;
 
-            case ZoneSelectors.AllOutputs:
-                command.Message.Command.MessageType = ZoneDisableCommandStruct.ZoneDisableCommandMessageType;
+            case ZoneSelectors.OutputPoints:
+                command.Message.Command.MessageType = ZoneDisableCommandStruct.MessageEnum;
                 command.Message.Command.ZoneDisableCommand.Inputs = 0;
                 command.Message.Command.ZoneDisableCommand.Outputs = 1;
                 command.Message.Command.ZoneDisableCommand.Disable = message.Message.Command.Disable.OffNormal;
                 break;
 
-            case ZoneSelectors.Alloutputsandinputs:
-                command.Message.Command.MessageType = ZoneDisableCommandStruct.ZoneDisableCommandMessageType;
+            case ZoneSelectors.AllPoints:
+                command.Message.Command.MessageType = ZoneDisableCommandStruct.MessageEnum;
                 command.Message.Command.ZoneDisableCommand.Inputs = 1;
                 command.Message.Command.ZoneDisableCommand.Outputs = 1;
                 command.Message.Command.ZoneDisableCommand.Disable = message.Message.Command.Disable.OffNormal;
@@ -1276,9 +1272,9 @@ internal sealed class LocalServerRoute : Route, ICloudClient
         ct.Source = source;
         ct.Tid = message.Message.Tid;
 
-        var command = new TransmitBuffer<ProtocolMessage, RoutingInfo>(ProtocolMessageStruct.CommandMessageType, tid);
-        command.Message.Command.MessageType = PointCommandStruct.PointCommandMessageType;
-        command.Message.Command.PointCommand.Command = PointCommandStruct.PointCommandEnum.Activate;
+        var command = new TransmitBuffer<ProtocolMessage, RoutingInfo>(MessageTypes.Command, tid);
+        command.Message.Command.MessageType = PointCommandStruct.MessageEnum;
+        command.Message.Command.PointCommand.Command = PointCommandStruct.PointCommandEnum.PC_ACTIVATE;
         // Activate reuses the Disable.OffNormal field of the cloud message as its on/off flag.
         command.Message.Command.PointCommand.OffNormal = message.Message.Command.Disable.OffNormal;
         command.Source = string.Empty;
@@ -1304,8 +1300,8 @@ internal sealed class LocalServerRoute : Route, ICloudClient
         ct.Source = source;
         ct.Tid = message.Message.Tid;
 
-        var command = new TransmitBuffer<ProtocolMessage, RoutingInfo>(ProtocolMessageStruct.CommandMessageType, tid);
-        command.Message.Command.MessageType = AckCommandStruct.AckCommandMessageType;
+        var command = new TransmitBuffer<ProtocolMessage, RoutingInfo>(MessageTypes.Command, tid);
+        command.Message.Command.MessageType = AckCommandStruct.MessageEnum;
         var ack = command.Message.Command.AckCommand;
         ack.SignalType = message.Message.Command.Ack.SignalType;
         ack.SignalId = message.Message.Command.Ack.SignalId;
@@ -1336,13 +1332,13 @@ internal sealed class LocalServerRoute : Route, ICloudClient
     void ICloudClient.BlobRequest(string source, ReceiveBuffer<CloudProtocolPoco.ProtocolMessage, CloudProtocolPoco.RoutingInfo> message)
     {
         _cloudLog.Info($"BlobRequest: {message.Dest()}, RequestType: {message.Message.Blob.Request.RequestType}");
-        var status = CloudProtocolPoco.BlobAckStruct.BlobAckStructEnum.Cancelled;
+        var status = CloudProtocolPoco.BlobAckStruct.BlobAckStructEnum.BASE_CANCELED;
         byte[] bytes = null;
 
         if (_panelRoutes.TryGetValue(message.Dest(), out var route))
         {
             // panel request
-            if (route.Cached() && message.Message.Blob.Request.RequestType == CloudProtocolPoco.BlobRequestStruct.BlobRequestTypeEnum.Config)
+            if (route.Cached() && message.Message.Blob.Request.RequestType == CloudProtocolPoco.BlobRequestStruct.BlobRequestTypeEnum.BRTE_CONFIG)
             {
                 var file = route.PanelData;
                 if (file != null)
@@ -1359,7 +1355,7 @@ internal sealed class LocalServerRoute : Route, ICloudClient
                     }
                 }
                 if (bytes != null && bytes.Length > 0)
-                    status = CloudProtocolPoco.BlobAckStruct.BlobAckStructEnum.Success;
+                    status = CloudProtocolPoco.BlobAckStruct.BlobAckStructEnum.BASE_SUCCEEDED;
 
                 // The blob is sent only when the panel's DB signature parses as an unsigned
                 // version token; otherwise the cloud gets a Cancelled ack.
@@ -1369,7 +1365,7 @@ internal sealed class LocalServerRoute : Route, ICloudClient
                 }
                 else
                 {
-                    CloudClientSendAck(source, message.Source(), message.Dest(), message.Message.Tid, CloudProtocolPoco.BlobAckStruct.BlobAckStructEnum.Cancelled, 0, 0);
+                    CloudClientSendAck(source, message.Source(), message.Dest(), message.Message.Tid, CloudProtocolPoco.BlobAckStruct.BlobAckStructEnum.BASE_CANCELED, 0, 0);
                 }
             }
             else
@@ -1383,7 +1379,7 @@ internal sealed class LocalServerRoute : Route, ICloudClient
         {
             // The server itself has no panel configuration blob, so config requests addressed to
             // it are cancelled.
-            if (message.Message.Blob.Request.RequestType != CloudProtocolPoco.BlobRequestStruct.BlobRequestTypeEnum.Config)
+            if (message.Message.Blob.Request.RequestType != CloudProtocolPoco.BlobRequestStruct.BlobRequestTypeEnum.BRTE_CONFIG)
             {
                 _downloadManager.Add(null, source, message.Source(), message.Dest(), message.Message.Tid,
                                      message.Message.Blob.Request.User, message.Message.Blob.Request.Password,
@@ -1391,7 +1387,7 @@ internal sealed class LocalServerRoute : Route, ICloudClient
             }
             else
             {
-                CloudClientSendAck(source, message.Source(), message.Dest(), message.Message.Tid, CloudProtocolPoco.BlobAckStruct.BlobAckStructEnum.Cancelled, 0, 0);
+                CloudClientSendAck(source, message.Source(), message.Dest(), message.Message.Tid, CloudProtocolPoco.BlobAckStruct.BlobAckStructEnum.BASE_CANCELED, 0, 0);
             }
         }
         else // Non-existing panel
@@ -1420,17 +1416,17 @@ internal sealed class LocalServerRoute : Route, ICloudClient
         if (_panelRoutes.TryGetValue(d, out var route))
         {
             _downloadManager.Add(route, source, s, d, tid, message.Message.Blob.Response.User, message.Message.Blob.Response.Password,
-                                 CloudProtocolPoco.BlobRequestStruct.BlobRequestTypeEnum.Config, bytes, CloudClientSendBlobAck, true);
+                                 CloudProtocolPoco.BlobRequestStruct.BlobRequestTypeEnum.BRTE_CONFIG, bytes, CloudClientSendBlobAck, true);
         }
         else if ((d == Uri)) // local server request
         {
             // Configuration uploads addressed to the server itself are refused.
-            CloudClientSendAck(source, s, d, tid, CloudProtocolPoco.BlobAckStruct.BlobAckStructEnum.Cancelled, 0, 0);
+            CloudClientSendAck(source, s, d, tid, CloudProtocolPoco.BlobAckStruct.BlobAckStructEnum.BASE_CANCELED, 0, 0);
         }
         else // Non-existing panel
         {
             _downloadManager.Add(null, source, s, d, tid, message.Message.Blob.Response.User, message.Message.Blob.Response.Password,
-                                 CloudProtocolPoco.BlobRequestStruct.BlobRequestTypeEnum.Config, bytes, CloudClientSendBlobAck, true);
+                                 CloudProtocolPoco.BlobRequestStruct.BlobRequestTypeEnum.BRTE_CONFIG, bytes, CloudClientSendBlobAck, true);
         }
     }
 
@@ -1507,7 +1503,7 @@ internal sealed class LocalServerRoute : Route, ICloudClient
             }
 
             _cloudLog.Info($"SendBlobResponse: {msgSource}, status: {status}, length: {bytes.Length}, version: {versionToken}");
-            _cloudClient.SendBlobResponse(source, msgSource, msgDest, tid, status, bytes, versionToken, string.Empty, string.Empty);
+            _cloudClient.SendBlobResponse(source, msgSource, msgDest, tid, (CloudProtocolPoco.BlobResponseStruct.BlobResponseStructEnum)status, bytes, versionToken, string.Empty, string.Empty);
         }
     }
 

@@ -78,8 +78,8 @@ namespace Fenrevel.FenrevelServer
 
             switch (result.Result)
             {
-                case DiscoveryResultStatus.Valid:
-                    info.MessageType = (ushort)Protocols.MessageTypeEnum.Information;
+                case DiscoveryResultStatus.Success:
+                    info.MessageType = (ushort)Protocols.InformationPropertyDataStruct.MessageEnum;
                     info.Type = (uint)result.Type;
                     info.Name = result.Name;
 
@@ -102,13 +102,13 @@ namespace Fenrevel.FenrevelServer
                     break;
                 // An unknown URI is reported as an invalid URI; any other non-valid status becomes
                 // an internal error.
-                case DiscoveryResultStatus.NotFound:
-                    info.MessageType = (ushort)Protocols.MessageTypeEnum.InformationError;
-                    info.Error.Error = Protocols.InformationErrorStruct.InformationErrorResponseEnum.InvalidUri;
+                case DiscoveryResultStatus.InvalidAddress:
+                    info.MessageType = (ushort)Protocols.InformationErrorStruct.MessageEnum;
+                    info.Error.Error = Protocols.InformationErrorStruct.InformationErrorResponseEnum.IER_INVALIDURI;
                     break;
                 default:
-                    info.MessageType = (ushort)Protocols.MessageTypeEnum.InformationError;
-                    info.Error.Error = Protocols.InformationErrorStruct.InformationErrorResponseEnum.InternalError;
+                    info.MessageType = (ushort)Protocols.InformationErrorStruct.MessageEnum;
+                    info.Error.Error = Protocols.InformationErrorStruct.InformationErrorResponseEnum.IER_NODB;
                     break;
             }
         }
@@ -121,8 +121,8 @@ namespace Fenrevel.FenrevelServer
 
             switch (result.Result)
             {
-                case DiscoveryResultStatus.Valid:
-                    info.ObjectList.MessageType = (ushort)Protocols.MessageTypeEnum.ObjectListResponse;
+                case DiscoveryResultStatus.Success:
+                    info.ObjectList.MessageType = (ushort)Protocols.ObjectListResponseStruct.MessageEnum;
                     var response = info.ObjectList.Response;
                     response.ObjectListInfoCreate(result.Children.Count, tb.Buffer);
 
@@ -137,15 +137,15 @@ namespace Fenrevel.FenrevelServer
                         i++;
                     }
                     break;
-                case DiscoveryResultStatus.NotFound:
-                    info.ObjectList.MessageType = (ushort)Protocols.MessageTypeEnum.ObjectListResponseError;
-                    info.ObjectList.Error.Error = Protocols.ObjectListErrorStruct.ObjectListErrorResponseEnum.ObjectTypeInvalid;
+                case DiscoveryResultStatus.InvalidAddress:
+                    info.ObjectList.MessageType = (ushort)Protocols.ObjectListErrorStruct.MessageEnum;
+                    info.ObjectList.Error.Error = Protocols.ObjectListErrorStruct.ObjectListErrorResponseEnum.DER_INVALIDURI;
                     break;
                 // Any status other than Valid, NotFound or Error leaves the message type and error
                 // unset.
-                case DiscoveryResultStatus.Error:
-                    info.ObjectList.MessageType = (ushort)Protocols.MessageTypeEnum.ObjectListResponseError;
-                    info.ObjectList.Error.Error = Protocols.ObjectListErrorStruct.ObjectListErrorResponseEnum.IdInvalid;
+                case DiscoveryResultStatus.NoConfigurationDatabase:
+                    info.ObjectList.MessageType = (ushort)Protocols.ObjectListErrorStruct.MessageEnum;
+                    info.ObjectList.Error.Error = Protocols.ObjectListErrorStruct.ObjectListErrorResponseEnum.DER_NODB;
                     break;
             }
 
@@ -167,10 +167,10 @@ namespace Fenrevel.FenrevelServer
                 case PadDevicePointFunction.DetectorCO:
                 case PadDevicePointFunction.DetectorGas:
                 case PadDevicePointFunction.DetectorPersonalSafety:
-                    result = (ObjectTypeId)NetworkIdentifier.Create(NetworkTypeId.Notify, 0x02, (((uint)type) << 8) + (uint)function);
+                    result = (ObjectTypeId)NetworkIdentifier.Create(NetworkTypeId.Fenrevel, 0x02, (((uint)type) << 8) + (uint)function);
                     break;
                 default:
-                    result = (ObjectTypeId)NetworkIdentifier.Create(NetworkTypeId.Notify, 0x02, (uint)function);
+                    result = (ObjectTypeId)NetworkIdentifier.Create(NetworkTypeId.Fenrevel, 0x02, (uint)function);
                     break;
             }
 
@@ -208,7 +208,7 @@ namespace Fenrevel.FenrevelServer
 
                 if (zd != null)
                 {
-                    typeId = (ObjectTypeId)NetworkIdentifier.Create(NetworkTypeId.Notify, 0x3, (uint)zd.ZoneStyle);                    
+                    typeId = (ObjectTypeId)NetworkIdentifier.Create(NetworkTypeId.Fenrevel, 0x3, (uint)zd.ZoneStyle);                    
                 }
             }
             return typeId;
@@ -226,7 +226,7 @@ namespace Fenrevel.FenrevelServer
 
             switch (result.Result)
             {
-                case DiscoveryResultStatus.Valid:
+                case DiscoveryResultStatus.Success:
                     var st = info.MultipleInformation.Objects;
                     // Both arrays are sized to the same child count so that index i pairs an
                     // object entry with its information entry.
@@ -247,11 +247,11 @@ namespace Fenrevel.FenrevelServer
                         i++;
                     }
                     break;
-                case DiscoveryResultStatus.NotFound:
-                    info.MultipleInformation.Error = Protocols.MultipleInformationResponseStruct.ObjectListErrorResponseEnum.IdNotFound;
+                case DiscoveryResultStatus.InvalidAddress:
+                    info.MultipleInformation.Error = Protocols.MultipleInformationResponseStruct.ObjectListErrorResponseEnum.DER_INVALIDURI;
                     break;
                 default:
-                    info.MultipleInformation.Error = Protocols.MultipleInformationResponseStruct.ObjectListErrorResponseEnum.Error;
+                    info.MultipleInformation.Error = Protocols.MultipleInformationResponseStruct.ObjectListErrorResponseEnum.DER_NODB;
                     break;
             }
 

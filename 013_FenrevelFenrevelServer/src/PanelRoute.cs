@@ -53,26 +53,26 @@ namespace Fenrevel.FenrevelServer
         {
             private static readonly Dictionary<RemoteKeypressCommandStruct.KeyPressEnum, char> _buttonToKeyMap = new()
             {
-                { RemoteKeypressCommandStruct.KeyPressEnum.Button0, '0' },
-                { RemoteKeypressCommandStruct.KeyPressEnum.Button1, '1' },
-                { RemoteKeypressCommandStruct.KeyPressEnum.Button2, '2' },
-                { RemoteKeypressCommandStruct.KeyPressEnum.Button3, '3' },
-                { RemoteKeypressCommandStruct.KeyPressEnum.Button4, '4' },
-                { RemoteKeypressCommandStruct.KeyPressEnum.Button5, '5' },
-                { RemoteKeypressCommandStruct.KeyPressEnum.Button6, '6' },
-                { RemoteKeypressCommandStruct.KeyPressEnum.Button7, '7' },
-                { RemoteKeypressCommandStruct.KeyPressEnum.Button8, '8' },
-                { RemoteKeypressCommandStruct.KeyPressEnum.Button9, '9' },
-                { RemoteKeypressCommandStruct.KeyPressEnum.ButtonE, 'E' },
-                { RemoteKeypressCommandStruct.KeyPressEnum.ButtonX, 'X' },
-                { RemoteKeypressCommandStruct.KeyPressEnum.ButtonS, 'S' },
-                { RemoteKeypressCommandStruct.KeyPressEnum.ButtonF, 'F' },
-                { RemoteKeypressCommandStruct.KeyPressEnum.ButtonR, 'r' },
-                { RemoteKeypressCommandStruct.KeyPressEnum.ButtonA, 'A' },
-                { RemoteKeypressCommandStruct.KeyPressEnum.ButtonU, 'U' },
-                { RemoteKeypressCommandStruct.KeyPressEnum.ButtonL, 'L' },
-                { RemoteKeypressCommandStruct.KeyPressEnum.ButtonRight, 'R' },
-                { RemoteKeypressCommandStruct.KeyPressEnum.ButtonDown, 'D' },
+                { RemoteKeypressCommandStruct.KeyPressEnum.KP_ZERO, '0' },
+                { RemoteKeypressCommandStruct.KeyPressEnum.KP_ONE, '1' },
+                { RemoteKeypressCommandStruct.KeyPressEnum.KP_TWO, '2' },
+                { RemoteKeypressCommandStruct.KeyPressEnum.KP_THREE, '3' },
+                { RemoteKeypressCommandStruct.KeyPressEnum.KP_FOUR, '4' },
+                { RemoteKeypressCommandStruct.KeyPressEnum.KP_FIVE, '5' },
+                { RemoteKeypressCommandStruct.KeyPressEnum.KP_SIX, '6' },
+                { RemoteKeypressCommandStruct.KeyPressEnum.KP_SEVEN, '7' },
+                { RemoteKeypressCommandStruct.KeyPressEnum.KP_EIGHT, '8' },
+                { RemoteKeypressCommandStruct.KeyPressEnum.KP_NINE, '9' },
+                { RemoteKeypressCommandStruct.KeyPressEnum.KP_ENTER, 'E' },
+                { RemoteKeypressCommandStruct.KeyPressEnum.KP_ESCAPE, 'X' },
+                { RemoteKeypressCommandStruct.KeyPressEnum.KP_SILENCE, 'S' },
+                { RemoteKeypressCommandStruct.KeyPressEnum.KP_DRILL, 'F' },
+                { RemoteKeypressCommandStruct.KeyPressEnum.KP_RESET, 'r' },
+                { RemoteKeypressCommandStruct.KeyPressEnum.KP_ACKNOWLEDGE, 'A' },
+                { RemoteKeypressCommandStruct.KeyPressEnum.KP_UP, 'U' },
+                { RemoteKeypressCommandStruct.KeyPressEnum.KP_LEFT, 'L' },
+                { RemoteKeypressCommandStruct.KeyPressEnum.KP_RIGHT, 'R' },
+                { RemoteKeypressCommandStruct.KeyPressEnum.KP_DOWN, 'D' },
             };
 
             public static char Get(RemoteKeypressCommandStruct.KeyPressEnum button)
@@ -127,7 +127,7 @@ namespace Fenrevel.FenrevelServer
         private List<int> _smokeZoneMask;
 
         public bool BadSerial => _serialNumberMismatch.State;
-        public override SignalResponseStruct.SignalResponseScopeEnum OffnormalScope => SignalResponseStruct.SignalResponseScopeEnum.Global;
+        public override SignalResponseStruct.SignalResponseScopeEnum OffnormalScope => SignalResponseStruct.SignalResponseScopeEnum.SRS_CASCADE;
         public IPEndPoint PanelEndPoint => _panelConnection.EndPoint;
         public string PanelPassword => _panelConnection.Password;
         public string Version => _version;
@@ -319,7 +319,7 @@ namespace Fenrevel.FenrevelServer
                 var m1 = mrb.Message;
                 switch (m1.MessageType)
                 {
-                    case MessageTypes.InformationResponse:
+                    case MessageTypes.Information:
                     case MessageTypes.Signal:
                     case MessageTypes.SignalResponse:
                     case MessageTypes.SignalClear:
@@ -327,16 +327,16 @@ namespace Fenrevel.FenrevelServer
                     case MessageTypes.MaintenanceResponse:
                         break;
 
-                    case MessageTypes.CommandRequest:
+                    case MessageTypes.Command:
                         // The smoke-control enable command is accepted while disconnected because
                         // it only stores a flag that is sent at the next login.
-                        if (_panelConnection.IsConnected || m1.Command.MessageType == CommandTypes.SmokeControlEnableCommand)
+                        if (_panelConnection.IsConnected || m1.Command.MessageType == SmokeControlEnableCommandStruct.MessageEnum)
                         {
                             SendCommand(mrb, m1, message);
                         }
                         else
                         {
-                            RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.ObjectOffline);
+                            RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.RT_ROUTE_DOWN);
                         }
 
                         break;
@@ -345,8 +345,8 @@ namespace Fenrevel.FenrevelServer
                         RetrieveVersionInformation(m1, message);
                         break;
 
-                    case MessageTypes.MultipleInformationRequest:
-                        if (m1.RequestInformation.RequestType == RequestInformationStruct.RequestTypeEnum.Offnormal)
+                    case MessageTypes.RequestInformation:
+                        if (m1.RequestInformation.RequestType == RequestInformationStruct.RequestTypeEnum.RIS_MULTIPLE)
                         {
                             // Monitor.Enter with lockTaken has the same effect as lock; PanelData
                             // and _dsData are read under _lock so that a TFTP reload cannot swap
@@ -390,8 +390,8 @@ namespace Fenrevel.FenrevelServer
 
                         break;
 
-                    case MessageTypes.ObjectListRequest:
-                        if (m1.ObjectList.MessageType == ObjectListTypes.GetChildren)
+                    case MessageTypes.ObjectList:
+                        if (m1.ObjectList.MessageType == ObjectListRequestStruct.MessageEnum)
                         {
                             bool lockTaken = false;
                             try
@@ -412,26 +412,26 @@ namespace Fenrevel.FenrevelServer
                         }
                         else
                         {
-                            RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.MessageNotSupported);
+                            RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.RT_UNPROCESSED_MESSAGE_TYPE);
                         }
 
                         break;
 
                     case MessageTypes.MaintenanceRequest:
                         var tbMr = new TransmitBuffer<ProtocolMessage, RoutingInfo>(MessageTypes.MaintenanceResponse, message, m1);
-                        tbMr.Message.MaintenanceResponse.ResponseType = MaintenanceResponseStruct.MaintenanceResponseTypeEnum.Terminate;
+                        tbMr.Message.MaintenanceResponse.ResponseType = MaintenanceResponseStruct.MaintenanceResponseTypeEnum.MR_NOTSUPPORTED;
                         tbMr.Close(ref message);
                         SendBack(message, Router.UIPriority);
                         break;
 
                     default:
-                        RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.MessageNotSupported);
+                        RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.RT_UNPROCESSED_MESSAGE_TYPE);
                         break;
                 }
             }
             else
             {
-                RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.UnrecognizedMessageType);
+                RouterInstance.RoutingError(message, RoutingStateStruct.ResponseTypeEnum.RT_UNPROCESSED_MESSAGE_TYPE);
             }
         }
 
@@ -591,7 +591,7 @@ namespace Fenrevel.FenrevelServer
                     {
                         var tb = new TransmitBuffer<ProtocolMessage, RoutingInfo>(MessageTypes.MultipleInformation, _nextTid++);
                         MultipleInformationResponseStruct mi = tb.Message.MultipleInformation;
-                        mi.Error = MultipleInformationResponseStruct.ObjectListErrorResponseEnum.Success;
+                        mi.Error = MultipleInformationResponseStruct.ObjectListErrorResponseEnum.DER_NONE;
                         mi.Objects.ObjectListInfoCreate(children.Children.Count, tb.Buffer);
                         mi.Items.InformationInfoCreate(children.Children.Count, tb.Buffer);
                         for (int i = 0; i < children.Children.Count; i++)
@@ -602,7 +602,7 @@ namespace Fenrevel.FenrevelServer
                             ol.UriPrefix = e.Uri;
                             ol.Name = e.Name;
                             InformationStruct info = mi.Items.InformationInfo(i);
-                            info.MessageType = InformationTypes.ObjectProperties;
+                            info.MessageType = InformationPropertyDataStruct.MessageEnum;
                             info.Type = (uint)e.Type;
                             info.Name = e.Name;
                             info.PropertyData.ItemsCreate(0, tb.Buffer);
@@ -660,7 +660,7 @@ namespace Fenrevel.FenrevelServer
                 // The first transfer checks the remote login. Only a reply that starts with "Login
                 // Successful" lets the configuration be fetched; anything else answers
                 // FileNotFound.
-                string filename = dd.RequestType == BlobRequestStruct.BlobRequestTypeEnum.Firmware ? "foo.txt" : "Fenrevel_login";
+                string filename = dd.RequestType == BlobRequestStruct.BlobRequestTypeEnum.BRTE_FOO_TXT ? "foo.txt" : "Fenrevel_login";
 
                 byte[] data = await _panelConnection.LoadDb(
                     _remoteUser,
@@ -671,7 +671,7 @@ namespace Fenrevel.FenrevelServer
 
                 TftpResult(data != null, false);
 
-                if (data != null && dd.RequestType != BlobRequestStruct.BlobRequestTypeEnum.Firmware)
+                if (data != null && dd.RequestType != BlobRequestStruct.BlobRequestTypeEnum.BRTE_FOO_TXT)
                 {
                     string tagFile = Encoding.Default.GetString(data);
                     if (tagFile.StartsWith("Login Successful", StringComparison.Ordinal))
@@ -696,14 +696,14 @@ namespace Fenrevel.FenrevelServer
                     }
                     else
                     {
-                        tftpStatus(dd, BlobAckStruct.BlobAckStructEnum.FileNotFound, 0, 0);
+                        tftpStatus(dd, BlobAckStruct.BlobAckStructEnum.BASE_FAILED, 0, 0);
                         RunningTftp = false;
                         return;
                     }
                 }
 
                 result(data);
-                var status = data != null ? BlobAckStruct.BlobAckStructEnum.Success : BlobAckStruct.BlobAckStructEnum.TransferFailed;
+                var status = data != null ? BlobAckStruct.BlobAckStructEnum.BASE_SUCCEEDED : BlobAckStruct.BlobAckStructEnum.BASE_FAILED;
 
                 tftpStatus(dd, status, 0, 0);
                 RunningTftp = false;
@@ -738,7 +738,7 @@ namespace Fenrevel.FenrevelServer
             if (_tftpOnlineChanged)
             {
                 _tftpOnlineChanged = false;
-                SendSignal(string.Empty, Type, string.Empty, SignalTypes.PanelStateNotOk, string.Empty,
+                SendSignal(string.Empty, Type, string.Empty, SignalTypeId.MissingTftp, string.Empty,
                      online ? Resources.Tftp_Communication_Trouble_Restored : Resources.Tftp_Communication_Trouble,
                     !online, _tftpOnlineTime, routingInfo);
             }
@@ -757,12 +757,12 @@ namespace Fenrevel.FenrevelServer
                 s = online ? string.Format(Resources.Placeholder0_Is_Able_To_Communicate_With_placeholder1, name, OnlineClarifier())
                     : string.Format(Resources.Placeholder0_Is_Unable_To_Communicate_With_placeholder1, name, OnlineClarifier());
             }
-            SendSignal(string.Empty, Type, string.Empty, SignalTypes.PanelOfflineOnline, string.Empty, s, !online, _online.Time, routingInfo);
+            SendSignal(string.Empty, Type, string.Empty, SignalTypeId.UnableToConnect, string.Empty, s, !online, _online.Time, routingInfo);
         }
 
         private void SendUnknownXml()
         {
-            SendSignal(string.Empty, Type, string.Empty, SignalTypes.PanelStateNotOk, string.Empty, Resources.Received_Unknown_Message, true, DateTime.UtcNow, null);
+            SendSignal(string.Empty, Type, string.Empty, SignalTypeId.MissingTftp, string.Empty, Resources.Received_Unknown_Message, true, DateTime.UtcNow, null);
         }
 
         private void RetrieveVersionInformation(ProtocolMessage m1, ProtocolBuffer message)
@@ -828,23 +828,23 @@ namespace Fenrevel.FenrevelServer
             string id = AddressConvert.ToUniqueId("/" + string.Join("/", parts));
             switch (m1.Command.MessageType)
             {
-                case CommandTypes.SimpleCommand:
+                case SimpleCommandStruct.MessageEnum:
                     {
                         switch (m1.Command.SimpleCommand.Command)
                         {
-                            case SimpleCommandStruct.SimpleCommandEnum.AlarmSilence:
-                                _panelConnection.Command(Command.AlarmSilence, CreateTransaction(message));
+                            case SimpleCommandStruct.SimpleCommandEnum.SC_SILENCE:
+                                _panelConnection.Command(Command.Silence, CreateTransaction(message));
                                 return;
 
-                            case SimpleCommandStruct.SimpleCommandEnum.AlarmReset:
-                                _panelConnection.Command(Command.AlarmReset, CreateTransaction(message));
+                            case SimpleCommandStruct.SimpleCommandEnum.SC_RESET:
+                                _panelConnection.Command(Command.Reset, CreateTransaction(message));
                                 return;
 
-                            case SimpleCommandStruct.SimpleCommandEnum.ControlReset:
+                            case SimpleCommandStruct.SimpleCommandEnum.SC_CONTROL_RESET:
                                 _panelConnection.Command(Command.ControlReset, CreateTransaction(message));
                                 return;
 
-                            case SimpleCommandStruct.SimpleCommandEnum.Refresh:
+                            case SimpleCommandStruct.SimpleCommandEnum.SC_REFRESH:
                                 // A Refresh still gets a transaction, so the client receives
                                 // ObjectOffline from ReleaseTids if no answer comes back.
                                 CreateTransaction(message);
@@ -852,32 +852,32 @@ namespace Fenrevel.FenrevelServer
                                 return;
 
                             default:
-                                SendCommandResponse(message, CommandResponseStruct.ResponseTypeEnum.InvalidCommand, Router.UIPriority);
+                                SendCommandResponse(message, CommandResponseStruct.ResponseTypeEnum.RT_UNKNOWN_COMMAND, Router.UIPriority);
                                 break;
                         }
                     }
 
                     break;
 
-                case CommandTypes.PointCommand:
+                case PointCommandStruct.MessageEnum:
                     {
                         switch (m1.Command.PointCommand.Command)
                         {
-                            case PointCommandStruct.PointCommandEnum.Bypass:
+                            case PointCommandStruct.PointCommandEnum.PC_BYPASS:
                                 _panelConnection.PointCommand(PointCommand.Bypass, CreateTransaction(message), m1.Command.PointCommand.OffNormal != 0, id);
                                 return;
 
-                            case PointCommandStruct.PointCommandEnum.Unbypass:
+                            case PointCommandStruct.PointCommandEnum.PC_UNBYPASS:
                                 _panelConnection.PointCommand(PointCommand.Unbypass, CreateTransaction(message), m1.Command.PointCommand.OffNormal != 0, id);
                                 return;
 
-                            case PointCommandStruct.PointCommandEnum.OutOfService:
+                            case PointCommandStruct.PointCommandEnum.PC_OUT_OF_SERVICE:
                                 // Out-of-service needs firmware 12.169 or later; a version that
                                 // cannot be parsed counts as too old and raises the hoistway
                                 // trouble.
                                 if (!double.TryParse(_version, out double versionNumber) || versionNumber < 12.169)
                                 {
-                                    SendCommandResponse(message, CommandResponseStruct.ResponseTypeEnum.FailedToSend, Router.UIPriority);
+                                    SendCommandResponse(message, CommandResponseStruct.ResponseTypeEnum.RT_ERROR, Router.UIPriority);
                                     SendInvalidPanelWithoutHoistway(true, false, _panelConnection.PanelName, null);
                                     return;
                                 }
@@ -885,19 +885,19 @@ namespace Fenrevel.FenrevelServer
                                 _panelConnection.PointCommand(PointCommand.HwtOutOfService, CreateTransaction(message), m1.Command.PointCommand.OffNormal != 0, id);
                                 return;
 
-                            case PointCommandStruct.PointCommandEnum.ManualControl:
+                            case PointCommandStruct.PointCommandEnum.PC_MANUAL_OVERRIDE:
                                 _panelConnection.PointCommand(PointCommand.HwtOutOfService, CreateTransaction(message), m1.Command.PointCommand.OffNormal != 0, "SMKCTRLOVERRIDE");
                                 return;
 
-                            case PointCommandStruct.PointCommandEnum.SmokeConfirmOn:
-                            case PointCommandStruct.PointCommandEnum.SmokeConfirmOff:
+                            case PointCommandStruct.PointCommandEnum.PC_MANUAL_OPEN_ON:
+                            case PointCommandStruct.PointCommandEnum.PC_MANUAL_CLOSED_OFF:
                                 {
                                     List<int> zonesList = new();
                                     // Smoke confirm needs at least one zone; an empty list fails
                                     // at once without sending anything to the panel.
                                     if (m1.Command.PointCommand.ZonesLength() != 0)
                                     {
-                                        id = m1.Command.PointCommand.Command == PointCommandStruct.PointCommandEnum.SmokeConfirmOff
+                                        id = m1.Command.PointCommand.Command == PointCommandStruct.PointCommandEnum.PC_MANUAL_CLOSED_OFF
                                             ? "SMKCTRLOFFOVERRIDE"
                                             : "SMKCTRLONOVERRIDE";
 
@@ -910,21 +910,21 @@ namespace Fenrevel.FenrevelServer
                                     }
                                     else
                                     {
-                                        SendCommandResponse(message, CommandResponseStruct.ResponseTypeEnum.FailedToSend, Router.UIPriority);
+                                        SendCommandResponse(message, CommandResponseStruct.ResponseTypeEnum.RT_ERROR, Router.UIPriority);
                                     }
 
                                     break;
                                 }
 
                             default:
-                                SendCommandResponse(message, CommandResponseStruct.ResponseTypeEnum.InvalidCommand, Router.UIPriority);
+                                SendCommandResponse(message, CommandResponseStruct.ResponseTypeEnum.RT_UNKNOWN_COMMAND, Router.UIPriority);
                                 break;
                         }
                     }
 
                     break;
 
-                case CommandTypes.ZoneDisableCommand:
+                case ZoneDisableCommandStruct.MessageEnum:
                     // parts[1] holds the zone address; zones at or above the panel maximum are
                     // rejected as invalid.
                     if (AddressConvert.PointInfoFromAddress(parts[1], out int zone, out _)
@@ -937,35 +937,35 @@ namespace Fenrevel.FenrevelServer
                             m1.Command.ZoneDisableCommand.Inputs != 0,
                             m1.Command.ZoneDisableCommand.Outputs != 0
                             );
-                        SendCommandResponse(message, CommandResponseStruct.ResponseTypeEnum.Success, Router.UIPriority);
+                        SendCommandResponse(message, CommandResponseStruct.ResponseTypeEnum.RT_OK, Router.UIPriority);
                     }
                     else
                     {
-                        SendCommandResponse(message, CommandResponseStruct.ResponseTypeEnum.InvalidCommand, Router.UIPriority);
+                        SendCommandResponse(message, CommandResponseStruct.ResponseTypeEnum.RT_UNKNOWN_COMMAND, Router.UIPriority);
                     }
 
                     break;
 
-                case CommandTypes.SmokeControlEnableCommand:
-                    HasSmokeControl = m1.Command.SmokeControlEnableCommand.Command == SmokeControlEnableCommandStruct.SimpleCommandEnum.Enable;
-                    SendCommandResponse(message, CommandResponseStruct.ResponseTypeEnum.Success, Router.UIPriority);
+                case SmokeControlEnableCommandStruct.MessageEnum:
+                    HasSmokeControl = m1.Command.SmokeControlEnableCommand.Command == SmokeControlEnableCommandStruct.SimpleCommandEnum.SC_ENABLE;
+                    SendCommandResponse(message, CommandResponseStruct.ResponseTypeEnum.RT_OK, Router.UIPriority);
                     break;
 
-                case CommandTypes.Ack:
+                case AckCommandStruct.MessageEnum:
                     _panelConnection.PointCommand(PointCommand.Ack, CreateTransaction(message), true, m1.Command.AckCommand.SignalId);
                     return;
 
-                case CommandTypes.RemoteKeypress:
+                case RemoteKeypressCommandStruct.MessageEnum:
                     SendCommandResponse(message, RemoteKeypress(mrb.Source(), KeypadButtonToKeypadKeyMap.Get(m1.Command.RemoteKeypressCommand.Key)), Router.EventPriority);
                     return;
 
-                case CommandTypes.RemoteMode:
+                case RemoteModeCommandStruct.MessageEnum:
                     SendCommandResponse(message,
                         RemoteMode(mrb.Source(), m1.Command.RemoteModeCommand.Enable != 0, m1.Command.RemoteModeCommand.Unlimited != 0), Router.EventPriority);
                     return;
 
                 default:
-                    SendCommandResponse(message, CommandResponseStruct.ResponseTypeEnum.InvalidCommand, Router.UIPriority);
+                    SendCommandResponse(message, CommandResponseStruct.ResponseTypeEnum.RT_UNKNOWN_COMMAND, Router.UIPriority);
                     break;
             }
 
@@ -1047,10 +1047,10 @@ namespace Fenrevel.FenrevelServer
                         _currentStatus?.OnRefreshEnd();
                         break;
 
-                    case ConnectionState.Connecting:
+                    case ConnectionState.SentLogin:
                         break;
 
-                    case ConnectionState.Reconnecting:
+                    case ConnectionState.RetryingConnection:
                         break;
 
                     // Any other state counts as disconnected. A pending refresh is ended so
@@ -1250,7 +1250,7 @@ namespace Fenrevel.FenrevelServer
                 switch ((EventCategoryEnum)e.Category)
                 {
                     // Panel Level Signals
-                    case EventCategoryEnum.PanelStatus:
+                    case EventCategoryEnum.PanelTrouble:
                         switch ((EventPanelTroubleEnum)e.PnlTbl)
                         {
                             case EventPanelTroubleEnum.Fire:
@@ -1260,17 +1260,17 @@ namespace Fenrevel.FenrevelServer
                                     // number; the signal instance is 0-based. If parsing fails,
                                     // result stays 0 and result - 1 wraps to uint.MaxValue.
                                     uint.TryParse(e.DataItem.Id[9..], out result);
-                                    s.SignalType = NetworkIdentifier.Create(NetworkTypes.FirePanel, InterfaceTypes.Panel, result - 1);
+                                    s.SignalType = NetworkIdentifier.Create(NetworkTypeId.Fenrevel, InterfaceTypes.Panel, result - 1);
                                     break;
                                 }
                             case EventPanelTroubleEnum.Earthquake:
-                                s.SignalType = SignalTypes.Earthquake;
+                                s.SignalType = (uint)SignalTypeId.Earthquake;
                                 break;
                             case EventPanelTroubleEnum.Service:
-                                s.SignalType = SignalTypes.FireService;
+                                s.SignalType = (uint)SignalTypeId.FireService;
                                 break;
                             case EventPanelTroubleEnum.Alarm:
-                                s.SignalType = SignalTypes.Alarm;
+                                s.SignalType = (uint)SignalTypeId.GeneralAlarm;
                                 s.SignalName = "Alarm";
                                 break;
                             case EventPanelTroubleEnum.Supervisory: // Names are defined by concatenation of point names for points with specified network device address
@@ -1282,42 +1282,42 @@ namespace Fenrevel.FenrevelServer
                                     s.SignalName = PanelTrouble("Panel Trouble", s.OffNormal != 0, e.DataItem.NwPid);
                                 }
 
-                                s.SignalType = NetworkIdentifier.Create(NetworkTypes.FirePanel, InterfaceTypes.System, (uint)e.PnlTbl);
+                                s.SignalType = NetworkIdentifier.Create(NetworkTypeId.Fenrevel, InterfaceTypes.System, (uint)e.PnlTbl);
                                 break;
-                            case EventPanelTroubleEnum.RevisionTrouble: // Names are defined by concatenation of point names for points with specified network device address
+                            case EventPanelTroubleEnum.PanelNetworkRevision: // Names are defined by concatenation of point names for points with specified network device address
                                 if (e.DataItem.NwPid != 0)
                                 {
                                     s.SignalId += " " + e.DataItem.NwPid.ToString((IFormatProvider) CultureInfo.InvariantCulture);
                                     s.SignalName = PanelTrouble("Panel Revision Trouble", s.OffNormal != 0, e.DataItem.NwPid);
                                 }
 
-                                s.SignalType = NetworkIdentifier.Create(NetworkTypes.FirePanel, InterfaceTypes.System, (uint)e.PnlTbl);
+                                s.SignalType = NetworkIdentifier.Create(NetworkTypeId.Fenrevel, InterfaceTypes.System, (uint)e.PnlTbl);
                                 break;
-                            case EventPanelTroubleEnum.DactReportingTrouble: // Names are defined by concatenation of point names for points with specified network device address
+                            case EventPanelTroubleEnum.DACTReportFail: // Names are defined by concatenation of point names for points with specified network device address
                                 if (e.DataItem.NwPid != 0)
                                 {
                                     s.SignalId += " " + e.DataItem.NwPid.ToString((IFormatProvider) CultureInfo.InvariantCulture);
                                     s.SignalName = PanelTrouble("Panel DACT Reporting Trouble", s.OffNormal != 0, e.DataItem.NwPid);
                                 }
 
-                                s.SignalType = NetworkIdentifier.Create(NetworkTypes.FirePanel, InterfaceTypes.System, (uint)e.PnlTbl);
+                                s.SignalType = NetworkIdentifier.Create(NetworkTypeId.Fenrevel, InterfaceTypes.System, (uint)e.PnlTbl);
                                 break;
                             case EventPanelTroubleEnum.SlcLinkConnectionTrouble:
-                                s.SignalType = NetworkIdentifier.Create(NetworkTypes.FirePanel, InterfaceTypes.System, (uint)e.PnlTbl);
+                                s.SignalType = NetworkIdentifier.Create(NetworkTypeId.Fenrevel, InterfaceTypes.System, (uint)e.PnlTbl);
                                 s.SignalName = string.Empty;
                                 break;
                             default:
-                                s.SignalType = NetworkIdentifier.Create(NetworkTypes.FirePanel, InterfaceTypes.System, (uint)e.PnlTbl);
+                                s.SignalType = NetworkIdentifier.Create(NetworkTypeId.Fenrevel, InterfaceTypes.System, (uint)e.PnlTbl);
                                 break;
                         }
 
                         break;
 
                     // Device Level Signals
-                    case EventCategoryEnum.PLink:
+                    case EventCategoryEnum.PLinkTrouble:
                     {
                         bool uniqtype = AddressConvert.ParseUniqueId(e.DataItem.Id!, out int cp, out int d, out int e1, out int p) == UniqueIdType.Network;
-                        s.SignalType = NetworkIdentifier.Create(NetworkTypes.FirePanel, InterfaceTypes.PLink, (uint)e.DataItem.PLink.PLinkTbl);
+                        s.SignalType = NetworkIdentifier.Create(NetworkTypeId.Fenrevel, InterfaceTypes.PLink, (uint)e.DataItem.PLink.PLinkTbl);
                         // For these device types, PLink trouble codes 6 and 7 are reported as zone
                         // signals. The element number e1 is 1-based and is added to each type's
                         // zone base.
@@ -1328,11 +1328,11 @@ namespace Fenrevel.FenrevelServer
                                 case PanelFlash.PLinkDeviceType.AdvancedDigitalNotificationAppliance:
                                 case PanelFlash.PLinkDeviceType.MS7528FF16:
                                 case PanelFlash.PLinkDeviceType.MS7428FF16:
-                                    s.SignalType = NetworkIdentifier.Create(NetworkTypes.FirePanel, InterfaceTypes.Zone, (uint)(33751041L + (e1 - 1)));
+                                    s.SignalType = NetworkIdentifier.Create(NetworkTypeId.Fenrevel, InterfaceTypes.Zone, (uint)(33751041L + (e1 - 1)));
                                     s.SignalName = string.Empty;
                                     break;
                                 case PanelFlash.PLinkDeviceType.TIM:
-                                    s.SignalType = NetworkIdentifier.Create(NetworkTypes.FirePanel, InterfaceTypes.Zone, (uint)(33751170L + (e1 - 1)));
+                                    s.SignalType = NetworkIdentifier.Create(NetworkTypeId.Fenrevel, InterfaceTypes.Zone, (uint)(33751170L + (e1 - 1)));
                                     s.SignalName = string.Empty;
                                     break;
                             }
@@ -1341,15 +1341,15 @@ namespace Fenrevel.FenrevelServer
                         break;
                     }
 
-                    case EventCategoryEnum.Point:
+                    case EventCategoryEnum.PointTrouble:
                         if (e.DataItem.PLink.Point.PointTrouble == 17)  // Disable
                         {
-                            s.SignalType = SignalTypes.Disable;  // FLD MSG (enable/disable) sets this state
+                            s.SignalType = (uint)SignalTypeId.Disabled;  // FLD MSG (enable/disable) sets this state
                             if (s.OffNormal != 0)
                             {
                                 // Turning a point's disable on clears any trouble shown for it,
                                 // because the panel sends no restore while the point is disabled.
-                                SendSignalClear(suri.Substring(1), false, SignalTypes.Trouble, "");
+                                SendSignalClear(suri.Substring(1), false, SignalTypeId.Trouble, "");
                                 _disableMask.Add(e.DataItem.Id);
                             }
                             else
@@ -1367,89 +1367,89 @@ namespace Fenrevel.FenrevelServer
                                 return;  // event for "disable" turned on will already have been received by virtue of being the coil that turned off the point
                             }
 
-                            s.SignalType = SignalTypes.Trouble;
+                            s.SignalType = (uint)SignalTypeId.Trouble;
                         }
 
                         break;
 
                     case EventCategoryEnum.TbEvent:
-                        s.SignalType = SignalTypes.TroubleEvent;
+                        s.SignalType = (uint)SignalTypeId.Trouble;
                         break;
 
                     case EventCategoryEnum.ResetSilence:
-                        s.SignalType = SignalTypes.ResetSilence;
+                        s.SignalType = (uint)SignalTypeId.ResetSilence;
                         break;
 
                     case EventCategoryEnum.OverrideStatus:
                         if (e.DataItem.Id == "OVERRIDE")
                         {
                             s.SignalName = string.Empty;
-                            s.SignalType = SignalTypes.ControlOverride;
+                            s.SignalType = (uint)SignalTypeId.PanelSmokeControlManualOverride;
                         }
                         else if (e.DataItem.Id == "FSAEOVERRIDE")
                         {
                             s.SignalName = string.Empty;
-                            s.SignalType = SignalTypes.SmokeOverride;
+                            s.SignalType = (uint)SignalTypeId.PanelFsaeControlManualOverride;
                         }
                         else
                         {
-                            s.SignalType = SignalTypes.PanelSilence;
+                            s.SignalType = (uint)SignalTypeId.Silence;
                         }
 
                         break;
 
                     case EventCategoryEnum.ResetTb:
-                        s.SignalType = SignalTypes.Reset;
+                        s.SignalType = (uint)SignalTypeId.Reset;
                         break;
 
-                    case EventCategoryEnum.SilenceSingle:
-                        s.SignalType = SignalTypes.AlarmSilence;
+                    case EventCategoryEnum.Silence:
+                        s.SignalType = (uint)SignalTypeId.Silence;
                         break;
 
                     case EventCategoryEnum.AcknowledgeTb:
-                        s.SignalType = SignalTypes.Acknowledge;
+                        s.SignalType = (uint)SignalTypeId.Acknowledge;
                         break;
 
                     case EventCategoryEnum.City24Hour:
-                        s.SignalType = SignalTypes.City24Hr;
+                        s.SignalType = (uint)SignalTypeId.City24Hr;
                         break;
 
                     case EventCategoryEnum.GroundFault:
-                        s.SignalType = SignalTypes.GroundFault;
+                        s.SignalType = (uint)SignalTypeId.GroundFault;
                         break;
 
                     case EventCategoryEnum.Prealarm:
-                        s.SignalType = SignalTypes.Prealarm;
+                        s.SignalType = (uint)SignalTypeId.Prealarm;
                         break;
 
                     case EventCategoryEnum.Supervisory:
-                        s.SignalType = SignalTypes.Supervisory;
+                        s.SignalType = (uint)SignalTypeId.Supervisory;
                         break;
 
                     case EventCategoryEnum.KeyswitchDelayed:
-                        s.SignalType = SignalTypes.KeyswitchDelayed;
+                        s.SignalType = (uint)SignalTypeId.KeyswitchDelayed;
                         break;
 
-                    case EventCategoryEnum.SystemReset:
-                        s.SignalType = SignalTypes.Reset;
+                    case EventCategoryEnum.Reset:
+                        s.SignalType = (uint)SignalTypeId.Reset;
                         break;
 
                     case EventCategoryEnum.SecondStageEnable:
-                        s.SignalType = SignalTypes.SecondStageEnable;
+                        s.SignalType = (uint)SignalTypeId.SecondStageEnable;
                         break;
 
                     case EventCategoryEnum.ClassxEnabled:
-                        s.SignalType = SignalTypes.ClassxEnabled;
+                        s.SignalType = (uint)SignalTypeId.ClassxEnabled;
                         break;
 
                     case EventCategoryEnum.RelayEnable:
-                        s.SignalType = SignalTypes.RelayEnable;
+                        s.SignalType = (uint)SignalTypeId.RelayEnable;
                         break;
 
-                    case EventCategoryEnum.ActiveZone:
+                    case EventCategoryEnum.Active:
                         if (e.DataItem.Id.AsSpan(0, 2).SequenceEqual("ZN"))
                         {
-                            s.SignalType = SignalTypes.ZoneActive;
+                            s.SignalType = (uint)SignalTypeId.InputActivation;
 
                             // Remove trailing -SignalType for Release/Prerelease
                             int index = e.DataItem.Id.IndexOf('-', 2);
@@ -1461,28 +1461,28 @@ namespace Fenrevel.FenrevelServer
                             {
                                 if (e.DataItem.Id.AsSpan(index + 1).SequenceEqual("RELEASE"))
                                 {
-                                    s.SignalType = SignalTypes.ZoneRelease;
+                                    s.SignalType = (uint)SignalTypeId.Release;
                                 }
                                 else if (e.DataItem.Id.AsSpan(index + 1).SequenceEqual("PRERELEASE"))
                                 {
-                                    s.SignalType = SignalTypes.ZonePrerelease;
+                                    s.SignalType = (uint)SignalTypeId.PreRelease;
                                 }
                             }
                         }
                         else if (e.DataItem.Id == "PRERELEASECOUNT")
                         {
-                            s.SignalType = SignalTypes.PrereleaseCount;
+                            s.SignalType = (uint)SignalTypeId.ReleaseInfo;
                             // The prerelease count goes out with the panel's own uri, with no
                             // object suffix.
                             suri = string.Empty;
                         }
-                        else if (s.ObjectType == ObjectTypes.Device.Gts7118c || s.ObjectType == ObjectTypes.Device.Gts7118x)
+                        else if (s.ObjectType == (uint)ObjectTypeId.Gts7118c || s.ObjectType == (uint)ObjectTypeId.Gts7118x)
                         {
-                            s.SignalType = SignalTypes.ZoneActiveOutput;
+                            s.SignalType = (uint)SignalTypeId.OutputActivation;
                         }
                         else
                         {
-                            s.SignalType = SignalTypes.ZoneActive;
+                            s.SignalType = (uint)SignalTypeId.InputActivation;
                         }
 
                         break;
@@ -1517,9 +1517,9 @@ namespace Fenrevel.FenrevelServer
                 {
                     case EventCategoryEnum.TbEvent:
                     case EventCategoryEnum.OverrideStatus:
-                    case EventCategoryEnum.SilenceSingle:
+                    case EventCategoryEnum.Silence:
                     case EventCategoryEnum.AcknowledgeTb:
-                    case EventCategoryEnum.SystemReset:
+                    case EventCategoryEnum.Reset:
                         FetchImmediately(Uri + suri);
                         break;
                 }
@@ -1549,25 +1549,25 @@ namespace Fenrevel.FenrevelServer
                         signalType = default;  // meaningless (none) coil state
                         break;
                     case "SMKCTRLPROOF":
-                        signalType = SignalTypes.ControlProofed;
+                        signalType = SignalTypeId.PanelZoneBasedSmokeControlOpenOnStatusInput;
                         break;
                     case "SMKCTRLONLED":
-                        signalType = SignalTypes.ControlLedOn;
+                        signalType = SignalTypeId.ControlLedOn;
                         break;
                     case "SMKCTRLOFFLED":
-                        signalType = SignalTypes.ControlLedOff;
+                        signalType = SignalTypeId.ControlLedOff;
                         break;
                     case "SMKCTRLNORMAL":
-                        signalType = SignalTypes.ControlNormal;
+                        signalType = SignalTypeId.PanelZoneBasedSmokeControlNormalIndicator;
                         break;
                     case "SMKCTRLONOVERRIDE":
-                        signalType = SignalTypes.ControlOn;
+                        signalType = SignalTypeId.PanelZoneBasedSmokeControlManualCommandedOn;
                         break;
                     case "SMKCTRLOFFOVERRIDE":
-                        signalType = SignalTypes.ControlOff;
+                        signalType = SignalTypeId.PanelZoneBasedSmokeControlManualCommandedOff;
                         break;
                     case "SMKCTRLAUTO":
-                        signalType = SignalTypes.ControlAuto;
+                        signalType = SignalTypeId.PanelZoneBasedSmokeControlManualAuto;
                         break;
                     default:
                         signalType = default;  // unknown coil state
@@ -1594,13 +1594,13 @@ namespace Fenrevel.FenrevelServer
                             s.SignalId = $"ZN{sm}-{id}";
                             string uri = AddressConvert.ToUri(s.SignalId);
                             s.SignalTime = now;
-                            s.ObjectType = ObjectTypes.NetworkZone;
+                            s.ObjectType = NetworkIdentifier.Create(NetworkTypeId.Fenrevel, ObjectTypes.NetworkZone.InstanceType, 0);
                             s.ObjectName = string.Empty;
                             s.PanelAck = (byte)(more && e.Current == sm ? 1 : 0);
                             s.OffNormal = 0;
                             s.InWalkTest = 0;
                             s.SignalName = string.Empty;
-                            s.SignalType = signalType.Type;
+                            s.SignalType = (uint)signalType;
                             tb.Source = Uri + uri;
                             tb.Dest = _refreshRoutingInfo != null && _currentStatus?.IsFinished() == false
                                 ? _refreshRoutingInfo.Source
@@ -1634,12 +1634,12 @@ namespace Fenrevel.FenrevelServer
                 signal.SignalTime = DateTime.Now.ToUniversalTime();
                 signal.ObjectType = (uint)PanelSerialNumber.GetDeviceType(c.SerialNumber);
                 signal.ObjectName = c.PanelName ?? string.Empty;
-                signal.SignalType = SignalTypes.Silenced;
-                signal.OffNormal = (byte)(s != SilenceState.None ? 1 : 0);
+                signal.SignalType = (uint)SignalTypeId.Silence;
+                signal.OffNormal = (byte)(s != SilenceState.Unsilenced ? 1 : 0);
                 signal.PanelAck = signal.OffNormal;
                 switch (s)
                 {
-                    case SilenceState.None: signal.SignalName = string.Empty; break;
+                    case SilenceState.Unsilenced: signal.SignalName = string.Empty; break;
                     case SilenceState.Partial: signal.SignalName = "Partial"; break;
                     case SilenceState.Full:  // fallthrough
                     default: signal.SignalName = "Full"; break;
@@ -1666,7 +1666,7 @@ namespace Fenrevel.FenrevelServer
                 s.SignalTime = DateTime.Now.ToUniversalTime();
                 s.ObjectType = (uint)PanelSerialNumber.GetDeviceType(c.SerialNumber);
                 s.ObjectName = c.PanelName;
-                s.SignalType = SignalTypes.AuxiliaryIfMinusToPlus;
+                s.SignalType = (uint)SignalTypeId.AuxiliaryIfMinusToPlus;
                 s.OffNormal = 1;
                 s.PanelAck = 0;
                 s.SignalName = string.Empty;
@@ -1764,7 +1764,7 @@ namespace Fenrevel.FenrevelServer
 
             if (msg != null)
             {
-                SendCommandResponse(msg, CommandResponseStruct.ResponseTypeEnum.Success, Router.UIPriority);
+                SendCommandResponse(msg, CommandResponseStruct.ResponseTypeEnum.RT_OK, Router.UIPriority);
             }
         }
 
@@ -1780,15 +1780,15 @@ namespace Fenrevel.FenrevelServer
                     AsyncRemoteDataStruct s = tb.Message.AsyncRemoteData;
                     s.PanelSerialNumber = _panelConnection.SerialNumber;
                     s.Lcd = data.Lcd;
-                    s.Sil = data.Sil;
-                    s.Sup = data.Sup;
-                    s.Alm = data.Alm;
-                    s.Pwr = data.Pwr;
-                    s.Rel = data.Rel;
-                    s.Trb = data.Trb;
-                    s.Pre = data.Pre;
-                    s.Eth = data.Eth;
-                    s.Pzt = data.Pzt;
+                    s.Sil = (AsyncRemoteDataStruct.LedStateEnum)data.Sil;
+                    s.Sup = (AsyncRemoteDataStruct.LedStateEnum)data.Sup;
+                    s.Alm = (AsyncRemoteDataStruct.LedStateEnum)data.Alm;
+                    s.Pwr = (AsyncRemoteDataStruct.LedStateEnum)data.Pwr;
+                    s.Rel = (AsyncRemoteDataStruct.LedStateEnum)data.Rel;
+                    s.Trb = (AsyncRemoteDataStruct.LedStateEnum)data.Trb;
+                    s.Pre = (AsyncRemoteDataStruct.LedStateEnum)data.Pre;
+                    s.Eth = (AsyncRemoteDataStruct.LedStateEnum)data.Eth;
+                    s.Pzt = (AsyncRemoteDataStruct.LedStateEnum)data.Pzt;
                     tb.Source = Uri;
                     tb.Dest = _remoteUri;
                     tb.Close();
@@ -1870,7 +1870,7 @@ namespace Fenrevel.FenrevelServer
             {
                 if (!Online)
                 {
-                    return CommandResponseStruct.ResponseTypeEnum.ObjectOffline;
+                    return CommandResponseStruct.ResponseTypeEnum.RT_ERROR;
                 }
 
                 // Only one remote client owns keypad mode at a time. The owner, or anyone while
@@ -1880,7 +1880,7 @@ namespace Fenrevel.FenrevelServer
                     if (enable)
                     {
                         _remoteUri = source;
-                        _panelConnection.RemoteOn(unlimited ? Fenrevel.Panels.Common.RemoteMode.Unlimited : Fenrevel.Panels.Common.RemoteMode.Enter);
+                        _panelConnection.RemoteOn(unlimited ? Fenrevel.Panels.Common.RemoteMode.Unlimited : Fenrevel.Panels.Common.RemoteMode.Limited);
                     }
                     else
                     {
@@ -1888,10 +1888,10 @@ namespace Fenrevel.FenrevelServer
                         _panelConnection.RemoteOff();
                     }
 
-                    return CommandResponseStruct.ResponseTypeEnum.Success;
+                    return CommandResponseStruct.ResponseTypeEnum.RT_OK;
                 }
 
-                return CommandResponseStruct.ResponseTypeEnum.RemoteModeError;
+                return CommandResponseStruct.ResponseTypeEnum.RT_IN_REMOTE;
             }
         }
 
@@ -1901,7 +1901,7 @@ namespace Fenrevel.FenrevelServer
             {
                 if (!Online)
                 {
-                    return CommandResponseStruct.ResponseTypeEnum.ObjectOffline;
+                    return CommandResponseStruct.ResponseTypeEnum.RT_ERROR;
                 }
 
                 // Keypresses need remote mode to be on and owned by the same source. Keys missing
@@ -1911,13 +1911,13 @@ namespace Fenrevel.FenrevelServer
                     if (_remoteUri == source)
                     {
                         _panelConnection.Keypress(key);
-                        return CommandResponseStruct.ResponseTypeEnum.Success;
+                        return CommandResponseStruct.ResponseTypeEnum.RT_OK;
                     }
 
-                    return CommandResponseStruct.ResponseTypeEnum.RemoteModeError;
+                    return CommandResponseStruct.ResponseTypeEnum.RT_IN_REMOTE;
                 }
 
-                return CommandResponseStruct.ResponseTypeEnum.RemoteNotInRemote;
+                return CommandResponseStruct.ResponseTypeEnum.RT_NOT_IN_REMOTE;
             }
         }
 
@@ -1940,7 +1940,7 @@ namespace Fenrevel.FenrevelServer
         {
             lock (_lock)
             {
-                SendSignal(string.Empty, PanelSerialNumber.GetDeviceType(_panelConnection.SerialNumber), name, SignalTypes.ConversationNotOk, string.Empty,
+                SendSignal(string.Empty, PanelSerialNumber.GetDeviceType(_panelConnection.SerialNumber), name, SignalTypeId.LoginFailed, string.Empty,
                     !state ? Resources.Server_logged_into_panel : Resources.Server_unable_to_log_into_panel_Check_user_code, state, _loginFailure.Time, routingInfo);
             }
         }
@@ -1952,7 +1952,7 @@ namespace Fenrevel.FenrevelServer
                 _invalidPanel.State = state;
                 lock (_lock)
                 {
-                    SendSignal(string.Empty, PanelSerialNumber.GetDeviceType(_panelConnection.SerialNumber), name, SignalTypes.CaseNotOk, string.Empty,
+                    SendSignal(string.Empty, PanelSerialNumber.GetDeviceType(_panelConnection.SerialNumber), name, SignalTypeId.InvalidPanel, string.Empty,
                         !_invalidPanel.State ? Resources.Supported_Panel : Resources.Unsupported_Version_or_Panel, _invalidPanel.State, _invalidPanel.Time, routingInfo);
                 }
             }
@@ -1965,7 +1965,7 @@ namespace Fenrevel.FenrevelServer
                 _invalidHoistwayPanel.State = state;
                 lock (_lock)
                 {
-                    SendSignal(string.Empty, PanelSerialNumber.GetDeviceType(_panelConnection.SerialNumber), name, SignalTypes.CaseNotOk, string.Empty,
+                    SendSignal(string.Empty, PanelSerialNumber.GetDeviceType(_panelConnection.SerialNumber), name, SignalTypeId.InvalidPanel, string.Empty,
                         !_invalidHoistwayPanel.State ? Resources.Supported_Panel : Resources.Panel_requires_upgrade_to_support_hoistway_light_control_, _invalidHoistwayPanel.State, _invalidHoistwayPanel.Time, routingInfo);
                 }
             }
@@ -1978,7 +1978,7 @@ namespace Fenrevel.FenrevelServer
                 _invalidRemoteUserOrPassword.State = state;
                 lock (_lock)
                 {
-                    SendSignal(string.Empty, PanelSerialNumber.GetDeviceType(_panelConnection.SerialNumber), name, SignalTypes.RemoteLogin, string.Empty,
+                    SendSignal(string.Empty, PanelSerialNumber.GetDeviceType(_panelConnection.SerialNumber), name, SignalTypeId.RemoteUserOrPasswordInvalid, string.Empty,
                         !_invalidRemoteUserOrPassword.State ? Resources.Remote_user_password_is_acceptable : Resources.Invalid_Remote_User_Or_Password, _invalidRemoteUserOrPassword.State, _invalidRemoteUserOrPassword.Time, routingInfo);
                 }
             }
@@ -1991,7 +1991,7 @@ namespace Fenrevel.FenrevelServer
                 _serialNumberMismatch.State = state;
                 lock (_lock)
                 {
-                    SendSignal(string.Empty, PanelSerialNumber.GetDeviceType(_panelConnection.SerialNumber), name, SignalTypes.SerialMismatch, string.Empty,
+                    SendSignal(string.Empty, PanelSerialNumber.GetDeviceType(_panelConnection.SerialNumber), name, SignalTypeId.SerialNumberMismatch, string.Empty,
                         !_serialNumberMismatch.State ? Resources.Serial_Number_OK : Resources.Serial_Number_Mismatch, _serialNumberMismatch.State, _serialNumberMismatch.Time, routingInfo);
                 }
             }
@@ -2170,7 +2170,7 @@ namespace Fenrevel.FenrevelServer
 
             foreach (var kvp in deadTids)
             {
-                SendCommandResponse(kvp.Value.Message, CommandResponseStruct.ResponseTypeEnum.ObjectOffline, Router.UIPriority);
+                SendCommandResponse(kvp.Value.Message, CommandResponseStruct.ResponseTypeEnum.RT_ERROR, Router.UIPriority);
             }
         }
 
@@ -2183,10 +2183,10 @@ namespace Fenrevel.FenrevelServer
             {
                 case UniqueIdType.Panel:
                 case UniqueIdType.Network:
-                    ret = NetworkIdentifier.Create(NetworkTypes.FirePanel, InterfaceTypes.Panel, (uint)network);
+                    ret = (ObjectTypeId)NetworkIdentifier.Create(NetworkTypeId.Fenrevel, InterfaceTypes.Panel, (uint)network);
                     break;
 
-                case UniqueIdType.PLinkDevice:
+                case UniqueIdType.PLinkModule:
                     if (e.DataItem.PLink.Point.PointType != -1 && e.DataItem.PLink.Point.PointFunction != -1)
                     {
                         ret = PanelDataFormatter.GetPointObjectTypeFromCodes((PanelFlash.PadDevicePointType)e.DataItem.PLink.Point.PointType,
@@ -2212,7 +2212,7 @@ namespace Fenrevel.FenrevelServer
 
                     break;
 
-                case UniqueIdType.PLinkPoint:
+                case UniqueIdType.Point:
                     if (e.DataItem.PLink.Point.PointType != -1 && e.DataItem.PLink.Point.PointFunction != -1)
                     {
                         ret = PanelDataFormatter.GetPointObjectTypeFromCodes((PanelFlash.PadDevicePointType)e.DataItem.PLink.Point.PointType,

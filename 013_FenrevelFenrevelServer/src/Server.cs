@@ -210,15 +210,15 @@ public sealed class Server : IDisposable
             {
                 switch (route.Type)
                 {
-                    case ObjectTypeId.Panel:
-                    case ObjectTypeId.PanelCC1:
-                    case ObjectTypeId.PanelCC1P:
-                    case ObjectTypeId.PanelCC3:
-                    case ObjectTypeId.PanelCC4M:
-                    case ObjectTypeId.PanelCC5L:
-                    case ObjectTypeId.PanelCW4L:
-                    case ObjectTypeId.PanelCW7P:
-                    case ObjectTypeId.PanelCW7PC:
+                    case ObjectTypeId.Afc50:
+                    case ObjectTypeId.Afc100:
+                    case ObjectTypeId.Afc1000:
+                    case ObjectTypeId.Ipa60:
+                    case ObjectTypeId.Ipa100:
+                    case ObjectTypeId.Ipa4000:
+                    case ObjectTypeId.Arc100:
+                    case ObjectTypeId.Pfc4064:
+                    case ObjectTypeId.Pfc6006:
                         // Skip first (empty string) slash if present and split
                         string[] v = route.Uri.Substring(1).Split('/');
 
@@ -239,15 +239,15 @@ public sealed class Server : IDisposable
         {
             switch (route.Type)
             {
-                case ObjectTypeId.Panel:
-                case ObjectTypeId.PanelCC1:
-                case ObjectTypeId.PanelCC1P:
-                case ObjectTypeId.PanelCC3:
-                case ObjectTypeId.PanelCC4M:
-                case ObjectTypeId.PanelCC5L:
-                case ObjectTypeId.PanelCW4L:
-                case ObjectTypeId.PanelCW7P:
-                case ObjectTypeId.PanelCW7PC:
+                case ObjectTypeId.Afc50:
+                case ObjectTypeId.Afc100:
+                case ObjectTypeId.Afc1000:
+                case ObjectTypeId.Ipa60:
+                case ObjectTypeId.Ipa100:
+                case ObjectTypeId.Ipa4000:
+                case ObjectTypeId.Arc100:
+                case ObjectTypeId.Pfc4064:
+                case ObjectTypeId.Pfc6006:
                     // Skip first (empty string) slash if present and split
                     string[] v = route.Uri.Substring(1).Split('/');
 

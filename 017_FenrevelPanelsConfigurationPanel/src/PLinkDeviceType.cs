@@ -69,5 +69,10 @@ namespace Fenrevel.Panels.Configuration.PanelFlash
         Tri_Voice_Power_Supply,
         Nvrn,
         Nvrn24,
+        // device types 013 PanelRoute reports account troubles of as zone signals
+        AdvancedDigitalNotificationAppliance,
+        MS7528FF16,
+        MS7428FF16,
+        TIM,
     }
 }
