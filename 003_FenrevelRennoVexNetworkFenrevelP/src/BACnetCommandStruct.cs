@@ -13,7 +13,9 @@ namespace Fenrevel.RennoVex.Network.FenrevelProtocol
             M_DISCOVER_OBJECTS = 1,
             M_ADD_NOTIFY = 2,
             M_REMOVE_NOTIFY = 3,
-            M_CLEAR = 4
+            M_CLEAR = 4,
+            M_START_FIRMWARE_UPDATE = 5,
+            M_REPORT_FIRMWARE_UPDATE_STATUS = 6
         }
 
         public const ushort MessageEnum = (ushort) 45;

@@ -9,6 +9,11 @@ namespace Fenrevel.RennoVex.StaticTypes
 	{
 		Unknown = 0,
 
+		//Network ranges: a type masked with SystemRange gives the start of its network.
+		System = NetworkOffsets.System,
+		BacnetRange = NetworkOffsets.Bacnet,
+		SystemRange = unchecked((int)0xFF000000),
+
 		//System
 		RennoVexClient = NetworkOffsets.System + RennoVexOffsets.System + 1,
 		RennoVexServer,
@@ -25,6 +30,14 @@ namespace Fenrevel.RennoVex.StaticTypes
 		/// </summary>
 		IntelliCom = Microphone + 5,
 		RennoVexIntelliViewPanels,
+		Consolidator,
+		Redundancy,
+		Security,
+		Command,
+		CommandGroup,
+		Diagnostic,
+		Manual,
+		Array,
 
 		//Panel
 		Afc50 = NetworkOffsets.Fenrevel + FirePanelNetworkOffsets.Panel,
@@ -82,6 +95,12 @@ namespace Fenrevel.RennoVex.StaticTypes
 		PLinkIntegratedAmplifier = PLinkFftExpander + 2,
 		PLinkPsk1000 = PLinkIntegratedAmplifier + 1,
 		PLinkScui1000 = PLinkPsk1000 + 1,
+		ip100,
+		bmm150,
+		bmm150f,
+		bps150,
+		bps150f,
+		fac150,
 
 		//Device
 		UnusedPoint = NetworkOffsets.Fenrevel + FirePanelNetworkOffsets.Device,
@@ -226,6 +245,12 @@ namespace Fenrevel.RennoVex.StaticTypes
 		Pad100ZMSplit = Pad100OroiSplit + 256,
 		Pad100LedkSplit = Pad100ZMSplit + 768,
 		Pad100SMSplit = Pad100LedkSplit + 256,
+		AnnunciatorSubpanel,
+		AnnunciatorLamp,
+		AnnunciatorSelectLamp,
+		AnnunciatorPointTestLamp,
+		AnnunciatorSounder,
+		AnnunciatorSubpanelTroubleLamp,
 		DeviceNotPresent,
 		Input_Module,
 		CLIP1_Input_Module,
@@ -254,6 +279,25 @@ namespace Fenrevel.RennoVex.StaticTypes
 		NetworkPageZone,
 		TroubleZone,
 		FsaeZone,
+		ZoneAlarmActivated,
+		ZoneSupervisoryActivated,
+		ZoneTroubleActivated,
+		ZoneAlarmSilenced,
+		ZoneSupervisorySilenced,
+		ZoneTroubleSilenced,
+		ZoneAlarmTested,
+		ZoneTroubleTested,
+		ZoneSupervisoryTested,
+		ZoneAlarmPanelAcknowledged,
+		ZoneSupervisoryPanelAcknowledged,
+		ZoneTroubleAcknowledged,
+		ZoneAlarmUnacknowledged,
+		ZoneSupervisoryUnacknowledged,
+		ZoneTroubleUnacknowledged,
+		ZonePreAlarmActivated,
+		ZoneChangedActivated,
+		ZonePreAlarmAcknowledged,
+		ZoneChangedAcknowledged,
 		ZoneUnused,
 
 		//Bacnet System

@@ -23,5 +23,9 @@ namespace Fenrevel.RennoVex.StaticTypes
 		EcsTrouble,
 		PreRelease,
 		Release,
+		Auto,
+		Diagnostic,
+		Security,
+		Telemetry,
 	}
 }

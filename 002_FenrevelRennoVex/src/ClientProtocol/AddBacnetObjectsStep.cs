@@ -21,7 +21,7 @@ internal sealed class AddBacnetObjectsStep : ConnectionConfigurationStep
     {
         var result = await Client.ConfigureDevicesAsync(_configuration.Uri, _configuration.Bacnet.ToMultipleInformation()).ConfigureAwait(false);
         // Success needs both a delivered request and a Success code in the response body.
-        bool success = result.IsSuccess && result.Body.Code == MultipleInformationResponseType.Success;
+        bool success = result.IsSuccess && result.Body.Code == Fenrevel.RennoVex.Network.FenrevelProtocol.MultipleInformationResponseStruct.ObjectListErrorResponseEnum.DER_NONE;
 
         // The device reboots after accepting the objects, so later steps wait 8 s.
         if (success)

@@ -7,9 +7,6 @@ using System.Threading.Tasks;
 
 using Fenrevel.Core.App;
 using Fenrevel.RennoVex.StaticTypes;
-using Fenrevel.RennoVex.Network.BACnet.Util;
-
-using ObjectUri = Fenrevel.RennoVex.Util.ObjectUri;
 
 namespace Fenrevel.RennoVex.ClientProtocol {
    #region Client
@@ -110,9 +107,9 @@ namespace Fenrevel.RennoVex.ClientProtocol {
             // Firmware commands need much longer waits than the 6 second default: 3 minutes to
             // start an update and 6 minutes to report its status.
             var timeout = bacnetCommand.Value switch {
-               Fenrevel.RennoVex.Network.Client.BACnetCommandEnum.StartFirmwareUpdate
+               Fenrevel.RennoVex.Network.FenrevelProtocol.BACnetCommandStruct.BACnetCommandEnum.M_START_FIRMWARE_UPDATE
                => (int)TimeSpan.FromMinutes(3).TotalMilliseconds,
-               Fenrevel.RennoVex.Network.Client.BACnetCommandEnum.ReportFirmwareUpdateStatus
+               Fenrevel.RennoVex.Network.FenrevelProtocol.BACnetCommandStruct.BACnetCommandEnum.M_REPORT_FIRMWARE_UPDATE_STATUS
                => (int)TimeSpan.FromMinutes(6).TotalMilliseconds,
                _ => (int)TimeSpan.FromSeconds(6).TotalMilliseconds
             };
@@ -185,7 +182,7 @@ namespace Fenrevel.RennoVex.ClientProtocol {
       /// The description is kept only for off-normal signals; a normal signal is raised with an
       /// empty description.
       /// </summary>
-      public void AddSignal(Fenrevel.RennoVex.StaticTypes.SignalTypeId type, string description, string id, bool isOffnormal) => _lock.Lock(() => ClientComms.CreateLocalSignal(string.Empty, ObjectTypeId.NetworkPort, Name, type, isOffnormal ? description : string.Empty, id, isOffnormal, false));
+      public void AddSignal(Fenrevel.RennoVex.StaticTypes.SignalTypeId type, string description, string id, bool isOffnormal) => _lock.Lock(() => ClientComms.CreateLocalSignal(string.Empty, ObjectTypeId.BacnetNetworkPort, Name, type, isOffnormal ? description : string.Empty, id, isOffnormal, false));
       /// <summary>
       /// The leading character of the uri text is dropped before it is sent.
       /// </summary>
@@ -259,7 +256,7 @@ namespace Fenrevel.RennoVex.ClientProtocol {
          }
          // Any existing local endpoint is replaced, so at most one local endpoint is kept before
          // the configuration is sent again.
-         _clientConfiguration.EndPoints.Where(c => c.Type == EndPointType.Local).ToList().ForEach(c => _clientConfiguration.EndPoints.Remove(c)); // user changed.
+         _clientConfiguration.EndPoints.Where(c => c.IPAddress == ObjectUriEndPoint.Local).ToList().ForEach(c => _clientConfiguration.EndPoints.Remove(c)); // user changed.
          _clientConfiguration.EndPoints.Add(endPoint);
          await _client.ConfigureDeviceAsync(_clientConfiguration).ConfigureAwait(false);
       }

@@ -1,5 +1,9 @@
 using Fenrevel.RennoVex.Network.Client;
 using Fenrevel.Licensing;
+using RoutingInfo = Fenrevel.RennoVex.Network.Client.RouteInfo;
+using MaintenanceResponseEnum = Fenrevel.RennoVex.Network.FenrevelProtocol.MaintenanceResponseStruct.MaintenanceResponseTypeEnum;
+using SignalResponseEnum = Fenrevel.RennoVex.Network.FenrevelProtocol.SignalResponseStruct.SignalResponseEnum;
+using SignalResponseScopeEnum = Fenrevel.RennoVex.Network.FenrevelProtocol.SignalResponseStruct.SignalResponseScopeEnum;
 
 namespace Fenrevel.RennoVex.ClientProtocol;
 

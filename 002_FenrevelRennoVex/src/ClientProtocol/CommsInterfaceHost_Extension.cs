@@ -1,4 +1,5 @@
 using Fenrevel.RennoVex.Network.Client;
+using RoutingInfo = Fenrevel.RennoVex.Network.Client.RouteInfo;
 
 namespace Fenrevel.RennoVex.ClientProtocol;
 

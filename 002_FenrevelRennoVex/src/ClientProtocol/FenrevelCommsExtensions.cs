@@ -25,7 +25,7 @@ public static class FenrevelCommsExtensions
     public static bool IsBacnet(this ObjectTypeId source) => (source & ObjectTypeId.SystemRange) == ObjectTypeId.BacnetRange;
 
     public static bool IsServer(this ObjectTypeId source)
-        => source.In(ObjectTypeId.Server, ObjectTypeId.Consolidator, ObjectTypeId.Redundancy, ObjectTypeId.Security);
+        => source.In(ObjectTypeId.RennoVexServer, ObjectTypeId.Consolidator, ObjectTypeId.Redundancy, ObjectTypeId.Security);
 
     public static bool IsZone(this ObjectTypeId source)
         =>

@@ -69,11 +69,11 @@ public static class ObjectCommandProperties
 
                     case ObjectCommandId.AddNotify:
                     case ObjectCommandId.RemoveNotify:
-                        objectTypes.Add(ObjectTypeId.NotificationClass);
+                        objectTypes.Add(ObjectTypeId.BacnetNotificationClass);
                         break;
 
                     case ObjectCommandId.DiscoverObjects:
-                        objectTypes.Add(ObjectTypeId.Device);
+                        objectTypes.Add(ObjectTypeId.BacnetDevice);
                         break;
                 }
             }

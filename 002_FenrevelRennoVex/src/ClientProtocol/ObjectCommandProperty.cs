@@ -1,6 +1,9 @@
 using Fenrevel.RennoVex.Network.Client;
 using Fenrevel.RennoVex.StaticTypes;
 using System.Collections.Generic;
+using PointCommandEnum = Fenrevel.RennoVex.Network.FenrevelProtocol.PointCommandStruct.PointCommandEnum;
+using CommandEnum = Fenrevel.RennoVex.Network.FenrevelProtocol.SimpleCommandStruct.SimpleCommandEnum;
+using BACnetCommandEnum = Fenrevel.RennoVex.Network.FenrevelProtocol.BACnetCommandStruct.BACnetCommandEnum;
 
 namespace Fenrevel.RennoVex.ClientProtocol;
 
@@ -37,35 +40,35 @@ public sealed class ObjectCommandProperty
         switch (Id)
         {
             case ObjectCommandId.Disable:
-                return PointCommandEnum.Disable;
+                return PointCommandEnum.PC_DISABLE;
 
             case ObjectCommandId.Enable:
-                return PointCommandEnum.Disable;
+                return PointCommandEnum.PC_DISABLE;
 
             case ObjectCommandId.Activate:
-                return PointCommandEnum.Activate;
+                return PointCommandEnum.PC_ACTIVATE;
 
             case ObjectCommandId.PersistentActivate:
             case ObjectCommandId.PersistentDeactivate:
-                return PointCommandEnum.PersistentActivate;
+                return PointCommandEnum.PC_PERSISTENT_ACTIVATE;
 
             case ObjectCommandId.ZoneDisableInputs:
-                return PointCommandEnum.ZoneDisableInputs;
+                return PointCommandEnum.PC_ZONE_DISABLE_INPUTS;
 
             case ObjectCommandId.ZoneDisableOutputs:
-                return PointCommandEnum.ZoneDisableOutputs;
+                return PointCommandEnum.PC_ZONE_DISABLE_OUTPUTS;
 
             case ObjectCommandId.ZoneDisableAll:
-                return PointCommandEnum.ZoneDisableAll;
+                return PointCommandEnum.PC_ZONE_DISABLE_ALL;
 
             case ObjectCommandId.ZoneEnableInputs:
-                return PointCommandEnum.ZoneDisableInputs;
+                return PointCommandEnum.PC_ZONE_DISABLE_INPUTS;
 
             case ObjectCommandId.ZoneEnableOutputs:
-                return PointCommandEnum.ZoneDisableOutputs;
+                return PointCommandEnum.PC_ZONE_DISABLE_OUTPUTS;
 
             case ObjectCommandId.ZoneEnableAll:
-                return PointCommandEnum.ZoneDisableAll;
+                return PointCommandEnum.PC_ZONE_DISABLE_ALL;
 
             default:
                 return null;
@@ -80,11 +83,11 @@ public sealed class ObjectCommandProperty
         switch (Id)
         {
             case ObjectCommandId.Drill:
-                return CommandEnum.Drill;
+                return CommandEnum.SC_DRILL;
             case ObjectCommandId.Reset:
-                return CommandEnum.Reset;
+                return CommandEnum.SC_RESET;
             case ObjectCommandId.Silence:
-                return CommandEnum.Silence;
+                return CommandEnum.SC_SILENCE;
             default:
                 return null;
         }
@@ -98,19 +101,19 @@ public sealed class ObjectCommandProperty
         switch (Id)
         {
             case ObjectCommandId.AddNotify:
-                return BACnetCommandEnum.AddNotify;
+                return BACnetCommandEnum.M_ADD_NOTIFY;
 
             case ObjectCommandId.Clear:
-                return BACnetCommandEnum.Clear;
+                return BACnetCommandEnum.M_CLEAR;
 
             case ObjectCommandId.DiscoverDevices:
-                return BACnetCommandEnum.DiscoverDevices;
+                return BACnetCommandEnum.M_DISCOVER_DEVICES;
 
             case ObjectCommandId.DiscoverObjects:
-                return BACnetCommandEnum.DiscoverObjects;
+                return BACnetCommandEnum.M_DISCOVER_OBJECTS;
 
             case ObjectCommandId.RemoveNotify:
-                return BACnetCommandEnum.RemoveNotify;
+                return BACnetCommandEnum.M_REMOVE_NOTIFY;
 
             default:
                 return null;

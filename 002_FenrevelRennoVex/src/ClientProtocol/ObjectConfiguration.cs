@@ -35,7 +35,7 @@ public sealed class ObjectConfiguration(ObjectUri uri, int port, string name, st
             var hashCode = HashCode.Start.Hash(Uri).Hash(Port).Hash(Name).Hash(CloudUser ?? string.Empty).Hash(CloudPassword ?? string.Empty).Hash(DatabasePassword ?? string.Empty);
             foreach (var endpoint in EndPoints)
             {
-                hashCode = hashCode.Hash(endpoint.Uri ?? new ObjectUri(string.Empty)).Hash(endpoint.IPAddress).Hash(endpoint.Password).Hash(endpoint.Port).Hash(endpoint.Type);
+                hashCode = hashCode.Hash(endpoint.Uri ?? ObjectUri.Create(string.Empty)).Hash(endpoint.IPAddress).Hash(endpoint.Password).Hash(endpoint.Port).Hash(endpoint.Type);
             }
 
             if (Audio is not null)

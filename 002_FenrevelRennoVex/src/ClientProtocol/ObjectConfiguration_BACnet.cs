@@ -57,6 +57,30 @@ public sealed class BacnetServerExtraInformationConfiguration(ObjectUri uri, str
     /// </summary>
     public int BbmdPort { get; set; }
     public int BbmdTimeToLive { get; set; }
+
+    public MultipleInformationItem ToMultipleInformationItem()
+    {
+        return new()
+        {
+            ObjectItem = new()
+            {
+                URI = (string)Uri,
+                Type = ObjectTypeId.RennoVexBacnetServer,
+                Name = Name,
+            },
+            InformationItem = new()
+            {
+                MessageType = InformationType.BACnetGlobalData,
+                BACnetGlobal = new()
+                {
+                    ClientPort = ClientPort,
+                    ClientID = (uint)InstanceNumber,
+                    ClientName = Name,
+                    ClientAddress = System.Net.IPAddress.TryParse(IPAddress, out var address) ? (uint)System.Net.IPAddress.NetworkToHostOrder(BitConverter.ToInt32(address.GetAddressBytes())) : 0u,
+                },
+            },
+        };
+    }
 }
 
 public sealed class BacnetDeviceConfiguration(ObjectUri uri, int instanceNumber, string name, string description, int pollDelay)
@@ -81,7 +105,7 @@ public sealed class BacnetDeviceConfiguration(ObjectUri uri, int instanceNumber,
             },
             InformationItem = new()
             {
-                MessageType = InformationType.BacnetDevice,
+                MessageType = InformationType.BACnetDeviceData,
                 BACnetObject = new()
                 {
                     ObjectName = Name,
@@ -123,7 +147,7 @@ public sealed class BacnetObjectConfiguration(ObjectUri uri, int instanceNumber,
         InformationBACnetNotificationClass? notificationClass = null;
         // Only NotificationClass objects carry notification-class details, and the message type
         // switches to match.
-        if (Type == ObjectTypeId.NotificationClass)
+        if (Type == ObjectTypeId.BacnetNotificationClass)
         {
             // The class is active on all seven days, from 0 up to 23:59:59.99 in the HHMMSSss
             // form.
@@ -149,7 +173,7 @@ public sealed class BacnetObjectConfiguration(ObjectUri uri, int instanceNumber,
             },
             InformationItem = new()
             {
-                MessageType = notificationClass is null ? InformationType.BacnetObject : InformationType.BacnetNotificationClass,
+                MessageType = notificationClass is null ? InformationType.BACnetObjectData : InformationType.BACnetNotificationClassData,
                 BACnetObject = new()
                 {
                     ObjectName = Name,

@@ -50,8 +50,8 @@ namespace Fenrevel.RennoVex.ClientProtocol
         /// <summary>
         /// UriPrefix keeps only the Address of Uri, and is null when Uri is null.
         /// </summary>
-        public Fenrevel.RennoVex.Network.Client.RoutingInfo ToRouteInfo()
-            => new Fenrevel.RennoVex.Network.Client.RoutingInfo
+        public Fenrevel.RennoVex.Network.Client.RouteInfo ToRouteInfo()
+            => new Fenrevel.RennoVex.Network.Client.RouteInfo
             {
                 IPOrNetBIOSName = IPAddress ?? String.Empty,
                 Username = Username ?? String.Empty,

@@ -5,6 +5,7 @@ namespace Fenrevel.RennoVex.ClientProtocol
     using System.Linq;
     using Fenrevel.RennoVex.Network.FenrevelProtocol;
     using Fenrevel.RennoVex.Protocols.Runtime;
+    using Fenrevel.RennoVex.StaticTypes;
 
     /// <summary>
     /// Builds display property lists from received device information. Each tuple pairs a key
@@ -30,10 +31,10 @@ namespace Fenrevel.RennoVex.ClientProtocol
             // was added unconditionally.
             switch (information.MessageType)
             {
-                case Network.Client.InformationType.AudioDevice:
+                case Network.Client.InformationType.Audio:
                     AudioDeviceproperties(properties, information, enumerableProperties);
                     break;
-                case Network.Client.InformationType.BACnetObject:
+                case Network.Client.InformationType.BACnetObjectData:
                     BacnetObjectproperties(properties, information);
                     break;
                 case Network.Client.InformationType.Client:

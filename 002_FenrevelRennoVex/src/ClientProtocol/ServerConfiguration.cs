@@ -42,7 +42,7 @@ internal sealed class ServerConfiguration : IConnectionState
             // Queues one subscription step for each notification-class object across all BACnet
             // devices. These run after the objects themselves are added.
             Configuration.Bacnet.Devices.SelectMany(d => d.Objects)
-                .Where(o => o.Type == ObjectTypeId.NotificationClass)
+                .Where(o => o.Type == ObjectTypeId.BacnetNotificationClass)
                 .ForEach(o => _steps.Enqueue(new AddBacnetNotificationClassSubscriptionStep(client, o.Uri, o.IsSubscribed)));
         }
     }

@@ -7,6 +7,7 @@ namespace Fenrevel.RennoVex.Network.Client
     public enum InformationType
     {
         Error = 11,
+        Client = 14,
         Panel = 15,
         Module = 16,
         Vm1000Module = 17,
