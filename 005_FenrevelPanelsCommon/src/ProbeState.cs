@@ -41,5 +41,13 @@ public enum ProbeState
     /// The address appears to be valid.
     /// </summary>
     Valid,
-    Unusable
+    Unusable,
+
+    /// <summary>
+    /// States of a link or Studio probe (its diagnostics) that no connection reports.
+    /// </summary>
+    Unknown,
+    ServerNotRunning,
+    Dirty,
+    Duplicate,
 }

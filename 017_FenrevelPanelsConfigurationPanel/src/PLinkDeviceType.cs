@@ -58,7 +58,7 @@ namespace Fenrevel.Panels.Configuration.PanelFlash
         Scui1000,
 
         /// <summary>
-        /// Device types that 005 tests for but that this product's panels do not report; they sit
+        /// Device types that 005 and 002 test for but that this product's panels do not report; they sit
         /// apart from the panel's own values so no record matches them.
         /// </summary>
         Remote_Annunciator_Or_XRM = 200,
@@ -69,5 +69,8 @@ namespace Fenrevel.Panels.Configuration.PanelFlash
         Tri_Voice_Power_Supply,
         Nvrn,
         Nvrn24,
+        Keypad,
+        Pad,
+        FourPairResistiveExpander,
     }
 }

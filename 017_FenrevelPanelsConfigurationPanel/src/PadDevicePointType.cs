@@ -32,5 +32,13 @@ namespace Fenrevel.Panels.Configuration.PanelFlash
         Pad100Rb,
         Pad100Sb,
         Pad100Ddr,
+
+        /// <summary>
+        /// Point kinds that 002 tests for but that no point record here reports; they sit apart from
+        /// the device types so no record matches them.
+        /// </summary>
+        Zone = 200,
+        Alpha,
+        Event,
     }
 }

@@ -3,6 +3,7 @@ using Fenrevel.Core.Logging;
 using Fenrevel.Panels.Common;
 using Fenrevel.RennoVex.StaticTypes;
 using System.Xml;
+using Logger = Fenrevel.Core.Logging.Logger;
 
 namespace Fenrevel.RennoVex.Logging;
 

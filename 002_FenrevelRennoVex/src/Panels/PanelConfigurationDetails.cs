@@ -16,7 +16,7 @@ namespace Fenrevel.RennoVex.Panels
             // The user must exist and have exactly Pp access; a user whose flags include Pp
             // alongside other flags does not pass.
             var allowedUser = panelConfiguration.AllowedUsers.FirstOrDefault(uc => uc.UserCode == userCode);
-            if (allowedUser is not null && allowedUser.AccessFlags == UserProfileAccessFlags.Pp)
+            if (allowedUser is not null && allowedUser.AccessFlags == UserProfileAccessFlags.PcConnectSupervised)
                 return string.Empty;
             return Resources.The_User_Code_is_not_configured_for_a_PC_Connect_Supervised_Single_User;
         }
@@ -47,7 +47,7 @@ namespace Fenrevel.RennoVex.Panels
         public static string GetPanelSettingDetails(this PanelConfiguration panelConfiguration)
         {
             // A panel set to DHCP is reported as misconfigured, because it must use a static IP.
-            if (panelConfiguration.GetStruct<EthernetId>().Options.Flags.HasFlag(EthernetConfigurationFlags.Dhcp))
+            if (panelConfiguration.GetStruct<EthernetId>().Options.Flags.HasFlag(EthernetConfigurationFlags.DhcpEnabled))
             {
                 return Resources.The_panel_is_configured_for_the_LAN_setting_Use_DHCP_Please_set_the_panel_to_Use_Static_IP_and_Specify_DNS_Address_with_the_approriate_IP_address_configurations;
             }

@@ -77,12 +77,12 @@ namespace Fenrevel.RennoVex.Panels
             if (options is null) return string.Empty;
             // With DHCP the alternate address is used only if it is enabled. With DHCP and no
             // alternate address, the result is empty.
-            if (options.Flags.HasFlag(EthernetConfigurationFlags.Dhcp) &&
-                options.Flags.HasFlag(EthernetConfigurationFlags.UseAlternateAddress))
+            if (options.Flags.HasFlag(EthernetConfigurationFlags.DhcpEnabled) &&
+                options.Flags.HasFlag(EthernetConfigurationFlags.UserConfiguredAlternateIPAddress))
             {
                 return options.AlternateIPAddress.ToString();
             }
-            if (!options.Flags.HasFlag(EthernetConfigurationFlags.Dhcp))
+            if (!options.Flags.HasFlag(EthernetConfigurationFlags.DhcpEnabled))
             {
                 return options.LocalIpAddress.ToString();
             }
@@ -98,10 +98,10 @@ namespace Fenrevel.RennoVex.Panels
             if (Configuration is null)
                 return string.Empty;
             // Users with Pp access are preferred, then Pip; the first match in list order wins.
-            var defaultUser = Configuration.AllowedUsers.FirstOrDefault(u => u.AccessFlags.HasFlag(UserProfileAccessFlags.Pp));
+            var defaultUser = Configuration.AllowedUsers.FirstOrDefault(u => u.AccessFlags.HasFlag(UserProfileAccessFlags.PcConnectSupervised));
             if (defaultUser is not null)
                 return defaultUser.UserCode;
-            defaultUser = Configuration.AllowedUsers.FirstOrDefault(u => u.AccessFlags.HasFlag(UserProfileAccessFlags.Pip));
+            defaultUser = Configuration.AllowedUsers.FirstOrDefault(u => u.AccessFlags.HasFlag(UserProfileAccessFlags.PcConnect));
             if (defaultUser is not null)
                 return defaultUser.UserCode;
 
@@ -186,11 +186,11 @@ namespace Fenrevel.RennoVex.Panels
             // have a function.
             if(_pLinkDevice.DeviceHeader.DeviceType == PLinkDeviceType.Pad)
             {
-                if(point.PointType != PadDevicePointType.Zone && point.Function != PadDevicePointFunction.None)
+                if(point.PointType != PadDevicePointType.Zone && point.Function != PadDevicePointFunction.Unused)
                     return true;
                 return point.PointType == PadDevicePointType.Alpha || point.PointType == PadDevicePointType.Event;
             }
-            return point.Function != PadDevicePointFunction.None;
+            return point.Function != PadDevicePointFunction.Unused;
         }
 
         private readonly IFlashDeviceRecord _pLinkDevice;

@@ -60,8 +60,7 @@ namespace Fenrevel.RennoVex.Core.Diagnostics
         public DiagnosticStepResultDetails Details { get; }
 
         /// <summary>
-        /// Success with no details; Fail and Warn have no overload like this and need details, even
-        /// if null.
+        /// Success, Fail and Warn without details.
         /// </summary>
         public static DiagnosticStepResult Success(string message)
         {
@@ -73,10 +72,14 @@ namespace Fenrevel.RennoVex.Core.Diagnostics
             return new DiagnosticStepResult(message, details, DiagnosticStepResultSeverity.Success);
         }
 
+        public static DiagnosticStepResult Fail(string message) => Fail(message, null);
+
         public static DiagnosticStepResult Fail(string message, DiagnosticStepResultDetails details)
         {
             return new DiagnosticStepResult(message, details, DiagnosticStepResultSeverity.Failure);
         }
+
+        public static DiagnosticStepResult Warn(string message) => Warn(message, null);
 
         public static DiagnosticStepResult Warn(string message, DiagnosticStepResultDetails details)
         {

@@ -77,7 +77,7 @@ namespace Fenrevel.RennoVex.Core.Diagnostics
             {
                 resultMessage = Resources.The_information_configured_for_this_panel_has_not_been_saved_Please_save_the_configuration_then_run_the_diagnostics;
             }
-            else if (_results.TftpResult.DbMode == DBMode.ClassicSilent && _results.ProbeResult == ProbeState.Stand_Alone)
+            else if (_results.TftpResult.DbMode == DBMode.Valid && _results.ProbeResult == ProbeState.Valid)
             {
                 if (!_results.PingResult)
                 {
@@ -85,7 +85,7 @@ namespace Fenrevel.RennoVex.Core.Diagnostics
                     resultMessage += Resources.The_ping_operation_does_not_affect_normal_operations_with_the_panel_This_test_is_for_diagnostic_purposes_only;
                 }
 
-                if (_results.HttpResult != HttpProbeState.Found)
+                if (_results.HttpResult != HttpProbeState.Valid)
                 {
                     // The null-coalescing assignment adds the "normal" heading only if the ping
                     // branch did not already add it, so it is never written twice.
@@ -97,11 +97,11 @@ namespace Fenrevel.RennoVex.Core.Diagnostics
 
                 return DiagnosticStepResult.Success(TestResults, new DiagnosticStepResultDetails(resultMessage, notes));
             }
-            else if (_results.HttpResult == HttpProbeState.Not_A_Panel)
+            else if (_results.HttpResult == HttpProbeState.NotAPanel)
             {
                 resultMessage = Resources.Proper_communications_could_not_be_established_with_the_panel_The_Port_80_test_indicated_this_is_not_a_compatible_fire_panel;
             }
-            else if (_results.TftpResult.DbMode == DBMode.ClassicInvalidRevision)
+            else if (_results.TftpResult.DbMode == DBMode.Invalid)
             {
                 resultMessage = Resources.The_data_returned_in_the_port_69_test_was_not_the_expected_data;
             }
@@ -109,11 +109,11 @@ namespace Fenrevel.RennoVex.Core.Diagnostics
             {
                 resultMessage = Resources.The_panel_software_version_is_not_compatible_Please_upgrade_the_panel_software;
             }
-            else if (_results.TftpResult.DbMode == DBMode.None)
+            else if (_results.TftpResult.DbMode == DBMode.Nonexistant)
             {
                 resultMessage = Resources.It_appears_that_the_connection_to_port_69_on_the_panel_was_blocked_;
             }
-            else if (_results.TftpResult.DbMode == DBMode.Protected)
+            else if (_results.TftpResult.DbMode == DBMode.Inaccessible)
             {
                 resultMessage = Resources.The_test_results_indicate_User_Code_configured_for_this_panel_is_incorrect_Please_verify_the_settings_match_the_panel_configuration;
             }
@@ -122,11 +122,11 @@ namespace Fenrevel.RennoVex.Core.Diagnostics
                 resultMessage =
                     Resources.The_test_results_indicate_the_User_Code_configured_for_this_panel_is_in_use_Please_review_the_each_of_the_individual_test_results_and_the_User_code_Configuration_ensure_it_matched_the_panel_configuration;
             }
-            else if (_results.ProbeResult == ProbeState.CommRefused)
+            else if (_results.ProbeResult == ProbeState.Refused)
             {
                 // Without a port 80 answer and without a ClassicSilent read, the refusal cannot be
                 // put down to a panel.
-                if (_results.HttpResult != HttpProbeState.Found && _results.TftpResult.DbMode != DBMode.ClassicSilent)
+                if (_results.HttpResult != HttpProbeState.Valid && _results.TftpResult.DbMode != DBMode.Valid)
                 {
                     resultMessage = string.Format(Resources.The_connection_to_port_placeholder0_was_refused_This_means_something_is_there_but_there_is_not_enough_information_to_be_sure_it_is_a_panel, _portNumber);
                 }
@@ -146,13 +146,13 @@ namespace Fenrevel.RennoVex.Core.Diagnostics
                     }
                 }
             }
-            else if (_results.TftpResult.DbMode == DBMode.ClassicSilent || _results.ProbeResult == ProbeState.Stand_Alone)
+            else if (_results.TftpResult.DbMode == DBMode.Valid || _results.ProbeResult == ProbeState.Valid)
             {
                 // Stand_Alone reaches here only without ClassicSilent, because the combination of
                 // both returned success above.
-                if (_results.ProbeResult != ProbeState.Stand_Alone)
+                if (_results.ProbeResult != ProbeState.Valid)
                 {
-                    if (_results.ProbeResult == ProbeState.Jammed)
+                    if (_results.ProbeResult == ProbeState.Nonexistant)
                     {
                         var activeConnection = _results.TftpResult.Panel?.GetStruct<EthernetId>().PcConnectionPort;
                         if (activeConnection == _portNumber)
@@ -169,7 +169,7 @@ namespace Fenrevel.RennoVex.Core.Diagnostics
                         resultMessage = Resources.Unable_to_determine_exact_reason_for_failure;
                     }
                 }
-                else if (_results.TftpResult.DbMode == DBMode.None)
+                else if (_results.TftpResult.DbMode == DBMode.Nonexistant)
                 {
                     resultMessage = Resources.Either_port_69_is_blocked_or_in_use_on_the_panel_If_subsequent_tests_show_the_same_results_then_port_69_is_likely_blocked_on_the_network;
                 }
@@ -178,7 +178,7 @@ namespace Fenrevel.RennoVex.Core.Diagnostics
                     resultMessage = Resources.Unable_to_determine_exact_reason_for_failure;
                 }
             }
-            else if (_results.HttpResult == HttpProbeState.Found)
+            else if (_results.HttpResult == HttpProbeState.Valid)
             {
                 resultMessage = Resources.The_results_indicated_that_this_is_a_fire_panel_but_both_Port_69_and_Port_32000_are_blocked_on_the_network;
             }

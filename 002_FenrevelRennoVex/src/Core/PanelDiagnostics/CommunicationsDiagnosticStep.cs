@@ -60,12 +60,12 @@ internal sealed class CommunicationsDiagnosticStep : DiagnosticStep
     /// </summary>
     private DiagnosticStepResult StudioResult(ProbeState result)
     {
-        if (result == ProbeState.ConnectedAndEstablishedSignalingCommunications)
+        if (result == ProbeState.Valid)
         {
             return DiagnosticStepResult.Success(Resources.Connected_to_port_placeholder0_and_established_signaling_communications.FormatCurrentCulture(_portNumber));
         }
 
-        if (result == ProbeState.ConnectedAndFailedWithPanelCompatibilityError)
+        if (result == ProbeState.Unusable)
         {
             return DiagnosticStepResult.Fail(Resources.Connected_to_port_placeholder0_and_communications_failed_due_to_panel_compatibility_Ensure_version_6_or_later.FormatCurrentCulture(_portNumber));
         }
@@ -85,7 +85,7 @@ internal sealed class CommunicationsDiagnosticStep : DiagnosticStep
                         : DiagnosticStepResult.Fail(Resources.The_Studio_was_unable_to_connect_to_port_placeholder0_on_the_panel_As_this_panel_1.FormatCurrentCulture(_portNumber, _portNumber));
                 }
 
-                return DiagnosticStepResult.Fail(Resources.The_Studio_was_unable_to_connect_to_port_placeholder0_on_the_panel_.FormatCurrentCulture(_portNumber, _portNumber));
+                return DiagnosticStepResult.Fail(Resources.The_Studio_was_unable_to_connect_to_port_placeholder0_on_the_panel_.FormatCurrentCulture(_portNumber));
             }
 
             // The probed port differs from the port in the panel's configuration, so report both
@@ -95,7 +95,7 @@ internal sealed class CommunicationsDiagnosticStep : DiagnosticStep
 
         return _diagnostics.IsServerRunningThisComputer()
             ? DiagnosticStepResult.Warn(Resources.The_Studio_was_unable_to_connect_to_port_placeholder0_on_the_panel_.FormatCurrentCulture(_portNumber))
-            : DiagnosticStepResult.Fail(Resources.The_Studio_failed_to_connect_to_port_placeholder0_on_the_panel_.FormatCurrentCulture(_portNumber, _portNumber));
+            : DiagnosticStepResult.Fail(Resources.The_Studio_failed_to_connect_to_port_placeholder0_on_the_panel_.FormatCurrentCulture(_portNumber));
     }
 
     /// <summary>
@@ -108,32 +108,32 @@ internal sealed class CommunicationsDiagnosticStep : DiagnosticStep
         string message = null;
         switch (result)
         {
-            case ProbeState.ConnectedAndEstablishedSignalingCommunications:
+            case ProbeState.Valid:
                 return DiagnosticStepResult.Success(Resources.Connected_to_port_placeholder0_and_established_signaling_communications.FormatCurrentCulture(_portNumber));
-            case ProbeState.ConnectedAndFailedWithPanelCompatibilityError:
+            case ProbeState.Unusable:
                 message = Resources.Connected_to_port_placeholder0_and_communications_failed_due_to_panel_compatibility_Ensure_version_6_or_later.FormatCurrentCulture(_portNumber);
                 break;
-            case ProbeState.LoggedInButUnableToEstablishSignalingConnection:
+            case ProbeState.Refused:
                 message = Resources.Connection_refused_on_port_placeholder0_on_the_panel.FormatCurrentCulture(_portNumber);
                 break;
-            case ProbeState.UnableToConnect:
+            case ProbeState.Nonexistant:
                 message = Resources.Unable_to_connect_to_port_placeholder0_on_the_panel_for_signaling_communication.FormatCurrentCulture(_portNumber);
                 break;
-            case ProbeState.ConnectedButPanelDidNotRespond:
+            case ProbeState.GotResponse:
                 message = Resources.Logged_in_to_panel_but_did_not_establish_communications_Check_if_service_is_still_running;
                 break;
-            case ProbeState.ConnectedButFailedLogin:
+            case ProbeState.Inaccessible:
                 message = Resources.Connected_to_port_placeholder0_and_failed_to_log_in_due_to_user_ID_or_password_user_code_failure.FormatCurrentCulture(_portNumber);
                 break;
-            case ProbeState.Timeout:
+            case ProbeState.TimedOut:
                 message = Resources.Communications_timeout;
                 break;
-            case ProbeState.AddressNotFoundInDatabase:
+            case ProbeState.NoAddress:
                 message = Resources.Address_not_found_in_database;
                 break;
         }
 
-        return result != ProbeState.ConnectedButFailedLogin
+        return result != ProbeState.Inaccessible
             ? DiagnosticStepResult.Fail(message)
             : DiagnosticStepResult.Warn(message);
     }

@@ -30,13 +30,13 @@ internal sealed class HttpDiagnosticStep : DiagnosticStep
         {
             case HttpProbeState.Valid:
                 return DiagnosticStepResult.Success(Resources.Port_80_communications_indicates_valid_panel);
-            case HttpProbeState.Error:
+            case HttpProbeState.GeneralFailure:
                 message = Resources.Port_80_unexpected_failure;
                 break;
-            case HttpProbeState.InvalidPanel:
+            case HttpProbeState.NotAPanel:
                 message = Resources.Connected_to_port_80_response_indicates_not_a_fire_panel;
                 break;
-            case HttpProbeState.NoResponse:
+            case HttpProbeState.CantConnect:
                 message = Resources.Unable_to_connect_to_port_80;
                 break;
         }

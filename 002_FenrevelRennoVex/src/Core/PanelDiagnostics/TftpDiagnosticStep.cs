@@ -33,13 +33,13 @@ internal sealed class TftpDiagnosticStep : DiagnosticStep
         {
             case DBMode.Valid:
                 return DiagnosticStepResult.Success(Resources.Connected_to_port_69_with_a_valid_User_Code_to_retrieve_the_database);
-            case DBMode.PanelNotConfigured:
+            case DBMode.Nonexistant:
                 message = Resources.Unable_to_connect_to_port_69;
                 break;
-            case DBMode.AuthenticationFailure:
+            case DBMode.Inaccessible:
                 message = Resources.Connected_to_port_69_and_failed_to_retrieve_database_due_to_Name_or_User_Code_failure;
                 break;
-            case DBMode.Failed:
+            case DBMode.Invalid:
                 message = Resources.Connected_to_port_69_and_failed_to_retrieve_database_due_to_unexpected_error;
                 break;
         }
