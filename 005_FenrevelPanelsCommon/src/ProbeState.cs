@@ -42,6 +42,14 @@ public enum ProbeState
     /// </summary>
     Valid,
     Unusable,
+
+    /// <summary>
+    /// States of a link or Studio probe (its diagnostics) that no connection reports.
+    /// </summary>
+    Unknown,
+    ServerNotRunning,
+    Dirty,
+    Duplicate,
     /// <summary>
     /// No probe answered for the address (011's status reply when no handler sets one).
     /// </summary>
