@@ -22,6 +22,7 @@ using Fenrevel.Panels.Configuration;
 using RennoVex.StaticTypes;
 using RennoVex.Util;
 using CloudProtocolPoco = RennoVex.CloudConnector.CloudProtocol;
+using Logger = Fenrevel.Core.Logging.Logger;
 
 /// <summary>
 /// Local server route

@@ -127,9 +127,9 @@ namespace Fenrevel.IntelliViewLinkService
                 // updated either way.
                 if (Server.IsRunning)
                 {
-                    Server.SendLocalSignal(SignalTypeId.SoftwareLicenseStale, Resources.Software_license_unable_to_update_from_the_license_server,
+                    Server.SendLocalSignal(SignalTypeId.StaleLicense, Resources.Software_license_unable_to_update_from_the_license_server,
                         serverLicenseData.StaleLicense);
-                    Server.SendLocalSignal(SignalTypeId.SoftwareLicenseExpired, Resources.IntelliView_Link_license_expired_Please_contact_customer_support,
+                    Server.SendLocalSignal(SignalTypeId.ExpiredLicense, Resources.IntelliView_Link_license_expired_Please_contact_customer_support,
                         serverLicenseData.SubscriptionEnforced && serverLicenseData.SubscriptionExpired);
                 }
                 uint cloudFeatureLevel = 0;
@@ -204,7 +204,7 @@ namespace Fenrevel.IntelliViewLinkService
                 ProtocolBuffer parsingBuffer = new ProtocolBuffer();
                 ProtocolMessage intelliViewLinkMessage = new ProtocolMessage(parsingBuffer)
                 {
-                    MessageType = (ushort)MessageTypeCode.ServerConfigurationRequest // Force reconfiguration
+                    MessageType = MessageTypes.ServerConfiguration // Force reconfiguration
                 };
                 // A new random DB version on every change makes the server treat the configuration
                 // as new.

@@ -63,10 +63,10 @@ namespace Fenrevel.IntelliViewLinkService
             {
                 switch (keyValuePair.Value.Type)
                 {
-                    case SignalTypeId.CloudConnectionTrouble:
+                    case SignalTypeId.IntelliViewConnectionTrouble:
                         request.LinkAttributes.Add(new Tuple<string, string>("connectionTrouble", keyValuePair.Value.Name));
                         break;
-                    case SignalTypeId.CloudConfigurationTrouble:
+                    case SignalTypeId.IntelliViewConfigurationTrouble:
                         request.LinkAttributes.Add(new Tuple<string, string>("configurationTrouble", keyValuePair.Value.Name));
                         break;
                     default:

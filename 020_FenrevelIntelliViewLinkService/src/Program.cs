@@ -5,7 +5,6 @@ using Fenrevel.Core.App;
 using Fenrevel.Link.Core;
 using Fenrevel.RennoVex.StaticTypes;
 using Fenrevel.FenrevelServer;
-using Fenrevel.Wpf;
 
 namespace Fenrevel.IntelliViewLinkService
 {
