@@ -175,7 +175,8 @@ namespace Fenrevel.RennoVex.Protocols.Runtime
             if (_routingInfo != null)
             {
                 // The routing info is serialized into _routingInfo, which was new or copied in the
-                // constructor.
+                // constructor; a copy is emptied first so the new values replace the old ones.
+                _routingInfo.Trunc(0);
                 TRouter instance = (TRouter)Activator.CreateInstance(typeof(TRouter), _routingInfo);
                 ReflectProperty<string, TRouter>.Set(instance, "Dest", Dest);
                 ReflectProperty<string, TRouter>.Set(instance, "Source", Source);

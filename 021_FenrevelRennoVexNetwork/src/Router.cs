@@ -655,7 +655,7 @@ namespace Fenrevel.RennoVex.Network
                 }
 
                 // No error is sent for an offline or unknown neighbour. This avoids error storms.
-                if (nextRoute != null && nextRoute.Online && nextRoute.Uri != uri)
+                if (nextRoute != null && nextRoute.Online)
                 {
                     protocolBuffer = new RoutableBuffer(data, ProtocolMessage.ProtocolVersion);
                     data.ReadPosition = RoutableBuffer.RoutableHeaderSize;

@@ -257,8 +257,8 @@ namespace Fenrevel.RennoVex.Network.Client {
     }
 
     private static string FileSystemRootPath() {
-      // The root is the server data path followed by "\Global", with a backslash separator.
-      return $"{ProductTypes.Get(ProductTypeId.RennoVexServer).DataPath}\\Global";
+      // The root is the server data path followed by "Global".
+      return Path.Combine(ProductTypes.Get(ProductTypeId.RennoVexServer).DataPath, "Global");
     }
 
     private static bool IsUnderFileSystemRoot(string fullPath) {
