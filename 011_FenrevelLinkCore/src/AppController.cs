@@ -10,7 +10,7 @@ namespace Fenrevel.Link.Core
     /// Represents an application process and a facility to manage application components that execute
     /// in a predictable sequence. 
     /// </summary>
-    public sealed class AppController : IAppController
+    public sealed class AppController : IAppController, IAppComponent
     {
         private readonly IAppProcess _process;
         private readonly AppComponents _components;
@@ -33,15 +33,28 @@ namespace Fenrevel.Link.Core
         /// </summary>
         public IEnumerable<string> CommandLine { get; }
 
+        AppView IAppController.View { get; } = new AppView();
+
+        AppCommands IAppController.Commands { get; } = new AppCommands();
+
+        IAppMessaging IAppController.Messaging { get; } = new AppMessaging();
+
         /// <summary>
-        /// These explicit members only have getters and are never assigned here, so they keep their
-        /// default values unless set elsewhere.
+        /// Components added later are constructed with this controller and the components added
+        /// before them, and initialized at once.
         /// </summary>
-        AppView IAppController.View { get; }
-
-        AppCommands IAppController.Commands { get; }
-
-        IAppMessaging IAppController.Messaging { get; }
+        public AppController(string[] commandLine, IAppProcess process, LicensedProducts product)
+        {
+            _process = process;
+            Product = product;
+            ProductProperties = LicensedProductProperties.Get(product);
+            CommandLine = commandLine ?? Array.Empty<string>();
+            _components = new AppComponents(this);
+            _startActions = new ActionList();
+            _disposables = new DisposeList();
+            _commandLine = new AppCommandLine();
+            _disposables.Add(((IAppController)this).Messaging);
+        }
 
         void IAppProcess.Exit()
         {

@@ -83,8 +83,8 @@ namespace Fenrevel.RennoVex.IntelliViewLink
                 .AddComponent<DataComponent>()
                 .AddComponent<StartupComponent>()
                 .AddComponent<PropertiesComponent>()
-                .AddComponent<ConfigurationComponent>()
                 .AddComponent<StatusComponent>()
+                .AddComponent<ConfigurationComponent>()
                 .AddComponent<LinkComponent>()
                 .AddComponent<UIComponent>();
 
@@ -304,7 +304,7 @@ namespace Fenrevel.RennoVex.IntelliViewLink
                 {
                     _configuration.Window?.Show();
 
-                    if (_data.Commands.Get(DeviceCommandType.OpenLink) is { } c)
+                    if (_data.Commands.Get(DeviceCommandType.Import) is { } c)
                     {
                         c.Execute(null);
                     }

@@ -20,8 +20,8 @@ internal sealed class LinkViewModelCreator : DeviceViewModelCreator
     /// The model must be an Xml.Link, or the cast throws; every link gets the Connect command.
     /// </summary>
     public override DeviceViewModel Create(Device model, DeviceViewModel? parent, IDiagnostics diagnostics) =>
-        new IntelliViewLinkViewModel((Xml.Link)model, _appCommands.Get(AppCommandId.Register), _appCommands.Get(AppCommandId.View), _appCommands.Get(AppCommandId.Update))
+        new IntelliViewLinkViewModel((Xml.Link)model, _appCommands.Get(AppCommandId.Register), _appCommands.Get(AppCommandId.ViewLicense), _appCommands.Get(AppCommandId.CheckForUpdate))
         {
-            Commands = { _deviceCommands.Get(DeviceCommandType.Connect) }
+            Commands = { _deviceCommands.Get(DeviceCommandType.Import) }
         };
 }

@@ -3,7 +3,6 @@ using System.Windows.Threading;
 
 using Fenrevel.Localization;
 using Fenrevel.RennoVex.Panels;
-using Fenrevel.RennoVex.PanelsList;
 using Fenrevel.RennoVex.Wpf.ViewModels;
 using Fenrevel.Wpf;
 

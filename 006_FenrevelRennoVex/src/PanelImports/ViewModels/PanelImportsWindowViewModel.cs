@@ -226,7 +226,7 @@ public class PanelImportsWindowViewModel : BindableBase
             _feedback.NetworkPanelImport += OnNetworkPanelImport;
 
             BuildingData[] containers =
-                (await _retriever.FromNetworkAsync(_feedback, _networkEditor.UserCode)
+                (await _retriever.FromNetworkAsync(_feedback, _networkEditor.UserCode, null)
                 )?.Buildings ?? Array.Empty<BuildingData>();
             _feedback.NetworkPanelImport -= OnNetworkPanelImport;
             RaiseCommandChanged();
@@ -390,7 +390,7 @@ public class PanelImportsWindowViewModel : BindableBase
 
         importedPanel.PanelStatusChange += PanelsStatusCheck;
 
-        bool panelIsProblematic = importedPanel.PanelStatus is not PanelStatus.Good and not PanelStatus.Warning;
+        bool panelIsProblematic = importedPanel.PanelStatus is not PanelStatus.Normal and not PanelStatus.Warning;
         // Only panels that will actually be added can raise the error flag.
         if (panelIsProblematic && validatedPanel)
         {
@@ -501,7 +501,7 @@ public class PanelImportsWindowViewModel : BindableBase
 
     /// <summary>
     /// Revalidates the panel whose serial changed against the others, then sets the error flag if
-    /// any panel is neither Good nor Warning.
+    /// any panel is neither Normal nor Warning.
     /// </summary>
     private void PanelsStatusCheck(object? sender, string serialNumber)
     {
@@ -518,7 +518,7 @@ public class PanelImportsWindowViewModel : BindableBase
 
             foreach (var p in Panels)
             {
-                if (p.PanelStatus != PanelStatus.Warning && p.PanelStatus != PanelStatus.Good)
+                if (p.PanelStatus != PanelStatus.Warning && p.PanelStatus != PanelStatus.Normal)
                 {
                     PanelImporterError = true;
                     return;

@@ -38,11 +38,11 @@ namespace Fenrevel.RennoVex.Wpf.ProductUpdates
         /// </summary>
         public async void CheckForUpdateAsync()
         {
-            // Sign-in comes first. Any result other than Success ends the check before the update
+            // Sign-in comes first. Any result other than SignedIn ends the check before the update
             // service is contacted.
             var fenrevelLinkSignInViewModel = new FenrevelLinkSignInViewModel(_licenseServer, true);
             new FenrevelLinkSignInWindow(fenrevelLinkSignInViewModel).ShowDialog();
-            if (fenrevelLinkSignInViewModel.Result != FenrevelLinkSignInResult.Success)
+            if (fenrevelLinkSignInViewModel.Result != FenrevelLinkSignInResult.SignedIn)
             { return; }
 
             // ConfigureAwait(false) lets the code after this run off the UI thread, so every

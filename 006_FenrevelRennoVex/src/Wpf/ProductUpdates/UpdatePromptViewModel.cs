@@ -31,7 +31,7 @@ public sealed class UpdatePromptViewModel : BindableBase, IDisposable
         _exit = exit;
         // The title appears twice in the text, and the package version is the first and last
         // argument.
-        Description = Resources.Version_placeholder0_is_available_Current_placeholder1_version_placeholder2_Update_placeholder3_to_version_placeholder4.FormatCurrentCulture(_packageInfo.Version, Title, _client.AppVersion, Title, _packageInfo.Version);
+        Description = Localization.Resources.Version_placeholder0_is_available_Current_placeholder1_version_placeholder2_Update_placeholder3_to_version_placeholder4.FormatCurrentCulture(_packageInfo.Version, Title, _client.AppVersion, Title, _packageInfo.Version);
         ReleaseNotesRtf = _packageInfo.ReleaseNotesRtf;
         UpdateCommand = new AsyncDelegateCommand(StartDownloadAsync);
         CloseCommand = new DelegateCommand(Dispose);

@@ -1,3 +1,5 @@
+using Fenrevel.Wpf.ViewModels;
+
 namespace Fenrevel.RennoVex.Wpf.ViewModels;
 
 /// <summary>

@@ -1,4 +1,5 @@
 using System.ComponentModel.DataAnnotations;
+using Fenrevel.Wpf.ViewModels;
 
 namespace Fenrevel.RennoVex.Wpf.ViewModels;
 

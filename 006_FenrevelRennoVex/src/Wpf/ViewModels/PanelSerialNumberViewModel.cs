@@ -9,6 +9,11 @@ public sealed class PanelSerialNumberViewModel : PropertyViewModel<string>
 {
    #region -- Lifecycle --------------------------------------------
    
+   public PanelSerialNumberViewModel(string value)
+      : this(value, null, null)
+   {
+   }
+   
    public PanelSerialNumberViewModel(string value, Action valueChanged)
       : this(value, null, valueChanged)
    {

@@ -6,7 +6,7 @@ namespace Fenrevel.RennoVex.Wpf.Properties.Controls;
 /// <summary>
 /// The pane type is not unique, yet all its views share one view model and one title.
 /// </summary>
-public sealed class PropertiesPaneType(PropertiesPaneViewModel viewModel) : PaneType("properties", isUnique: false)
+public sealed class PropertiesPaneType(PropertiesPaneViewModel viewModel) : PaneType("properties", closeOnHide: false)
 {
     private readonly PropertiesPaneViewModel _viewModel = viewModel;
 

@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Net;
+
+namespace System
+{
+    public static partial class Extensions
+    {
+        public static bool IsNullOrWhiteSpace(this string value) => string.IsNullOrWhiteSpace(value);
+
+        public static string ToStringInvariant(this ushort value) => value.ToString(CultureInfo.InvariantCulture);
+
+        public static int Clamp(this int value, int min, int max) => Math.Clamp(value, min, max);
+
+        /// <summary>
+        /// The integer the text spells (invariant culture), or null.
+        /// </summary>
+        public static int? ToInt(this string value) =>
+            int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out var result) ? result : null;
+
+        /// <summary>
+        /// The address the text spells in dotted form, or null.
+        /// </summary>
+        public static IPAddress ToIPAddress(this string value) =>
+            IPAddress.TryParse(value, out var address) ? address : null;
+
+        /// <summary>
+        /// The item followed by all items below it, depth first.
+        /// </summary>
+        public static IEnumerable<T> Flatten<T>(this T item, Func<T, IEnumerable<T>> getChildren) =>
+            item.ToEnumerable().Concat(getChildren(item)?.SelectMany(c => c.Flatten(getChildren)) ?? Enumerable.Empty<T>());
+
+        public static void AddRange<T>(this ICollection<T> source, IEnumerable<T> items)
+        {
+            foreach (var item in items ?? Enumerable.Empty<T>())
+            {
+                source.Add(item);
+            }
+        }
+
+        public static T Cast<T>(this object source) => (T)source;
+    }
+}
