@@ -3,6 +3,7 @@ using Fenrevel.IntelliViewLink.ConfigurationXml;
 using Fenrevel.Link.Core;
 using Fenrevel.Link.Core.Xml;
 using Fenrevel.RennoVex.Core;
+using Fenrevel.RennoVex.StaticTypes;
 using Fenrevel.RennoVex.IntelliViewLink.ViewModels;
 using Fenrevel.RennoVex.IntelliViewLink.Xml;
 using Fenrevel.RennoVex.IntelliViewLink.Views;
@@ -124,6 +125,17 @@ namespace Fenrevel.RennoVex.IntelliViewLink
         }
 
         public IIpcClient? Client { get; private set; }
+
+        /// <summary>
+        /// The client polls the service for status; troubles reach the devices through the error
+        /// cache, and panel probes for diagnostics go through the same client.
+        /// </summary>
+        void IAppComponent.Initialize()
+        {
+            Client = new IpcClient(ProductTypeId.IntelliViewLink, new ErrorCache(_app.Messaging, _data.Devices.Get));
+            _data.PanelDiagnostics.Client = Client;
+            Client.Start();
+        }
     }
 
     sealed class UIComponent : IAppComponent

@@ -73,9 +73,18 @@ internal sealed class IntelliViewLinkViewModel : LinkViewModel
         DatabasePassword.Commit();
     }
 
+    public override void Validate()
+    {
+        base.Validate();
+        AddValidationErrors(EmailValid, Email);
+        AddValidationErrors(PasswordValid, Password);
+        AddValidationErrors(DatabasePasswordValid, DatabasePassword);
+    }
+
     private bool EmailValid() => Email.Validate() == false;
     /// <summary>
-    /// A password counts as valid only while it is being edited and is non-empty.
+    /// These tell whether a field has errors to report; the password is checked only while it is
+    /// being edited and non-empty.
     /// </summary>
     private bool PasswordValid() => IsPasswordEditing && string.IsNullOrEmpty(Password.Value) == false && Password.Validate() == false;
     private bool DatabasePasswordValid() => DatabasePassword.Validate() == false;

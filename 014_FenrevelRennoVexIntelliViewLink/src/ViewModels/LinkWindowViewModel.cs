@@ -1,4 +1,5 @@
 using System.Linq;
+using Fenrevel.IntelliViewLink.ConfigurationXml;
 using Fenrevel.Link.Core.Xml;
 using Fenrevel.RennoVex.IntelliViewLink.Xml;
 using Fenrevel.RennoVex.Wpf.ViewModels;
@@ -38,7 +39,7 @@ internal sealed class LinkWindowViewModel
 
         // Writes a link with no panels, so any panels already stored are replaced by an empty
         // list.
-        var settings = new LinkSettings(new());
+        var settings = new LinkSettings(new ConfigurationXml());
         settings.Update(new Xml.Link(Name, Email, Password), Enumerable.Empty<Panel>());
         settings.Write();
         IsSaved = true;
