@@ -1,6 +1,4 @@
 using System;
-using Fenrevel.RennoVex.Core.Configuration.ObjectModel;
-using Fenrevel.RennoVex.Core.Configuration.Xml;
 
 namespace Fenrevel.Link.Core
 {

@@ -1,5 +1,4 @@
 using Fenrevel.Core.App;
-using Fenrevel.Link.Core.Properties;
 using Fenrevel.Licensing;
 using Fenrevel.SoftwareLicensing.Registration;
 using Fenrevel.Wpf.Controls;
