@@ -102,6 +102,60 @@ public class PanelConnectionTests
         Assert.Equal(PanelFixture.Write(panel), PanelFixture.Write(database));
 
         Assert.Null(await wrongCode.LoadDb("9999", "9999", false, cancel.Token));
+
+        // the upload goes to the TFTP port, not the panel's TCP port
+        var changed = PanelFixture.Panel();
+        changed.GetStruct<Zone>().ZoneData[0].Name = "Changed";
+        await connection.SaveDb(PanelFixture.UserCode, PanelFixture.UserCode, changed, cancel.Token, false);
+        await Until(() => server.Saw("OnConfigurationChanged", a => ((PanelConfiguration)a[0]).GetStruct<Zone>().ZoneData[0].Name == "Changed"), "upload stored");
         cancel.Cancel();
+    }
+}
+
+public class PanelEmulatorFileTests
+{
+    [Theory]
+    [InlineData("1234_1234.Fenrevel_login", "Login Successful\0IPA4000 V2.10\0#IPA40001234567\0")]
+    [InlineData("9999_9999.Fenrevel_login", "Login Failed\0")]
+    [InlineData("1234_1234.foo.txt", "Login Successful\0")]
+    [InlineData("9999_9999.Fenrevel_cfg", "Login Failed\0")]
+    public void LoginRepliesFollowTheUserCode(string name, string start)
+    {
+        var panel = PanelFixture.Panel();
+        panel.GetStruct<EthernetId>().Options.NetBiosName = "IPA40001234567";
+        using var emulator = new TcpServer("127.0.0.1:0", CallRecorder.For<IServerPanelConnection>().Item1, ApplicationExit.DoNothing, "2.10", panel) { SerialNumber = "IPA40001234567" };
+
+        Assert.StartsWith(start, System.Text.Encoding.ASCII.GetString(emulator.TftpFileGetter(name, null).ToArray()));
+        Assert.Null(emulator.TftpFileGetter("1234_1234.unknown", null));
+    }
+}
+
+public class DiscoveryServiceTests
+{
+    [Fact]
+    public void ListsTheChildrenOfTheLoadedConfiguration()
+    {
+        var panel = PanelFixture.Panel();
+        panel.GetStruct<EthernetId>().Options.NetBiosName = "IPA40001234567";
+        panel.GetStruct<Zone>().ZoneData[0].ZoneStyle = (ZoneStyle)1;
+        foreach (var (address, name) in new[] { ((byte)1, "Lobby smoke"), ((byte)255, "Panel smoke") })
+        {
+            var loop = PanelFixture.Record<SlcLoop>(FlashDataType.SlcLoop);
+            loop.DeviceHeader.DeviceType = PLinkDeviceType.SlcLoop;
+            loop.DeviceHeader.Address = address;
+            loop.Points[0].Name = name;
+            loop.Points[0].Address = 1;
+            loop.Points[0].Function = PadDevicePointFunction.AddressableDetectorPhoto;
+            panel.Add(loop);
+        }
+
+        var discovery = new Fenrevel.Panels.Common.Discovery.DiscoveryService(panel);
+
+        Assert.Equal("IPA40001234567", Assert.Single(discovery.GetChildren("/").Children).Address);
+        Assert.Equal(new[] { "#SLCE-127", "#Zone", "SLCE-127 1" }, discovery.GetChildren("/IPA40001234567").Children.Select(c => c.Address).OrderBy(a => a, StringComparer.Ordinal));
+        Assert.Equal("Lobby smoke", Assert.Single(discovery.GetChildren("/IPA40001234567/SLCE-127 1").Children).Name);
+        Assert.Equal("Panel smoke", Assert.Single(discovery.GetChildren("/IPA40001234567/#SLCE-127").Children).Name);
+        Assert.Empty(discovery.GetChildren("/IPA40001234567/SLCE-127 x").Children);
+        Assert.Equal("Lobby", Assert.Single(discovery.GetChildren("/IPA40001234567/#Zone").Children).Name);
     }
 }
