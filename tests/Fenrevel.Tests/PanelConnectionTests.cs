@@ -1,0 +1,161 @@
+using System.Collections.Concurrent;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using Fenrevel.Core.App;
+using Fenrevel.Panels.Common;
+using Fenrevel.Panels.Configuration;
+using Fenrevel.Panels.Configuration.PanelFlash;
+using Xunit;
+
+namespace Fenrevel.Tests;
+
+/// <summary>Records the calls of a callback interface that the host hands in, answering from a function.</summary>
+public class CallRecorder : DispatchProxy
+{
+    public ConcurrentQueue<(string Name, object[] Args)> Calls { get; } = new();
+
+    public Func<string, object[], object> Answer { get; set; } = (_, _) => null;
+
+    public static (T, CallRecorder) For<T>(Func<string, object[], object> answer = null)
+    {
+        var proxy = Create<T, CallRecorder>();
+        var recorder = (CallRecorder)(object)proxy;
+        recorder.Answer = answer ?? recorder.Answer;
+        return (proxy, recorder);
+    }
+
+    public bool Saw(string name, Func<object[], bool> match = null) => Calls.Any(c => c.Name == name && (match?.Invoke(c.Args) ?? true));
+
+    protected override object Invoke(MethodInfo method, object[] args)
+    {
+        Calls.Enqueue((method.Name, args));
+        var result = Answer(method.Name, args);
+        return result ?? (method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null);
+    }
+}
+
+public class PanelConnectionTests
+{
+    private static int FreePort(SocketType type, ProtocolType protocol)
+    {
+        using var socket = new Socket(AddressFamily.InterNetwork, type, protocol);
+        socket.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+        return ((IPEndPoint)socket.LocalEndPoint).Port;
+    }
+
+    private static async Task Until(Func<bool> condition, string what)
+    {
+        for (var i = 0; i < 600 && !condition(); i++)
+        {
+            await Task.Delay(50);
+        }
+
+        Assert.True(condition(), what);
+    }
+
+    [Fact]
+    public async Task ClientLogsInCommandsReceivesEventsAndDownloadsTheEmulatorsDatabase()
+    {
+        var tcpPort = FreePort(SocketType.Stream, ProtocolType.Tcp);
+        var tftpPort = FreePort(SocketType.Dgram, ProtocolType.Udp);
+        Environment.SetEnvironmentVariable("FenrevelPanelTftpPort", tftpPort.ToString());
+        var panel = PanelFixture.Panel();
+        panel.GetStruct<EthernetId>().Options.NetBiosName = "IPA40001234567";
+        var (serverSide, server) = CallRecorder.For<IServerPanelConnection>((name, args) => name switch
+        {
+            nameof(IServerPanelConnection.OnLoginRequest) => (LoginType)args[1] != LoginType.None,
+            nameof(IServerPanelConnection.OnSilenceRequest) => false,
+            _ => true,
+        });
+        using var cancel = new CancellationTokenSource(TimeSpan.FromSeconds(60));
+        using var emulator = new TcpServer($"127.0.0.1:{tcpPort}", serverSide, ApplicationExit.DoNothing, "2.10", panel) { SerialNumber = "IPA40001234567" };
+        _ = emulator.Listen(cancel.Token);
+        using var tftp = new PanelTftpHost(emulator, new IPEndPoint(IPAddress.Loopback, tftpPort));
+        _ = tftp.Run(cancel.Token);
+
+        var endPoint = new IPEndPoint(IPAddress.Loopback, tcpPort);
+        var (clientSide, client) = CallRecorder.For<IClientPanelConnection>();
+        var (refusedSide, refused) = CallRecorder.For<IClientPanelConnection>();
+        using var connection = new ClientConnection(clientSide, ApplicationExit.DoNothing, endPoint, "", "", PanelFixture.UserCode, TestData.Root);
+        using var wrongCode = new ClientConnection(refusedSide, ApplicationExit.DoNothing, endPoint, "", "", "9999", TestData.Root);
+        await Task.WhenAll(connection.Start(cancel.Token), wrongCode.Start(cancel.Token));
+
+        await Until(() => client.Saw("OnLoginResponse", a => (bool)a[1]), "logged in with the user code");
+        await Until(() => refused.Saw("OnLoginResponse", a => !(bool)a[1]), "wrong code refused");
+        Assert.False(refused.Saw("OnLoginResponse", a => (bool)a[1]));
+        Assert.True(server.Saw("OnLoginRequest", a => (string)a[0] == PanelFixture.UserCode && (LoginType)a[1] == LoginType.Unsupervised));
+
+        connection.Command(Command.Drill, 7);
+        connection.Command(Command.Silence, 8);
+        await Until(() => client.Saw("OnCmdResponse", a => (uint)a[1] == 7) && client.Saw("OnCmdResponse", a => (uint)a[1] == 8), "command responses");
+        Assert.True(server.Saw("OnDrillRequest"));
+        Assert.True(client.Saw("OnCmdResponse", a => (uint)a[1] == 7 && (uint)a[2] == 0 && (string)a[3] == "Success"));
+        Assert.True(client.Saw("OnCmdResponse", a => (uint)a[1] == 8 && (uint)a[2] != 0 && (string)a[3] == "Fail"));
+
+        emulator.SendEvent(true, false, new PointAddress { PLinkType = PLinkDeviceType.SlcLoop, PLinkId = 1, PointId = 3, SubpointId = -1 },
+            (int)EventCategoryEnum.Fire, 0, EventState.Alarm, PointFunction.Firedrill, 1, "Lobby smoke");
+        await Until(() => client.Saw("OnEvent", a => ((Event)a[1]).Description == "Lobby smoke"), "event received");
+
+        var database = await connection.LoadDb(PanelFixture.UserCode, PanelFixture.UserCode, false, cancel.Token);
+        Assert.NotNull(database);
+        Assert.Equal(PanelFixture.Write(panel), PanelFixture.Write(database));
+
+        Assert.Null(await wrongCode.LoadDb("9999", "9999", false, cancel.Token));
+
+        // the upload goes to the TFTP port, not the panel's TCP port
+        var changed = PanelFixture.Panel();
+        changed.GetStruct<Zone>().ZoneData[0].Name = "Changed";
+        await connection.SaveDb(PanelFixture.UserCode, PanelFixture.UserCode, changed, cancel.Token, false);
+        await Until(() => server.Saw("OnConfigurationChanged", a => ((PanelConfiguration)a[0]).GetStruct<Zone>().ZoneData[0].Name == "Changed"), "upload stored");
+        cancel.Cancel();
+    }
+}
+
+public class PanelEmulatorFileTests
+{
+    [Theory]
+    [InlineData("1234_1234.Fenrevel_login", "Login Successful\0IPA4000 V2.10\0#IPA40001234567\0")]
+    [InlineData("9999_9999.Fenrevel_login", "Login Failed\0")]
+    [InlineData("1234_1234.foo.txt", "Login Successful\0")]
+    [InlineData("9999_9999.Fenrevel_cfg", "Login Failed\0")]
+    public void LoginRepliesFollowTheUserCode(string name, string start)
+    {
+        var panel = PanelFixture.Panel();
+        panel.GetStruct<EthernetId>().Options.NetBiosName = "IPA40001234567";
+        using var emulator = new TcpServer("127.0.0.1:0", CallRecorder.For<IServerPanelConnection>().Item1, ApplicationExit.DoNothing, "2.10", panel) { SerialNumber = "IPA40001234567" };
+
+        Assert.StartsWith(start, System.Text.Encoding.ASCII.GetString(emulator.TftpFileGetter(name, null).ToArray()));
+        Assert.Null(emulator.TftpFileGetter("1234_1234.unknown", null));
+    }
+}
+
+public class DiscoveryServiceTests
+{
+    [Fact]
+    public void ListsTheChildrenOfTheLoadedConfiguration()
+    {
+        var panel = PanelFixture.Panel();
+        panel.GetStruct<EthernetId>().Options.NetBiosName = "IPA40001234567";
+        panel.GetStruct<Zone>().ZoneData[0].ZoneStyle = (ZoneStyle)1;
+        foreach (var (address, name) in new[] { ((byte)1, "Lobby smoke"), ((byte)255, "Panel smoke") })
+        {
+            var loop = PanelFixture.Record<SlcLoop>(FlashDataType.SlcLoop);
+            loop.DeviceHeader.DeviceType = PLinkDeviceType.SlcLoop;
+            loop.DeviceHeader.Address = address;
+            loop.Points[0].Name = name;
+            loop.Points[0].Address = 1;
+            loop.Points[0].Function = PadDevicePointFunction.AddressableDetectorPhoto;
+            panel.Add(loop);
+        }
+
+        var discovery = new Fenrevel.Panels.Common.Discovery.DiscoveryService(panel);
+
+        Assert.Equal("IPA40001234567", Assert.Single(discovery.GetChildren("/").Children).Address);
+        Assert.Equal(new[] { "#SLCE-127", "#Zone", "SLCE-127 1" }, discovery.GetChildren("/IPA40001234567").Children.Select(c => c.Address).OrderBy(a => a, StringComparer.Ordinal));
+        Assert.Equal("Lobby smoke", Assert.Single(discovery.GetChildren("/IPA40001234567/SLCE-127 1").Children).Name);
+        Assert.Equal("Panel smoke", Assert.Single(discovery.GetChildren("/IPA40001234567/#SLCE-127").Children).Name);
+        Assert.Empty(discovery.GetChildren("/IPA40001234567/SLCE-127 x").Children);
+        Assert.Equal("Lobby", Assert.Single(discovery.GetChildren("/IPA40001234567/#Zone").Children).Name);
+    }
+}
