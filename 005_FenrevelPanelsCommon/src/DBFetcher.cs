@@ -296,7 +296,7 @@ public sealed class DBFetcher : IDisposable
     private static (string, int) ParseAddressAndPort(string address)
     {
         var vals = address.Split(':');
-        var port = 69;
+        var port = DatabaseLoaderConfig.TftpPort;
         if (vals.Length == 2)
         {
             address = vals[0];

@@ -201,7 +201,7 @@ namespace Fenrevel.Panels.Common
                             e.SocketError == SocketError.ConnectionRefused)
                         {
                             State = TcpTransportState.ClosedOrError;
-                            Disconnected?.Invoke(this, new TcpDisconnectedEventArgs(this));
+                            ConnectionRefused?.Invoke(this, new TcpDisconnectedEventArgs(this));
                         }
                         else
                         {
