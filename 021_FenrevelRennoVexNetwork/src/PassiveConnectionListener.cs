@@ -32,6 +32,8 @@ namespace Fenrevel.RennoVex.Network
             _config = config;
             _exiter = exiter;
             _keyPath = keyPath;
+            // There from the start, so a Refresh before the first cycle is not lost.
+            _refreshTokenSource = new CancellationTokenSource();
         }
 
 
@@ -64,12 +66,6 @@ namespace Fenrevel.RennoVex.Network
             // listen loop.
             if (_router.LocalRoute.IsLocalClient)
             {
-                lock (_lock)
-                {
-                    _refreshTokenSource?.Dispose();
-                    _refreshTokenSource = new CancellationTokenSource();
-                }
-
                 using CancellationTokenSource linkedSource =
                     CancellationTokenSource.CreateLinkedTokenSource(incomingToken, _refreshTokenSource.Token);
                 try
@@ -90,22 +86,27 @@ namespace Fenrevel.RennoVex.Network
                 // Routes are closed and reapplied before every listen cycle, so the configuration
                 // changes picked up by Refresh take effect.
                 _router.Close();
+                // The cycle's token comes before the routes are applied, so a Refresh for a
+                // configuration stored after ApplyRoutes restarts this cycle instead of being lost.
+                bool refreshed;
+                lock (_lock)
+                {
+                    // A Refresh that came before the first cycle is answered by this one.
+                    refreshed = first && !_router.LocalRoute.IsLocalClient && _refreshTokenSource?.IsCancellationRequested == true;
+                    _refreshTokenSource?.Dispose();
+                    _refreshTokenSource = new CancellationTokenSource();
+                }
+
                 _config.ApplyRoutes(true);
 
-                // Nobody is waiting on the first pass; later passes exist only because of Refresh,
-                // which is waiting here.
-                if (!first)
+                // Nobody is waiting on the first pass unless a Refresh came before it; later passes
+                // exist only because of Refresh, which is waiting here.
+                if (!first || refreshed)
                 {
                     _refreshSem.Release();
                 }
 
                 first = false;
-
-                lock (_lock)
-                {
-                    _refreshTokenSource?.Dispose();
-                    _refreshTokenSource = new CancellationTokenSource();
-                }
 
                 using CancellationTokenSource linkedSource =
                     CancellationTokenSource.CreateLinkedTokenSource(incomingToken, _refreshTokenSource.Token);

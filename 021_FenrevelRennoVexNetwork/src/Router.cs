@@ -58,7 +58,7 @@ namespace Fenrevel.RennoVex.Network
         private readonly InitialMessage _initializer;
         private PassiveConnectionListener? _passiveConnectionListener;
         private CancellationTokenSource? _requesterSource;
-        private string? _uriPrefix;
+        private string? _uriPrefix = string.Empty;
         private readonly CancellationTokenSource _passiveCancellationSource = new();
 
 
@@ -279,8 +279,9 @@ namespace Fenrevel.RennoVex.Network
                 _externalConnectionManager?.Refresh();
 
                 // The listener refresh runs on a separate task so Refresh does not block on it.
-                // Any failure there is logged and stops the application.
-                if (all && IsRunning)
+                // Any failure there is logged and stops the application. It runs while the
+                // listener is between cycles too (not running), so a new configuration is applied.
+                if (all)
                 {
                     TaskExceptionLogger.WithLoggingAndStop(Task.Run(() =>
                     {

@@ -15,6 +15,7 @@ namespace Fenrevel.Tests;
 /// Job 8: a link's cloud connector against a CloudClient in the server role (the telemetry queue),
 /// both over MQTTnet's own broker on 127.0.0.1.
 /// </summary>
+[Collection("IntelliView link data")]
 public sealed class CloudTests
 {
     [Fact]
@@ -79,7 +80,7 @@ public sealed class CloudTests
     /// <summary>
     /// Records what reaches the cloud side and answers a registration as the cloud does.
     /// </summary>
-    private sealed class Handler : ICloudClient
+    internal sealed class Handler : ICloudClient
     {
         public CloudClient Client { get; set; }
         public (string, string) Login { get; private set; }

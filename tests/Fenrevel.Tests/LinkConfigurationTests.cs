@@ -8,6 +8,7 @@ namespace Fenrevel.Tests;
 /// <summary>
 /// Job 21: config.xml of the IntelliView link, written, read back and polled.
 /// </summary>
+[Collection("IntelliView link data")]
 public sealed class LinkConfigurationTests
 {
     private static DataHolder Link(string user, params (string Address, string Ip, uint Port)[] panels) => new()
