@@ -50,4 +50,12 @@ public enum ProbeState
     ServerNotRunning,
     Dirty,
     Duplicate,
+    /// <summary>
+    /// No probe answered for the address (011's status reply when no handler sets one).
+    /// </summary>
+    Offline,
+    /// <summary>
+    /// A configured panel's route watches the address (013 Server.LookupProbeStatus).
+    /// </summary>
+    Monitoring
 }
