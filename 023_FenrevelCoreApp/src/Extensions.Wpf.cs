@@ -7,8 +7,6 @@ namespace System
 {
     public static partial class Extensions
     {
-        public static bool IsNullOrWhiteSpace(this string value) => string.IsNullOrWhiteSpace(value);
-
         public static string ToStringInvariant(this ushort value) => value.ToString(CultureInfo.InvariantCulture);
 
         public static int Clamp(this int value, int min, int max) => Math.Clamp(value, min, max);

@@ -55,6 +55,17 @@ public class WpfTests
     }
 
     [Fact]
+    public void SerialNumberIsUpperCasedAndMustNameAPanelNotYetInUse()
+    {
+        var serial = new PanelSerialNumberViewModel("afc1001234567", () => new[] { "IPA1001234567" }, null);
+        Assert.True(serial.Validate());
+        Assert.Equal("AFC1001234567", serial.Value);
+
+        Assert.False(new PanelSerialNumberViewModel("IPA1001234567", () => new[] { "IPA1001234567" }, null).Validate());
+        Assert.False(new PanelSerialNumberViewModel("XYZ1001234567").Validate());
+    }
+
+    [Fact]
     public void UserCodePasswordsAndEmailFollowTheirRules()
     {
         Assert.False(new PanelUserCodeViewModel(null).Validate());
