@@ -2,6 +2,7 @@ using Fenrevel.Link.Core.ViewModels;
 using Fenrevel.Link.Core.Xml;
 using Fenrevel.RennoVex.Core.Diagnostics;
 using Fenrevel.RennoVex.Panels;
+using Fenrevel.RennoVex.Util;
 using System;
 using System.Collections;
 using System.Collections.Generic;

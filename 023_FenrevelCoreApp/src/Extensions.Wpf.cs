@@ -36,7 +36,5 @@ namespace System
                 source.Add(item);
             }
         }
-
-        public static T Cast<T>(this object source) => (T)source;
     }
 }

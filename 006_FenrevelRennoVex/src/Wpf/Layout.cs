@@ -1,3 +1,4 @@
+using System.Windows.Controls;
 using Xceed.Wpf.AvalonDock.Layout.Serialization;
 using Fenrevel.Core;
 

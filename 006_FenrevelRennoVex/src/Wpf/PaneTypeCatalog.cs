@@ -1,3 +1,5 @@
+using Fenrevel.RennoVex.Util;
+
 namespace Fenrevel.RennoVex.Wpf;
 
 public sealed class PaneTypeCatalog
