@@ -608,9 +608,7 @@ namespace Fenrevel.RennoVex.Network
                 reply.ObjectList.Error.Error = ObjectListErrorStruct.ObjectListErrorResponseEnum.DER_INVALIDURI;
             }
 
-            // Source and destination are swapped so the reply travels back along the recorded
-            // source path.
-            send.SwapRoutingInfo();
+            // The callers send the reply back with SendBack, which swaps source and destination.
             send.Close(ref message);
         }
 

@@ -18,8 +18,9 @@ public class NetworkTests
 
     /// <summary>
     /// Two clients' routers, each set up through its own configuration message: B is given an
-    /// active route "/a" to A's port on 127.0.0.1, connects over TLS and hand-shakes; a version
-    /// request to "/b/a" is routed through B onto that route and A answers with its own version.
+    /// active route "/a" to A's port on 127.0.0.1, connects over TLS and hand-shakes; requests to
+    /// "/b/a" are routed through B onto that route and A answers them (version, object list); a
+    /// request for a prefix A has no route for comes back as a routing state.
     /// </summary>
     [Fact]
     public void TwoRoutersConnectOverTlsAndRouteByUriPrefix()
@@ -41,6 +42,10 @@ public class NetworkTests
 
         Assert.Equal((uint)VersionInfoMajor, version.Info.Major);
         Assert.Contains(b.Seen, s => s.State == RoutingState.DeviceConnection && s.Source == "/b/a");
+        // A lists its own routes, among them the passive one that B's connection made.
+        var list = WaitFor(b.ObjectLists, () => commsB.RequestObjectList("/b/a"), l => true).Data;
+        Assert.False(list.Error);
+        Assert.Contains(list.ObjectList, o => o.URI == "/b" && o.Type == ObjectTypeId.RennoVexServer);
         var tid = commsB.RequestVersion("/b/a/zzz");
         var unknown = WaitFor(b.States, () => 0u, s => s.Tid == tid);
         Assert.Equal(RoutingState.NoResponseReceived, unknown.State);
@@ -60,8 +65,7 @@ public class NetworkTests
         commsB.SetServerConfiguration("/b", "dbB2", string.Empty, string.Empty, string.Empty,
             new LocalAddressing { UriPrefix = "/b", Port = FreePort(), DeviceName = "B" },
             [new RouteInfo { Type = ObjectTypeId.RennoVexServer, IPOrNetBIOSName = "127.0.0.1", Port = FreePort(), UriPrefix = "/a" }]);
-        var client = typeof(ClientComms).GetField("_client", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(commsB);
-        var router = (Router)typeof(Client).GetField("_router", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(client);
+        var router = (Router)Field(Field(commsB, "_client"), "_router");
         var sw = Stopwatch.StartNew();
         while (!router.RoutingTable.ContainsKey("/a") && sw.Elapsed < Wait)
         {
@@ -82,7 +86,22 @@ public class NetworkTests
         MakeCertificate(Path.Combine(ProductTypes.Get(product).DataPath, "settings.pfx"));
         // The shared folder that the client's file-system route lists (made by the install).
         Directory.CreateDirectory(Path.Combine(ProductTypes.Get(ProductTypeId.RennoVexServer).DataPath, "Global"));
-        return new ClientComms(recorder, exiter, false, studio, false);
+        var comms = new ClientComms(recorder, exiter, false, studio, false);
+        // A configuration refreshes the router's listener; the listener task must have started
+        // first, or the refresh waits on it for good.
+        var listener = Field(Field(Field(comms, "_client"), "_router"), "_passiveConnectionListener");
+        var sw = Stopwatch.StartNew();
+        while (Field(listener, "_refreshTokenSource") == null && sw.Elapsed < Wait)
+        {
+            Thread.Sleep(10);
+        }
+
+        return comms;
+    }
+
+    private static object Field(object source, string name)
+    {
+        return source?.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(source);
     }
 
     /// <summary>
@@ -176,7 +195,8 @@ public class NetworkTests
         public void OnInformation(uint tid, Information data, string sourceRoute) { }
         public void OnMultipleInformation(uint tid, MultipleInformation data, string sourceRoute) { }
         public void OnClientInformation(uint tid, ClientInformation data) { }
-        public void OnObjectListData(uint tid, ObjectListData data) { }
+        public BlockingCollection<(uint Tid, ObjectListData Data)> ObjectLists { get; } = new();
+        public void OnObjectListData(uint tid, ObjectListData data) => ObjectLists.Add((tid, data));
         public void OnAsyncRemoteData(uint tid, RemoteLcdData data) { }
         public void OnConfigurationResponse(uint tid, LocalAddressing addressing, RouteInfo[] routes) { }
         public void OnAudioConfigurationResponse(uint tid, int sipPort, SipInfo[] sipNames) { }
