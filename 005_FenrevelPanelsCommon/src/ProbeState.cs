@@ -41,5 +41,21 @@ public enum ProbeState
     /// The address appears to be valid.
     /// </summary>
     Valid,
-    Unusable
+    Unusable,
+
+    /// <summary>
+    /// States of a link or Studio probe (its diagnostics) that no connection reports.
+    /// </summary>
+    Unknown,
+    ServerNotRunning,
+    Dirty,
+    Duplicate,
+    /// <summary>
+    /// No probe answered for the address (011's status reply when no handler sets one).
+    /// </summary>
+    Offline,
+    /// <summary>
+    /// A configured panel's route watches the address (013 Server.LookupProbeStatus).
+    /// </summary>
+    Monitoring
 }
