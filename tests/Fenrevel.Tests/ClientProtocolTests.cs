@@ -1,0 +1,88 @@
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using Fenrevel.Core.App;
+using Fenrevel.RennoVex.ClientProtocol;
+using Fenrevel.RennoVex.Network.Client;
+using Fenrevel.RennoVex.StaticTypes;
+using Xunit;
+
+namespace Fenrevel.Tests;
+
+/// <summary>
+/// The client listens on its fixed port 32002 and shares the routers' certificates, so it runs alone.
+/// </summary>
+[Collection(nameof(PanelTftpPortCollection))]
+public class ClientProtocolTests
+{
+    private static int FreePort()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
+    private static object Field(object source, string name) =>
+        source?.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(source);
+
+    /// <summary>
+    /// Makes the router's certificate (the stand-in script) and waits for its listener, which must run
+    /// before a configuration refreshes it.
+    /// </summary>
+    private static T Started<T>(ProductTypeId product, Func<T> create, Func<T, ClientComms> comms)
+    {
+        var path = Path.Combine(ProductTypes.Get(product).DataPath, "settings.pfx");
+        if (!File.Exists(path))
+        {
+            var root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Fenrevel.sln")))
+                root = Path.GetDirectoryName(root);
+            using var process = Process.Start(new ProcessStartInfo("dotnet", ["run", "--file", Path.Combine(root, "stubs", "make-settings-pfx.cs"), "--", path]) { WorkingDirectory = root });
+            process.WaitForExit();
+        }
+
+        Directory.CreateDirectory(Path.Combine(ProductTypes.Get(ProductTypeId.RennoVexServer).DataPath, "Global"));
+        var started = create();
+        var listener = Field(Field(Field(comms(started), "_client"), "_router"), "_passiveConnectionListener");
+        SpinWait.SpinUntil(() => Field(listener, "_refreshTokenSource") != null, 30000);
+        return started;
+    }
+
+    [Fact]
+    public async Task ClientConnectsToARouterOnThisMachineAndConfiguresItselfThenTheServer()
+    {
+        var portA = FreePort();
+        var (serverSide, _) = CallRecorder.For<ICommsInterface>();
+        using var router = Started(ProductTypeId.Studio, () => new ClientComms(serverSide, ApplicationExit.DoNothing, false, true, false), c => c);
+        router.SetServerConfiguration("/a", "dbA", string.Empty, string.Empty, string.Empty,
+            new LocalAddressing { UriPrefix = "/a", Port = portA, DeviceName = "A" }, []);
+        using var cancel = new CancellationTokenSource(TimeSpan.FromSeconds(90));
+        using var client = Started(ProductTypeId.Client, () => new RennoVex.ClientProtocol.Client("/c", "C", false, false, false, ApplicationExit.DoNothing, null, cancel.Token), c => c.ClientComms);
+        var connected = new TaskCompletionSource();
+        client.Connected += (_, _) => connected.TrySetResult();
+        var server = new ObjectConfiguration(ObjectUri.Create("/a"), portA, "A");
+
+        await client.ConnectAsync([new ObjectUriEndPoint(ObjectUri.Create("/a"), ObjectTypeId.RennoVexServer, portA, "127.0.0.1")], [server]);
+        await connected.Task.WaitAsync(TimeSpan.FromSeconds(30));
+
+        var configuration = await client.GetLocalConfigurationAsync();
+        Assert.True(configuration.IsSuccess);
+        Assert.Contains(configuration.Body.Routes, r => r.Port == portA && r.IPOrNetBIOSName == "127.0.0.1");
+
+        // The server is configured once its route comes up: its database version becomes the configuration's.
+        string version = null;
+        var sw = Stopwatch.StartNew();
+        while (version != server.Version && sw.Elapsed < TimeSpan.FromSeconds(60))
+        {
+            var reply = await client.GetVersionAsync(ObjectUri.Create("/a"));
+            version = reply.IsSuccess ? reply.Body.DBVersionInfo : null;
+            await Task.Delay(500);
+        }
+
+        Assert.Equal(server.Version, version);
+        cancel.Cancel();
+    }
+}
