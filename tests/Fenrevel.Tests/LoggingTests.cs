@@ -27,3 +27,23 @@ public class LoggingTests
         Assert.True(File.Exists(kept));
     }
 }
+
+public class ServerLoggingTests
+{
+    [Fact]
+    public void ServerLoggingWritesErrorsAndNetworkTrafficToTheProductsLogs()
+    {
+        var logs = Path.Combine(Fenrevel.RennoVex.StaticTypes.ProductTypes.Get(Fenrevel.RennoVex.StaticTypes.ProductTypeId.ModbusLink).DataPath, "Logs");
+
+        using (var logging = new Fenrevel.RennoVex.Logging.ServerLogging(Fenrevel.RennoVex.StaticTypes.ProductTypeId.ModbusLink, Fenrevel.Core.App.ApplicationExit.DoNothing))
+        {
+            logging.Error("disk full");
+            var xml = new System.Xml.XmlDocument();
+            xml.LoadXml("<ping/>");
+            logging.LogNetwork("tx", xml);
+        }
+
+        Assert.Contains(Directory.GetFiles(logs, "Error*.log").SelectMany(File.ReadAllLines), l => l.Contains(",Error,") && l.EndsWith(",disk full"));
+        Assert.Contains(Directory.GetFiles(logs, "Network*.log").SelectMany(File.ReadAllLines), l => l.EndsWith(",tx,<ping />"));
+    }
+}
