@@ -9,9 +9,8 @@ namespace Fenrevel.RennoVex.StaticTypes
 	{
 		Unknown = 0,
 
-		//Network ranges: a type masked with SystemRange gives the start of its network.
+		//Network ranges: a type masked with SystemRange gives the start of its network (BacnetRange follows the BACnet block).
 		System = NetworkOffsets.System,
-		BacnetRange = NetworkOffsets.Bacnet,
 		SystemRange = unchecked((int)0xFF000000),
 
 		//System
@@ -365,6 +364,8 @@ namespace Fenrevel.RennoVex.StaticTypes
 		BacnetLightingOutput,
 		BacnetBinaryLightingOutput,
 		BacnetNetworkPort,
+		//Same value as BacnetAnalogInput; placed after it so that type keeps its own name.
+		BacnetRange = NetworkOffsets.Bacnet,
 
 		//Audio System
 		SipDevice = NetworkOffsets.Audio + AudioOffsets.Device + 1
