@@ -9,7 +9,7 @@ namespace Fenrevel.RennoVex.StaticTypes
 	{
 		Unknown = 0,
 
-		//Network ranges: a type masked with SystemRange gives the start of its network (BacnetRange follows the BACnet block).
+		//Network ranges: a type masked with SystemRange gives the start of its network (for BACnet, BacnetAnalogInput).
 		System = NetworkOffsets.System,
 		SystemRange = unchecked((int)0xFF000000),
 
@@ -364,8 +364,6 @@ namespace Fenrevel.RennoVex.StaticTypes
 		BacnetLightingOutput,
 		BacnetBinaryLightingOutput,
 		BacnetNetworkPort,
-		//Same value as BacnetAnalogInput; placed after it so that type keeps its own name.
-		BacnetRange = NetworkOffsets.Bacnet,
 
 		//Audio System
 		SipDevice = NetworkOffsets.Audio + AudioOffsets.Device + 1

@@ -85,4 +85,14 @@ public class ClientProtocolTests
         Assert.Equal(server.Version, version);
         cancel.Cancel();
     }
+
+    [Fact]
+    public void ObjectTypesFallIntoTheSystemOrTheBacnetRangeByTheirTopByte()
+    {
+        Assert.True(ObjectTypeId.RennoVexServer.IsSystem());
+        Assert.False(ObjectTypeId.RennoVexServer.IsBacnet());
+        Assert.True(ObjectTypeId.BacnetNotificationClass.IsBacnet());
+        Assert.False(ObjectTypeId.BacnetNotificationClass.IsSystem());
+        Assert.False(ObjectTypeId.Afc50.IsSystem() || ObjectTypeId.Afc50.IsBacnet());
+    }
 }

@@ -22,7 +22,7 @@ public static class FenrevelCommsExtensions
     /// Uses the same mask as IsSystem, so a type sits in at most one of the system and BACnet
     /// ranges.
     /// </summary>
-    public static bool IsBacnet(this ObjectTypeId source) => (source & ObjectTypeId.SystemRange) == ObjectTypeId.BacnetRange;
+    public static bool IsBacnet(this ObjectTypeId source) => (source & ObjectTypeId.SystemRange) == ObjectTypeId.BacnetAnalogInput;
 
     public static bool IsServer(this ObjectTypeId source)
         => source.In(ObjectTypeId.RennoVexServer, ObjectTypeId.Consolidator, ObjectTypeId.Redundancy, ObjectTypeId.Security);
