@@ -29,12 +29,5 @@ namespace System
         public static IEnumerable<T> Flatten<T>(this T item, Func<T, IEnumerable<T>> getChildren) =>
             item.ToEnumerable().Concat(getChildren(item)?.SelectMany(c => c.Flatten(getChildren)) ?? Enumerable.Empty<T>());
 
-        public static void AddRange<T>(this ICollection<T> source, IEnumerable<T> items)
-        {
-            foreach (var item in items ?? Enumerable.Empty<T>())
-            {
-                source.Add(item);
-            }
-        }
     }
 }
