@@ -38,6 +38,10 @@ namespace Fenrevel.RennoVex.StaticTypes
 		Diagnostic,
 		Manual,
 		Array,
+		// routes 013 LocalServerRoute tells apart
+		objNetworkReader,
+		objNetworkIO,
+		objReadersObjectRouter,
 
 		//Panel
 		Afc50 = NetworkOffsets.Fenrevel + FirePanelNetworkOffsets.Panel,
@@ -258,6 +262,9 @@ namespace Fenrevel.RennoVex.StaticTypes
 		CLIP3_Input_Module,
 		CLIP4_Input_Module,
 		OSI1_Input_Module,
+		// output devices 013 PanelRoute reports zone activations of as outputs
+		Gts7118c,
+		Gts7118x,
 
 		//Zone
 		AlarmZone = NetworkOffsets.Fenrevel + FirePanelNetworkOffsets.Zone + 1,

@@ -72,5 +72,10 @@ namespace Fenrevel.Panels.Configuration.PanelFlash
         Keypad,
         Pad,
         FourPairResistiveExpander,
+        // device types 013 PanelRoute reports account troubles of as zone signals
+        AdvancedDigitalNotificationAppliance,
+        MS7528FF16,
+        MS7428FF16,
+        TIM,
     }
 }
