@@ -5,7 +5,9 @@ namespace System
         public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items)
         {
             foreach (var item in items)
+            {
                 collection.Add(item);
+            }
         }
 
         /// <summary>
