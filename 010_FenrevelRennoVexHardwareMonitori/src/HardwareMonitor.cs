@@ -15,7 +15,7 @@ public sealed class HardwareMonitor : IDisposable
     /// <summary>
     /// Port information as assigned by the embedded system running in the hardware monitor (the setting FenrevelHardwareMonitorPort names another).
     /// </summary>
-    private static readonly string PortName = Environment.GetEnvironmentVariable("FenrevelHardwareMonitorPort") ?? "COM4";
+    private static string PortName => Environment.GetEnvironmentVariable("FenrevelHardwareMonitorPort") ?? "COM4";
 
     /// <summary>
     /// Time we will wait for a supervision message response.

@@ -104,4 +104,16 @@ public class FilesTests
         Assert.Equal(Environment.MachineName, backup.Metadata.ComputerName);
         Assert.False(File.Exists(root.GetPath(DataBackupMetadataFile.FileName)));
     }
+
+    [Fact]
+    public void UpdatesAreWrittenOnlyIntoAnEmptyUpdatesDirectory()
+    {
+        var root = new RennoVexDataDirectory(NewFolder());
+        root.Updates.Create();
+        File.WriteAllText(root.Updates.GetPath("pending.db"), "p");
+        var written = false;
+
+        Assert.False(root.Updates.Write(() => written = true));
+        Assert.False(written);
+    }
 }

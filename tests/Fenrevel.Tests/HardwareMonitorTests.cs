@@ -45,4 +45,24 @@ public class HardwareMonitorTests
             WaitFor(events, "MonitorCommTrouble=True", 15);
         }
     }
+
+    [Fact]
+    public void LimitedHardwareSupervisesTheBoardButNeverPollsItsInputs()
+    {
+        using var board = new HardwareMonitorBoard { Inputs = "2222" };
+        Environment.SetEnvironmentVariable("FenrevelHardwareMonitorPort", board.PortName);
+        var host = new HardwareMonitorHost();
+        var events = new ConcurrentQueue<string>();
+        host.TroubleReceived += (_, e) => events.Enqueue($"{e.Condition}={e.IsOffnormal}");
+        host.InputStateChanged += (_, e) => events.Enqueue($"In{e.InputId}={e.State},{e.IsOffnormal}");
+
+        using (new HardwareMonitor(host, true))
+        {
+            Thread.Sleep(3000);
+            board.Silent = true;
+            WaitFor(events, "MonitorCommTrouble=True", 15);
+        }
+
+        Assert.DoesNotContain(events, e => e.StartsWith("In"));
+    }
 }
