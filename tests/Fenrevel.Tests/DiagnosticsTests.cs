@@ -118,3 +118,25 @@ public class DiagnosticsTests
         Assert.Null(await retriever.FromNetworkAsync("9999", "127.0.0.1"));
     });
 }
+
+public class PanelConfigurationDetailsTests
+{
+    [Fact]
+    public void DetailsReportTheSettingsThatDoNotMatchThePanel()
+    {
+        var panel = PanelFixture.Panel();
+        var user = panel.GetStruct<UserProfiles>().Profiles[0];
+
+        Assert.NotEmpty(panel.GetUserCodeDetails(PanelFixture.UserCode)); // a PC-connect user, but not the supervised single user
+        user.AccessFlags = UserProfileAccessFlags.PcConnectSupervised;
+        Assert.Empty(panel.GetUserCodeDetails(PanelFixture.UserCode));
+        Assert.NotEmpty(panel.GetUserCodeDetails("9999"));
+
+        Assert.Empty(panel.GetPortNumberDetails(32000));
+        Assert.Contains("32000", panel.GetPortNumberDetails(32002));
+
+        Assert.Empty(panel.GetPanelSettingDetails());
+        panel.GetStruct<EthernetId>().Options.Flags |= EthernetConfigurationFlags.DhcpEnabled;
+        Assert.NotEmpty(panel.GetPanelSettingDetails());
+    }
+}
