@@ -1,4 +1,5 @@
 using Fenrevel.Core.App;
+using Fenrevel.Link.Core;
 using Fenrevel.RennoVex.Wpf.ViewModels;
 using Fenrevel.Wpf.ViewModels;
 using Xunit;
@@ -102,5 +103,29 @@ public class WpfTests
         Assert.Null(new IPropertyViewModel[] { name, password }.CommitIfAllValid());
         Assert.Equal("Lobby", name.CurrentValue);
         Assert.False(name.HasChanges);
+    }
+
+    [Fact]
+    public void ServiceTroublesReachTheirDevicesAndTheTrayErrorState()
+    {
+        using IAppMessaging messaging = new AppMessaging();
+        var hasErrors = new List<bool>();
+        messaging.OnDeviceErrorUpdated(hasErrors.Add);
+        var link = new LinkViewModel("Link", null, null, null, null);
+        var errors = new ErrorCache(messaging, address => address == link.Id ? link : null);
+
+        errors.Merge(new[]
+        {
+            new DeviceStatus("1", "cloudTrouble", true, "Cloud not reached"),
+            new DeviceStatus("7", "connectionTrouble", true, "No panel 7"),
+            new DeviceStatus("1", "alternateHostname", false, "link-host"),
+        });
+        Assert.Equal("Cloud not reached", Assert.Single(link.Errors).Message);
+        Assert.Equal("link-host", link.Hostname);
+
+        errors.Merge(new[] { new DeviceStatus("1", "alternateHostname", false, string.Empty) });
+        Assert.Empty(link.Errors);
+        Assert.Null(link.Hostname);
+        Assert.Equal(new[] { true, false }, hasErrors);
     }
 }
