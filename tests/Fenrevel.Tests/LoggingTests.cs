@@ -26,4 +26,25 @@ public class LoggingTests
         Assert.False(File.Exists(old));
         Assert.True(File.Exists(kept));
     }
+
+    [Fact]
+    public void Rolling_log_keeps_only_the_newest_lines_across_saved_and_buffered_ones()
+    {
+        var folder = Path.Combine(TestData.Root, "Logs-" + Guid.NewGuid().ToString("N"));
+        var writer = new RollingLogWriter(3, folder, "Network");
+        using (var logger = new Logger(writer))
+        {
+            logger.Info("one");
+            logger.Info("two");
+        }
+
+        using (var logger = new Logger(writer))
+        {
+            logger.Info("three");
+            logger.Info("four");
+        }
+
+        var lines = File.ReadAllLines(writer.CurrentLogFile);
+        Assert.Equal(new[] { "two", "three", "four" }, lines.Select(l => l[(l.LastIndexOf(',') + 1)..]));
+    }
 }
