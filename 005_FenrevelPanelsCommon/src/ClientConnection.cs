@@ -494,7 +494,8 @@ public sealed class ClientConnection : IConnection, IDisposable
 				// "0AFF". OnKeyChange reads the same form back.
 				key_data.InnerText = System.BitConverter.ToString(key).Replace("-", string.Empty);
 
-				Send(key_msg);
+				// Encrypted here, under the old key, as Send encrypts later on another thread.
+				Send(_encryptionEngine!.Encrypt(key_msg.OuterXml)!, encrypt: false);
 				_encryptionEngine!.OutgoingKey = key;
 			}
 		}

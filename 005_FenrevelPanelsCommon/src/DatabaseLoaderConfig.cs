@@ -789,6 +789,10 @@ namespace Fenrevel.Panels.Common
             }
 
             _dataStream.Write(data, 0, data.Length);
+            if (needsAck)
+            {
+                _connection.SendTFTPDataAck(block);
+            }
         }
 
         void IDatabaseLoader.OnTftpDataAck(ClientConnection connection, uint block)

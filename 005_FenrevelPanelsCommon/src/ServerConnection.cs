@@ -985,6 +985,12 @@ namespace Fenrevel.Panels.Common
         void IConnection.OnEncrypt(XmlElement msg)
         {
             this.Encrypted = true;
+
+            var xmlDoc = new XmlDocument();
+            var encryptNode = xmlDoc.CreateElement("encrypt");
+            xmlDoc.AppendChild(encryptNode);
+            encryptNode.InnerText = msg.InnerText;
+            this.Send(xmlDoc, false, true);
         }
 
         /// <inheritdoc/>

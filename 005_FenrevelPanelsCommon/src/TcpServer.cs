@@ -356,6 +356,8 @@ namespace Fenrevel.Panels.Common
             {
                 try
                 {
+                    // TftpOverTcp hands its write buffer over at the end of the written data.
+                    memStream.Seek(0, SeekOrigin.Begin);
                     var configFile = new PanelConfigurationFileReader().ReadFromStream(memStream);
 
                     // we blank out blob in tftp data for speed, so write back the blob received from VM1000

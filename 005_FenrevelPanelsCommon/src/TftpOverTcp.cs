@@ -111,6 +111,7 @@ namespace Fenrevel.Panels.Common
                     var xmldoc = new XmlDocument();
                     XmlElement xml = xmldoc.CreateElement("tftpdataack");
                     xmldoc.AppendChild(xml);
+                    xml.InnerText = msg.SelectSingleNode("descendant::block").InnerText;
                     _connection.Send(xmldoc, true, false);
                 }
             }
@@ -184,7 +185,7 @@ namespace Fenrevel.Panels.Common
                     Buffer.BlockCopy(_readFileBuf, _readFileOffset, data, 0, length);
 
                     xmlDocument = new XmlDocument();
-                    XmlElement xml = xmlDocument.CreateElement("tftpdata");
+                    XmlElement xml = xmlDocument.CreateElement("tftpackeddata");
                     xmlDocument.AppendChild(xml);
 
                     XmlElement blk = xmlDocument.CreateElement("block");

@@ -37,14 +37,14 @@ public class CallRecorder : DispatchProxy
 
 public class PanelConnectionTests
 {
-    private static int FreePort(SocketType type, ProtocolType protocol)
+    internal static int FreePort(SocketType type, ProtocolType protocol)
     {
         using var socket = new Socket(AddressFamily.InterNetwork, type, protocol);
         socket.Bind(new IPEndPoint(IPAddress.Loopback, 0));
         return ((IPEndPoint)socket.LocalEndPoint).Port;
     }
 
-    private static async Task Until(Func<bool> condition, string what)
+    internal static async Task Until(Func<bool> condition, string what)
     {
         for (var i = 0; i < 600 && !condition(); i++)
         {
@@ -108,6 +108,61 @@ public class PanelConnectionTests
         changed.GetStruct<Zone>().ZoneData[0].Name = "Changed";
         await connection.SaveDb(PanelFixture.UserCode, PanelFixture.UserCode, changed, cancel.Token, false);
         await Until(() => server.Saw("OnConfigurationChanged", a => ((PanelConfiguration)a[0]).GetStruct<Zone>().ZoneData[0].Name == "Changed"), "upload stored");
+        cancel.Cancel();
+    }
+}
+
+public class EncryptedPanelConnectionTests
+{
+    // Without the zones: each 512-byte block inside the channel waits for its acknowledgement.
+    private static PanelConfiguration Panel(string name)
+    {
+        var full = PanelFixture.Panel();
+        var options = full.GetStruct<SystemOptions>();
+        options.PanelName = name;
+        options.RemoteAccessUsername = "remote";
+        options.RemoteAccessPassword = "secret";
+        return new PanelConfiguration(new IFlashRecord[] { full.GetStruct<SoftwareAndVersion>(), options, full.GetStruct<EthernetId>(), full.GetStruct<UserProfiles>() });
+    }
+
+    [Fact]
+    public async Task EncryptedClientLogsInAndMovesTheDatabaseInsideTheTcpChannel()
+    {
+        var tcpPort = PanelConnectionTests.FreePort(SocketType.Stream, ProtocolType.Tcp);
+        var panel = Panel("Lab panel");
+        var (serverSide, server) = CallRecorder.For<IServerPanelConnection>((name, args) =>
+            name != nameof(IServerPanelConnection.OnLoginRequest) || (LoginType)args[1] != LoginType.None);
+        using var cancel = new CancellationTokenSource(TimeSpan.FromSeconds(90));
+        using var emulator = new TcpServer($"127.0.0.1:{tcpPort}", serverSide, ApplicationExit.DoNothing, "2.10", panel)
+            { SerialNumber = "IPA40001234567", DownloadLoggedIn = true, DownloadEnabled = true };
+        _ = emulator.Listen(cancel.Token);
+
+        var (clientSide, client) = CallRecorder.For<IClientPanelConnection>();
+        using var connection = new ClientConnection(clientSide, ApplicationExit.DoNothing, new IPEndPoint(IPAddress.Loopback, tcpPort), "remote", "secret",
+            PanelFixture.UserCode, TestData.Root, encrypted: true, needsAck: true);
+        await connection.Start(cancel.Token);
+        await PanelConnectionTests.Until(() => client.Saw("OnLoginResponse", a => (bool)a[1]), "logged in over the encrypted channel");
+
+        var database = await connection.LoadDb(PanelFixture.UserCode, PanelFixture.UserCode, false, cancel.Token);
+        Assert.NotNull(database);
+        Assert.Equal(PanelFixture.Write(panel), PanelFixture.Write(database));
+        Assert.True(connection.Encrypted);
+
+        // an upload of the panel's own records only, in two blocks
+        var changed = Panel("Changed");
+        changed.Remove(changed.GetStruct<UserProfiles>());
+        var save = connection.SaveDb(PanelFixture.UserCode, PanelFixture.UserCode, changed, cancel.Token, false);
+        var sawWriter = false;
+        while (!save.IsCompleted)
+        {
+            sawWriter |= emulator.IsWritingConfiguration;
+            await Task.Delay(10);
+        }
+
+        await save;
+        Assert.True(sawWriter, "the upload held the emulator's configuration writer");
+        await PanelConnectionTests.Until(() => server.Saw("OnConfigurationChanged", a => ((PanelConfiguration)a[0]).GetStruct<SystemOptions>().PanelName == "Changed"), "upload stored");
+        Assert.False(emulator.IsWritingConfiguration);
         cancel.Cancel();
     }
 }
