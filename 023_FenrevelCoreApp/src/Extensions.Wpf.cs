@@ -29,6 +29,5 @@ namespace System
         public static IEnumerable<T> Flatten<T>(this T item, Func<T, IEnumerable<T>> getChildren) =>
             item.ToEnumerable().Concat(getChildren(item)?.SelectMany(c => c.Flatten(getChildren)) ?? Enumerable.Empty<T>());
 
-        public static T Cast<T>(this object source) => (T)source;
     }
 }
