@@ -14,5 +14,8 @@ internal static class TestData
     {
         Directory.CreateDirectory(Root);
         Environment.SetEnvironmentVariable("FenrevelAlternateFolder", Root);
+
+        // Servers under test run blocking loops on pool threads; tests running side by side must not starve them.
+        ThreadPool.SetMinThreads(64, 64);
     }
 }
