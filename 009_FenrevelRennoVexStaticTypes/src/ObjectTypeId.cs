@@ -9,9 +9,8 @@ namespace Fenrevel.RennoVex.StaticTypes
 	{
 		Unknown = 0,
 
-		//Network ranges: a type masked with SystemRange gives the start of its network.
+		//Network ranges: a type masked with SystemRange gives the start of its network (for BACnet, BacnetAnalogInput).
 		System = NetworkOffsets.System,
-		BacnetRange = NetworkOffsets.Bacnet,
 		SystemRange = unchecked((int)0xFF000000),
 
 		//System
