@@ -27,7 +27,7 @@ namespace Fenrevel.Tests;
 /// Jobs 2 and 7: the link's routing server behind its licence check, built from config.xml as the
 /// service builds it, against 005's panel emulator and a cloud over MQTTnet's broker.
 /// </summary>
-[Collection("IntelliView link data")]
+[Collection(nameof(PanelTftpPortCollection))]
 public sealed class LinkServerTests
 {
     private const string Serial = "IPA40001234567";
@@ -54,6 +54,10 @@ public sealed class LinkServerTests
         var (panelSide, _) = CallRecorder.For<IServerPanelConnection>((name, args) => name == nameof(IServerPanelConnection.OnLoginRequest) ? (LoginType)args[1] != LoginType.None : true);
         using var emulator = new TcpServer($"127.0.0.1:{panelPort}", panelSide, ApplicationExit.DoNothing, "2.10", panel) { SerialNumber = Serial };
         _ = emulator.Listen(cancel.Token);
+        var tftpPort = FreeUdpPort();
+        using var tftp = new PanelTftpHost(emulator, new IPEndPoint(IPAddress.Loopback, tftpPort));
+        _ = tftp.Run(cancel.Token);
+        Environment.SetEnvironmentVariable("FenrevelPanelTftpPort", tftpPort.ToString());
 
         // config.xml as the configuration app writes it.
         Directory.CreateDirectory(ProductTypes.Get(ProductTypeId.IntelliViewLink).DataPath);
@@ -69,6 +73,7 @@ public sealed class LinkServerTests
         using var server = new Server(ApplicationExit.DoNothing, ProductTypeId.IntelliViewLink, false, 1, true);
         var link = (ServiceLink)RuntimeHelpers.GetUninitializedObject(typeof(ServiceLink));
         typeof(ServiceLink).GetField("<Server>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(link, server);
+        server.OnDescriptionLoaded = (Action<string, string>)Delegate.CreateDelegate(typeof(Action<string, string>), link, "OnDescriptionLoaded");
         var watcher = new ServerLicenseWatcher<IntelliViewLinkFeatures>(LicensedProducts.IntelliViewLink, IntelliViewLinkFeatures.Panels, IntelliViewLinkFeatures.Subscription);
         using var store = new DataStore(server)
         {
@@ -78,6 +83,7 @@ public sealed class LinkServerTests
         watcher.OnUpdate = d => (store.LicenseData = d).HasLicense;
         store.PollFile();
         using var mailSlots = new MailSlots(store, server, true);
+        typeof(ServiceLink).GetField("<MailSlot>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(link, mailSlots);
         server.Start();
 
         // The routing list reached the server and its panel route logged in to the emulator.
@@ -87,11 +93,28 @@ public sealed class LinkServerTests
         // The app's status request (011 IpcClient's) is answered with the panel's state.
         using var app = new IpcComClient(ProductTypeId.IntelliViewLink);
         var reply = new TaskCompletionSource<string>();
-        app.Message += m => { if (m.Contains("method=\"Status\"")) reply.TrySetResult(m); };
+        var description = new TaskCompletionSource<string>();
+        app.Message += m =>
+        {
+            if (m.Contains("method=\"Status\""))
+            {
+                reply.TrySetResult(m);
+            }
+            else if (m.Contains("method=\"DescriptionUpdate\""))
+            {
+                description.TrySetResult(m);
+            }
+        };
         await Until(() => { app.Write("<request method=\"Status\" />"); return reply.Task.Wait(200); }, "status reply");
         var devices = SystemStatusResponse.Parse(XDocument.Parse(reply.Task.Result)).ToList();
         var state = Assert.Single(devices[1].Statuses);
         Assert.Equal((Serial, "connectionTrouble", string.Empty), (state.Address, state.Key, state.Message));
+
+        // The panel's database comes over TFTP; its name differs from config.xml's, so the app is
+        // told the new description after its next status request.
+        await Until(() => { app.Write("<request method=\"Status\" />"); return description.Task.Wait(200); }, "description update");
+        var update = XDocument.Parse(description.Task.Result).Root;
+        Assert.Equal((Serial, "Lab panel"), (update.Attribute("address")?.Value, update.Attribute("description")?.Value));
 
         // A panel event becomes a signal that the server hands to the cloud (its cloud link starts
         // 30 s after the credentials are set, then registers).
@@ -109,6 +132,7 @@ public sealed class LinkServerTests
         Assert.Equal(("user@site", "secret"), cloud.Login);
         Assert.Equal("Lobby Smoke Open", cloud.SignalName);
         Assert.StartsWith("/" + Serial + "/", cloud.SignalSource);
+        Environment.SetEnvironmentVariable("FenrevelPanelTftpPort", null);
         cancel.Cancel();
     }
 
@@ -153,6 +177,13 @@ public sealed class LinkServerTests
         }
 
         Assert.True(condition(), what);
+    }
+
+    private static int FreeUdpPort()
+    {
+        using var socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+        socket.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+        return ((IPEndPoint)socket.LocalEndPoint).Port;
     }
 
     private static int FreePort()
