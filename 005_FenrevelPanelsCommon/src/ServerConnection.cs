@@ -203,7 +203,7 @@ namespace Fenrevel.Panels.Common
 
                 if (message != null)
                 {
-                    this._transport.Send(message.InnerXml);
+                    this._transport?.Send(message.InnerXml);
                 }
             }
         }

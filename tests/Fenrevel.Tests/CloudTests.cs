@@ -84,6 +84,8 @@ public sealed class CloudTests
     {
         public CloudClient Client { get; set; }
         public (string, string) Login { get; private set; }
+        public string Link { get; private set; }
+        public bool? CommandSucceeded { get; private set; }
         public string SignalName { get; private set; }
         public string SignalSource { get; private set; }
         public string SignalToken { get; private set; }
@@ -94,6 +96,7 @@ public sealed class CloudTests
         {
             var request = message.Message.Registration.Request;
             Login = (request.UserName, request.Password);
+            Link = source;
             Client.SendRegistrationResponse(source, message.Message.Tid, true, "token-1", string.Empty);
         }
 
@@ -115,7 +118,7 @@ public sealed class CloudTests
         public void SignalCurrentStatusEnd(string source, ReceiveBuffer<ProtocolMessage, RoutingInfo> message) { }
         public void InformationRequest(string source, ReceiveBuffer<ProtocolMessage, RoutingInfo> message) { }
         public void InformationResponse(string source, ReceiveBuffer<ProtocolMessage, RoutingInfo> message) { }
-        public void CommandResponse(string source, ReceiveBuffer<ProtocolMessage, RoutingInfo> message) { }
+        public void CommandResponse(string source, ReceiveBuffer<ProtocolMessage, RoutingInfo> message) => CommandSucceeded = message.Message.Command.Response.Success != 0;
         public void CommandSilence(string source, ReceiveBuffer<ProtocolMessage, RoutingInfo> message) { }
         public void CommandReset(string source, ReceiveBuffer<ProtocolMessage, RoutingInfo> message) { }
         public void CommandDrill(string source, ReceiveBuffer<ProtocolMessage, RoutingInfo> message) { }

@@ -51,7 +51,7 @@ public sealed class LinkServerTests
         var panelPort = FreePort();
         var panel = PanelFixture.Panel();
         panel.GetStruct<EthernetId>().Options.NetBiosName = Serial;
-        var (panelSide, _) = CallRecorder.For<IServerPanelConnection>((name, args) => name == nameof(IServerPanelConnection.OnLoginRequest) ? (LoginType)args[1] != LoginType.None : true);
+        var (panelSide, panelCalls) = CallRecorder.For<IServerPanelConnection>((name, args) => name == nameof(IServerPanelConnection.OnLoginRequest) ? (LoginType)args[1] != LoginType.None : true);
         using var emulator = new TcpServer($"127.0.0.1:{panelPort}", panelSide, ApplicationExit.DoNothing, "2.10", panel) { SerialNumber = Serial };
         _ = emulator.Listen(cancel.Token);
         var tftpPort = FreeUdpPort();
@@ -132,6 +132,12 @@ public sealed class LinkServerTests
         Assert.Equal(("user@site", "secret"), cloud.Login);
         Assert.Equal("Lobby Smoke Open", cloud.SignalName);
         Assert.StartsWith("/" + Serial + "/", cloud.SignalSource);
+
+        // A command from the cloud reaches the panel, and the panel's answer goes back.
+        cloudSide.SendCommandReset(cloud.Link, "/" + Serial);
+        await Until(() => { cloudSide.Service(); return cloud.CommandSucceeded != null; }, "command response at the cloud");
+        Assert.True(cloud.CommandSucceeded);
+        Assert.True(panelCalls.Saw(nameof(IServerPanelConnection.OnFireResetRequest)));
         Environment.SetEnvironmentVariable("FenrevelPanelTftpPort", null);
         cancel.Cancel();
     }

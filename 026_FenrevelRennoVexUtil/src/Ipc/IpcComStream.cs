@@ -18,9 +18,12 @@ internal sealed class IpcComStream : IDisposable
     }
 
     /// <summary>
-    /// The channel of a product type, so the service and the app of one product find each other.
+    /// The channel of a product type, so the service and the app of one product find each other;
+    /// named after their data root too, so installations with other roots (FenrevelAlternateFolder)
+    /// on one machine keep apart.
     /// </summary>
-    public static string PipeName(ProductTypeId type) => "Fenrevel.Ipc." + type;
+    public static string PipeName(ProductTypeId type) =>
+        string.Format(System.Globalization.CultureInfo.InvariantCulture, "Fenrevel.Ipc.{0}.{1:X8}", type, ProductTypes.RootDataPath.GetDeterministicHashCode());
 
     public void Write(string message)
     {
