@@ -254,6 +254,7 @@ public sealed class CloudConnector : IDisposable
     {
         if (!_workerRunning)
         {
+            _workerRunning = true;
             _workerThread = new Thread(WorkerThread);
             _workerThread.Start();
         }
@@ -746,9 +747,6 @@ public sealed class CloudConnector : IDisposable
 
     private void WorkerThread()
     {
-        _workerRunning = true;
-        // _workerRunning is set inside the thread, so a Stop issued right after Start may not see
-        // it yet and skip the Join.
         while (_workerRunning)
         {
             try
