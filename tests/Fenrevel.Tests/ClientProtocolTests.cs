@@ -8,6 +8,8 @@ using Fenrevel.RennoVex.Network.Client;
 using Fenrevel.RennoVex.StaticTypes;
 using Xunit;
 
+using static Fenrevel.Tests.TestData;
+
 namespace Fenrevel.Tests;
 
 /// <summary>
@@ -16,15 +18,6 @@ namespace Fenrevel.Tests;
 [Collection(nameof(PanelTftpPortCollection))]
 public class ClientProtocolTests
 {
-    private static int FreePort()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
-    }
-
     private static object Field(object source, string name) =>
         source?.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(source);
 

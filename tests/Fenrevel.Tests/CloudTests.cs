@@ -9,6 +9,8 @@ using Fenrevel.RennoVex.StaticTypes;
 using MQTTnet.Server;
 using Xunit;
 
+using static Fenrevel.Tests.TestData;
+
 namespace Fenrevel.Tests;
 
 /// <summary>
@@ -66,15 +68,6 @@ public sealed class CloudTests
 
         Assert.Equal(blob, cloud.Blob);
         Assert.True(client.Online);
-    }
-
-    private static int FreePort()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
     }
 
     /// <summary>

@@ -6,19 +6,12 @@ using Fenrevel.SoftwareLicensing.Registration;
 using Fenrevel.Stubs;
 using Xunit;
 
+using static Fenrevel.Tests.TestData;
+
 namespace Fenrevel.Tests;
 
 public class LicensingTests
 {
-    private static int FreePort()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
-    }
-
     private static void WithHost(string address, Action run)
     {
         Environment.SetEnvironmentVariable(Client.HostSetting, address);

@@ -21,6 +21,8 @@ using MQTTnet.Server;
 using Xunit;
 using ServiceLink = Fenrevel.IntelliViewLinkService.IntelliViewLink;
 
+using static Fenrevel.Tests.TestData;
+
 namespace Fenrevel.Tests;
 
 /// <summary>
@@ -192,33 +194,4 @@ public sealed class LinkServerTests
         return ((IPEndPoint)socket.LocalEndPoint).Port;
     }
 
-    private static int FreePort()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
-    }
-
-    /// <summary>
-    /// The router's settings.pfx, made by the stand-in script (stubs/make-settings-pfx.cs).
-    /// </summary>
-    private static void MakeCertificate(string path)
-    {
-        if (File.Exists(path))
-        {
-            return;
-        }
-
-        var root = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(root, "Fenrevel.sln")))
-        {
-            root = Path.GetDirectoryName(root);
-        }
-
-        using var process = Process.Start(new ProcessStartInfo("dotnet", ["run", "--file", Path.Combine(root, "stubs", "make-settings-pfx.cs"), "--", path]) { WorkingDirectory = root });
-        process.WaitForExit();
-        Assert.Equal(0, process.ExitCode);
-    }
 }

@@ -10,6 +10,8 @@ using Fenrevel.RennoVex.Network.FenrevelProtocol;
 using Fenrevel.RennoVex.StaticTypes;
 using Xunit;
 
+using static Fenrevel.Tests.TestData;
+
 namespace Fenrevel.Tests;
 
 public class NetworkTests
@@ -126,37 +128,6 @@ public class NetworkTests
         throw new TimeoutException();
     }
 
-    private static int FreePort()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
-    }
-
-    /// <summary>
-    /// The router's settings.pfx comes from the stand-in script (Certificate.cs makes it through the
-    /// Windows crypto API).
-    /// </summary>
-    private static void MakeCertificate(string path)
-    {
-        if (File.Exists(path))
-        {
-            return;
-        }
-
-        var root = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(root, "Fenrevel.sln")))
-        {
-            root = Path.GetDirectoryName(root);
-        }
-
-        var start = new ProcessStartInfo("dotnet", ["run", "--file", Path.Combine(root, "stubs", "make-settings-pfx.cs"), "--", path]) { WorkingDirectory = root };
-        using var process = Process.Start(start);
-        process.WaitForExit();
-        Assert.Equal(0, process.ExitCode);
-    }
 
     private sealed class Exiter : IApplicationExit
     {
