@@ -3,7 +3,7 @@
 // router's settings.pfx beforehand with .NET's own certificate API. Like Certificate.cs it writes a
 // self-signed RSA certificate with an empty subject, valid from two days ago for 366 days, exported
 // with its private key and no password.
-// Usage: dotnet run stubs/make-settings-pfx.cs -- <path of settings.pfx> [...]
+// Usage: dotnet run --file stubs/make-settings-pfx.cs -- <DataPath>/settings.pfx
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 

@@ -18,29 +18,16 @@ namespace Fenrevel.Tests;
 [Collection(nameof(PanelTftpPortCollection))]
 public class ClientProtocolTests
 {
-    private static object Field(object source, string name) =>
-        source?.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(source);
-
     /// <summary>
     /// Makes the router's certificate (the stand-in script) and waits for its listener, which must run
     /// before a configuration refreshes it.
     /// </summary>
     private static T Started<T>(ProductTypeId product, Func<T> create, Func<T, ClientComms> comms)
     {
-        var path = Path.Combine(ProductTypes.Get(product).DataPath, "settings.pfx");
-        if (!File.Exists(path))
-        {
-            var root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "Fenrevel.sln")))
-                root = Path.GetDirectoryName(root);
-            using var process = Process.Start(new ProcessStartInfo("dotnet", ["run", "--file", Path.Combine(root, "stubs", "make-settings-pfx.cs"), "--", path]) { WorkingDirectory = root });
-            process.WaitForExit();
-        }
-
+        MakeCertificate(Path.Combine(ProductTypes.Get(product).DataPath, "settings.pfx"));
         Directory.CreateDirectory(Path.Combine(ProductTypes.Get(ProductTypeId.RennoVexServer).DataPath, "Global"));
         var started = create();
-        var listener = Field(Field(Field(comms(started), "_client"), "_router"), "_passiveConnectionListener");
-        SpinWait.SpinUntil(() => Field(listener, "_refreshTokenSource") != null, 30000);
+        Listening(comms(started));
         return started;
     }
 

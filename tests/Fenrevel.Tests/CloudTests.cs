@@ -20,15 +20,24 @@ namespace Fenrevel.Tests;
 [Collection("IntelliView link data")]
 public sealed class CloudTests
 {
-    [Fact]
-    public async Task ConnectorRegistersAndPublishesASignal()
+    /// <summary>
+    /// MQTTnet's broker on 127.0.0.1, which the setting FenrevelCloudHostname points the connectors at.
+    /// </summary>
+    internal static async Task<MqttServer> StartBroker()
     {
         var port = FreePort();
-        using var broker = new MqttServerFactory().CreateMqttServer(new MqttServerOptionsBuilder()
+        var broker = new MqttServerFactory().CreateMqttServer(new MqttServerOptionsBuilder()
             .WithDefaultEndpoint().WithDefaultEndpointBoundIPAddress(IPAddress.Loopback).WithDefaultEndpointPort(port).Build());
         await broker.StartAsync();
         Environment.SetEnvironmentVariable("FenrevelCloudHostname", "127.0.0.1:" + port);
         CloudClient.ResetConfiguration(ProductTypeId.IntelliViewLink);
+        return broker;
+    }
+
+    [Fact]
+    public async Task ConnectorRegistersAndPublishesASignal()
+    {
+        using var broker = await StartBroker();
 
         var cloud = new Handler();
         using var server = new CloudClient(cloud, ApplicationExit.DoNothing, CloudConnectorConfig.TelemetryQueueName());

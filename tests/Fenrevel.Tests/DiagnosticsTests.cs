@@ -8,6 +8,8 @@ using Fenrevel.RennoVex.Core.PanelDiagnostics;
 using Fenrevel.RennoVex.Panels;
 using Xunit;
 
+using static Fenrevel.Tests.TestData;
+
 namespace Fenrevel.Tests;
 
 /// <summary>
@@ -34,20 +36,13 @@ public class DiagnosticsTests
         public Func<string> GetServerClientIPAddress { get; set; } = () => string.Empty;
     }
 
-    private static int FreePort(SocketType type, ProtocolType protocol)
-    {
-        using var socket = new Socket(AddressFamily.InterNetwork, type, protocol);
-        socket.Bind(new IPEndPoint(IPAddress.Loopback, 0));
-        return ((IPEndPoint)socket.LocalEndPoint).Port;
-    }
-
     /// <summary>
     /// Runs the test with the panel emulator (signalling on a TCP port, its database over TFTP) on 127.0.0.1.
     /// </summary>
     private static async Task WithEmulator(Func<int, Task> test)
     {
-        var tcpPort = FreePort(SocketType.Stream, ProtocolType.Tcp);
-        var tftpPort = FreePort(SocketType.Dgram, ProtocolType.Udp);
+        var tcpPort = FreePort();
+        var tftpPort = FreePort(SocketType.Dgram);
         var (serverSide, _) = CallRecorder.For<IServerPanelConnection>((name, args) => name switch
         {
             nameof(IServerPanelConnection.OnLoginRequest) => (LoginType)args[1] != LoginType.None,
@@ -83,7 +78,7 @@ public class DiagnosticsTests
     [Fact]
     public Task PanelDiagnosticsSucceedAgainstThePanelEmulatorAndFailOnAClosedPort() => WithEmulator(async port =>
     {
-        var closed = FreePort(SocketType.Stream, ProtocolType.Tcp);
+        var closed = FreePort();
         var results = new PanelDiagnosticResults();
         var closedResults = new PanelDiagnosticResults();
 

@@ -38,12 +38,7 @@ public sealed class LinkServerTests
     public async Task ServerRoutesToTheConfiguredPanelAnswersStatusAndHandsPanelEventsToTheCloud()
     {
         using var cancel = new CancellationTokenSource(TimeSpan.FromSeconds(120));
-        var brokerPort = FreePort();
-        using var broker = new MqttServerFactory().CreateMqttServer(new MqttServerOptionsBuilder()
-            .WithDefaultEndpoint().WithDefaultEndpointBoundIPAddress(IPAddress.Loopback).WithDefaultEndpointPort(brokerPort).Build());
-        await broker.StartAsync();
-        Environment.SetEnvironmentVariable("FenrevelCloudHostname", "127.0.0.1:" + brokerPort);
-        CloudClient.ResetConfiguration(ProductTypeId.IntelliViewLink);
+        using var broker = await CloudTests.StartBroker();
         var cloud = new CloudTests.Handler();
         using var cloudSide = new CloudClient(cloud, ApplicationExit.DoNothing, CloudConnectorConfig.TelemetryQueueName());
         cloud.Client = cloudSide;
@@ -56,7 +51,7 @@ public sealed class LinkServerTests
         var (panelSide, panelCalls) = CallRecorder.For<IServerPanelConnection>((name, args) => name == nameof(IServerPanelConnection.OnLoginRequest) ? (LoginType)args[1] != LoginType.None : true);
         using var emulator = new TcpServer($"127.0.0.1:{panelPort}", panelSide, ApplicationExit.DoNothing, "2.10", panel) { SerialNumber = Serial };
         _ = emulator.Listen(cancel.Token);
-        var tftpPort = FreeUdpPort();
+        var tftpPort = FreePort(SocketType.Dgram);
         using var tftp = new PanelTftpHost(emulator, new IPEndPoint(IPAddress.Loopback, tftpPort));
         _ = tftp.Run(cancel.Token);
         Environment.SetEnvironmentVariable("FenrevelPanelTftpPort", tftpPort.ToString());
@@ -175,23 +170,6 @@ public sealed class LinkServerTests
         var status = new Dictionary<string, bool>();
         server.PanelStatus(status);
         return status;
-    }
-
-    private static async Task Until(Func<bool> condition, string what, int tries = 600)
-    {
-        for (var i = 0; i < tries && !condition(); i++)
-        {
-            await Task.Delay(100);
-        }
-
-        Assert.True(condition(), what);
-    }
-
-    private static int FreeUdpPort()
-    {
-        using var socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-        socket.Bind(new IPEndPoint(IPAddress.Loopback, 0));
-        return ((IPEndPoint)socket.LocalEndPoint).Port;
     }
 
 }

@@ -88,22 +88,7 @@ public class NetworkTests
         MakeCertificate(Path.Combine(ProductTypes.Get(product).DataPath, "settings.pfx"));
         // The shared folder that the client's file-system route lists (made by the install).
         Directory.CreateDirectory(Path.Combine(ProductTypes.Get(ProductTypeId.RennoVexServer).DataPath, "Global"));
-        var comms = new ClientComms(recorder, exiter, false, studio, false);
-        // A configuration refreshes the router's listener; the listener task must have started
-        // first, or the refresh waits on it for good.
-        var listener = Field(Field(Field(comms, "_client"), "_router"), "_passiveConnectionListener");
-        var sw = Stopwatch.StartNew();
-        while (Field(listener, "_refreshTokenSource") == null && sw.Elapsed < Wait)
-        {
-            Thread.Sleep(10);
-        }
-
-        return comms;
-    }
-
-    private static object Field(object source, string name)
-    {
-        return source?.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(source);
+        return Listening(new ClientComms(recorder, exiter, false, studio, false));
     }
 
     /// <summary>

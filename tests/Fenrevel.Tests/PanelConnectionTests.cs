@@ -8,6 +8,8 @@ using Fenrevel.Panels.Configuration;
 using Fenrevel.Panels.Configuration.PanelFlash;
 using Xunit;
 
+using static Fenrevel.Tests.TestData;
+
 namespace Fenrevel.Tests;
 
 /// <summary>Records the calls of a callback interface that the host hands in, answering from a function.</summary>
@@ -37,28 +39,11 @@ public class CallRecorder : DispatchProxy
 
 public class PanelConnectionTests
 {
-    internal static int FreePort(SocketType type, ProtocolType protocol)
-    {
-        using var socket = new Socket(AddressFamily.InterNetwork, type, protocol);
-        socket.Bind(new IPEndPoint(IPAddress.Loopback, 0));
-        return ((IPEndPoint)socket.LocalEndPoint).Port;
-    }
-
-    internal static async Task Until(Func<bool> condition, string what)
-    {
-        for (var i = 0; i < 600 && !condition(); i++)
-        {
-            await Task.Delay(50);
-        }
-
-        Assert.True(condition(), what);
-    }
-
     [Fact]
     public async Task ClientLogsInCommandsReceivesEventsAndDownloadsTheEmulatorsDatabase()
     {
-        var tcpPort = FreePort(SocketType.Stream, ProtocolType.Tcp);
-        var tftpPort = FreePort(SocketType.Dgram, ProtocolType.Udp);
+        var tcpPort = FreePort();
+        var tftpPort = FreePort(SocketType.Dgram);
         Environment.SetEnvironmentVariable("FenrevelPanelTftpPort", tftpPort.ToString());
         var panel = PanelFixture.Panel();
         panel.GetStruct<EthernetId>().Options.NetBiosName = "IPA40001234567";
@@ -128,7 +113,7 @@ public class EncryptedPanelConnectionTests
     [Fact]
     public async Task EncryptedClientLogsInAndMovesTheDatabaseInsideTheTcpChannel()
     {
-        var tcpPort = PanelConnectionTests.FreePort(SocketType.Stream, ProtocolType.Tcp);
+        var tcpPort = FreePort();
         var panel = Panel("Lab panel");
         var (serverSide, server) = CallRecorder.For<IServerPanelConnection>((name, args) =>
             name != nameof(IServerPanelConnection.OnLoginRequest) || (LoginType)args[1] != LoginType.None);
@@ -141,7 +126,7 @@ public class EncryptedPanelConnectionTests
         using var connection = new ClientConnection(clientSide, ApplicationExit.DoNothing, new IPEndPoint(IPAddress.Loopback, tcpPort), "remote", "secret",
             PanelFixture.UserCode, TestData.Root, encrypted: true, needsAck: true);
         await connection.Start(cancel.Token);
-        await PanelConnectionTests.Until(() => client.Saw("OnLoginResponse", a => (bool)a[1]), "logged in over the encrypted channel");
+        await Until(() => client.Saw("OnLoginResponse", a => (bool)a[1]), "logged in over the encrypted channel");
 
         var database = await connection.LoadDb(PanelFixture.UserCode, PanelFixture.UserCode, false, cancel.Token);
         Assert.NotNull(database);
@@ -161,7 +146,7 @@ public class EncryptedPanelConnectionTests
 
         await save;
         Assert.True(sawWriter, "the upload held the emulator's configuration writer");
-        await PanelConnectionTests.Until(() => server.Saw("OnConfigurationChanged", a => ((PanelConfiguration)a[0]).GetStruct<SystemOptions>().PanelName == "Changed"), "upload stored");
+        await Until(() => server.Saw("OnConfigurationChanged", a => ((PanelConfiguration)a[0]).GetStruct<SystemOptions>().PanelName == "Changed"), "upload stored");
         Assert.False(emulator.IsWritingConfiguration);
         cancel.Cancel();
     }

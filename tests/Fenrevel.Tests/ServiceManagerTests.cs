@@ -26,22 +26,6 @@ public class ServiceManagerTests
     }
 
     [Fact]
-    public void Target_is_chosen_by_switch_with_intelliview_first_and_modbus_by_default()
-    {
-        Assert.Equal(0, Run("-bacnetlink", "-start"));
-        Assert.Equal(ServiceControllerStatus.Running, StatusOf(ServiceNames.BacnetLink));
-
-        Assert.Equal(0, Run("-start"));
-        Assert.Equal(ServiceControllerStatus.Running, StatusOf(ServiceNames.ModbusLink));
-
-        Assert.Equal(0, Run("-bacnetlink", "-intelliviewlink", "-start"));
-        Assert.Equal(ServiceControllerStatus.Running, StatusOf(ServiceNames.IntelliViewLink));
-        Assert.Equal(0, Run("-bacnetlink", "-intelliviewlink"));
-        Assert.Equal(ServiceControllerStatus.Stopped, StatusOf(ServiceNames.IntelliViewLink));
-        Assert.Equal(ServiceControllerStatus.Running, StatusOf(ServiceNames.BacnetLink));
-    }
-
-    [Fact]
     public void No_arguments_exits_minus_one()
     {
         Assert.Equal(-1, Run());

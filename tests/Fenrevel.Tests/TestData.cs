@@ -1,7 +1,9 @@
 using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Runtime.CompilerServices;
+using Fenrevel.RennoVex.Network.Client;
 
 namespace Fenrevel.Tests;
 
@@ -22,13 +24,34 @@ internal static class TestData
         ThreadPool.SetMinThreads(64, 64);
     }
 
-    public static int FreePort()
+    public static int FreePort(SocketType type = SocketType.Stream)
     {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
+        using var socket = new Socket(AddressFamily.InterNetwork, type, type == SocketType.Dgram ? ProtocolType.Udp : ProtocolType.Tcp);
+        socket.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+        return ((IPEndPoint)socket.LocalEndPoint).Port;
+    }
+
+    public static async Task Until(Func<bool> condition, string what, int tries = 600)
+    {
+        for (var i = 0; i < tries && !condition(); i++)
+        {
+            await Task.Delay(100);
+        }
+
+        Xunit.Assert.True(condition(), what);
+    }
+
+    public static object Field(object source, string name) =>
+        source?.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(source);
+
+    /// <summary>
+    /// A configuration refreshes the router's listener; the listener task must have started first, or the refresh waits on it for good.
+    /// </summary>
+    public static ClientComms Listening(ClientComms comms)
+    {
+        var listener = Field(Field(Field(comms, "_client"), "_router"), "_passiveConnectionListener");
+        Xunit.Assert.True(SpinWait.SpinUntil(() => Field(listener, "_refreshTokenSource") != null, 30000), "router listening");
+        return comms;
     }
 
     /// <summary>
