@@ -10,7 +10,7 @@ namespace Fenrevel.Link.Core
     /// Represents an application process and a facility to manage application components that execute
     /// in a predictable sequence. 
     /// </summary>
-    public sealed class AppController : IAppController, IAppComponent
+    public sealed class AppController : IAppController
     {
         private readonly IAppProcess _process;
         private readonly AppComponents _components;
@@ -78,8 +78,6 @@ namespace Fenrevel.Link.Core
         {
             _startActions.Add(action);
         }
-
-        void IAppComponent.Initialize() { }
 
         /// <summary>
         /// Adds the specified application component to the collection of components to be

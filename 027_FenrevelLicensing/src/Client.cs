@@ -43,14 +43,14 @@ namespace Fenrevel.Licensing
         public CommunicationResult Login(string userName, string password) => Send(HttpMethod.Post, "account/login", new { UserName = userName, Password = password }).Result;
 
         /// <summary>
-        /// Gets the licenses of the signed-in account, or null when the server could not be reached or refused.
+        /// Gets the licenses of the signed-in account, or none when the server could not be reached or refused.
         /// </summary>
         public IReadOnlyCollection<AssetLicense>? QueryAvailable()
         {
             var (result, response) = Send(HttpMethod.Post, "license/available", new { Product = _product?.ToString(), SoftwareLicense.AssetId });
             using (response)
             {
-                return result == CommunicationResult.Success ? response.Content.ReadFromJsonAsync<List<AssetLicense>>().GetAwaiter().GetResult() : null;
+                return result == CommunicationResult.Success ? response.Content.ReadFromJsonAsync<List<AssetLicense>>().GetAwaiter().GetResult() : [];
             }
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for Xceed AvalonDock (Xceed.Wpf.AvalonDock), which the registry here does not serve: the
-// members the product calls, holding the layout model; the docking manager shows the active content only.
+// members the product calls, holding the layout model; the docking manager draws no panes.
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows;

@@ -34,7 +34,7 @@ public class LicensingTests
             Assert.False(license.HasLicense);
             Assert.Equal(1, updates);
             Assert.Equal(CommunicationResult.Failure, server.SignInAsync("user", "password").Result);
-            Assert.Null(server.RequestAvailableLicensesAsync().Result);
+            Assert.Empty(server.RequestAvailableLicensesAsync().Result!);
             Assert.Equal(CommunicationResult.Failure, server.RegisterAsync("asset", Guid.NewGuid().ToString(), "customer", "1.0").Result);
             Assert.False(server.ValidateOffline("any-code"));
 

@@ -17,7 +17,7 @@ internal sealed class LinkViewModelCreator : DeviceViewModelCreator
     }
 
     /// <summary>
-    /// The model must be an Xml.Link, or the cast throws; every link gets the Connect command.
+    /// The model must be an Xml.Link, or the cast throws; every link gets the Import command.
     /// </summary>
     public override DeviceViewModel Create(Device model, DeviceViewModel? parent, IDiagnostics diagnostics) =>
         new IntelliViewLinkViewModel((Xml.Link)model, _appCommands.Get(AppCommandId.Register), _appCommands.Get(AppCommandId.ViewLicense), _appCommands.Get(AppCommandId.CheckForUpdate))

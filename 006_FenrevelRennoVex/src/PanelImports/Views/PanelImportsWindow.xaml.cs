@@ -26,6 +26,11 @@ public sealed partial class PanelImportsWindow
 
         InitializeComponent();
 
+        // A button with a Command never closes a dialog, so Import and Cancel run their commands here; Cancel then closes through IsCancel.
+        ImportButton.Click += (_, _) => { if (viewModel.SaveCommand.Execute(null)) Close(); };
+        CancelButton.Click += (_, _) => viewModel.CancelCommand.Execute(null);
+        Drop += (_, e) => { if (e.Data.GetData(DataFormats.FileDrop) is string[] files && viewModel.DropCommand.CanExecute(files)) viewModel.DropCommand.Execute(files); };
+
         // Keeps the newest panel in view; only additions scroll, removals and resets do not.
         PanelItemsControl.ItemContainerGenerator.ItemsChanged += (_, e) =>
         {

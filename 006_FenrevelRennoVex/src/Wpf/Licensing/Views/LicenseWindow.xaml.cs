@@ -9,6 +9,7 @@ public sealed partial class LicenseWindow
         DataContext = viewModel;
         // The main window becomes the owner, so the license dialog stays above it.
         Owner = Application.Current.MainWindow;
+        Unloaded += (_, _) => viewModel.UnloadCommand.Execute(null);
         InitializeComponent();
     }
 }
