@@ -56,7 +56,7 @@ namespace Fenrevel.Stubs
             try
             {
                 int read;
-                while ((read = _stream.Read(buffer, 0, buffer.Length)) > 0)
+                while ((read = Read(buffer)) > 0)
                 {
                     foreach (var c in Encoding.ASCII.GetString(buffer, 0, read))
                     {
@@ -85,6 +85,24 @@ namespace Fenrevel.Stubs
             catch (Exception e) when (e is IOException or ObjectDisposedException)
             {
                 // The board is switched off.
+            }
+        }
+
+        /// <summary>
+        /// While the monitor has the port closed the read fails; the board waits for it to be opened again.
+        /// </summary>
+        private int Read(byte[] buffer)
+        {
+            while (true)
+            {
+                try
+                {
+                    return _stream.Read(buffer, 0, buffer.Length);
+                }
+                catch (IOException)
+                {
+                    Thread.Sleep(50);
+                }
             }
         }
 

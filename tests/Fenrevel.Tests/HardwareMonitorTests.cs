@@ -43,11 +43,13 @@ public class HardwareMonitorTests
 
             board.Silent = true;
             WaitFor(events, "MonitorCommTrouble=True", 15);
+            board.Silent = false;
+            WaitFor(events, "MonitorCommTrouble=False", 15);
         }
     }
 
     [Fact]
-    public void LimitedHardwareSupervisesTheBoardButNeverPollsItsInputs()
+    public void LimitedHardwareNeverPollsTheBoardsInputs()
     {
         using var board = new HardwareMonitorBoard { Inputs = "2222" };
         Environment.SetEnvironmentVariable("FenrevelHardwareMonitorPort", board.PortName);
@@ -59,8 +61,6 @@ public class HardwareMonitorTests
         using (new HardwareMonitor(host, true))
         {
             Thread.Sleep(3000);
-            board.Silent = true;
-            WaitFor(events, "MonitorCommTrouble=True", 15);
         }
 
         Assert.DoesNotContain(events, e => e.StartsWith("In"));

@@ -13,7 +13,7 @@ public class StaticTypesTests
 
         var coAlarm = SignalTypes.Get(SignalTypeId.CoAlarm);
         Assert.Equal(SignalTypeDefaultSounds.CoAlarm, coAlarm.DefaultSound);
-        Assert.Equal(string.Format(Localization.Resources.Placeholder0_Restored, coAlarm.OffNormalName), coAlarm.GetName(false));
+        Assert.Equal("CO Alarm Restored", coAlarm.GetName(false));
 
         Assert.True(SignalCategories.Get(SignalCategoryId.Alarm).CanAcknowledge());
         Assert.False(SignalCategories.Get(SignalCategoryId.Release).CanAcknowledge());

@@ -90,6 +90,20 @@ public class TftpTests
     }
 
     [Fact]
+    public async Task TftpClientReportsARefusedPutAsFailed()
+    {
+        var (server, cancel, _) = StartServer();
+        using (server)
+        using (cancel)
+        {
+            var client = new Panels.Common.Tftp.TftpClient("127.0.0.1", server.LocalEndPoint.Port, Core.App.ApplicationExit.DoNothing);
+
+            Assert.False(await client.Send("readonly.cfg", cancel.Token, File1024, null));
+            cancel.Cancel();
+        }
+    }
+
+    [Fact]
     public void SilentServerFailsAfterTheRetries()
     {
         using var silent = new System.Net.Sockets.UdpClient(new IPEndPoint(IPAddress.Loopback, 0));

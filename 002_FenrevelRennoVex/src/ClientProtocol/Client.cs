@@ -198,6 +198,7 @@ namespace Fenrevel.RennoVex.ClientProtocol {
       public void Dispose() {
          _requests.Dispose();
          _lock.Dispose();
+         ClientComms.Dispose();
       }
 
       private readonly CancellationToken _token;

@@ -213,13 +213,14 @@ internal sealed class CommsInterfaceHost : ICommsInterface
         _requests.SetResponse(tid, new AudioRouteConfiguration(sipNames));
     }
 
-    /// <summary>
-    /// Maintenance and signal responses are accepted and ignored.
-    /// </summary>
     void ICommsInterface.OnMaintenanceResponse(uint tid, MaintenanceResponseEnum response)
     {
+        _requests.SetResponse(tid, response == MaintenanceResponseEnum.MR_OK ? CommandResponse.NoError : CommandResponse.Failed);
     }
 
+    /// <summary>
+    /// Signal responses are accepted and ignored.
+    /// </summary>
     void ICommsInterface.OnSignalResponse(SignalResponseEnum response, SignalResponseScopeEnum scope, string source)
     {
     }

@@ -196,12 +196,8 @@ namespace Fenrevel.Panels.Common.Tftp
                 {
                     op.Timeout = Timeout;
                     op.Retries = Retries;
-                    if (ExecuteOperation(op, token, progressDelegate))
-                    {
-                        _writeResult = op.Success;
-                    }
+                    returnValue = _writeResult = ExecuteOperation(op, token, progressDelegate);
                 }
-                returnValue = true;
             }
             catch (Exception ex)
             {
