@@ -32,7 +32,7 @@ public class ClientProtocolTests
     }
 
     [Fact]
-    public async Task ClientConnectsToARouterOnThisMachineAndConfiguresItselfThenTheServer()
+    public async Task ClientConnectsToARouterOnThisMachineAndConfiguresItselfThenTheServerAndRemovesADevice()
     {
         var portA = FreePort();
         var (serverSide, _) = CallRecorder.For<ICommsInterface>();
@@ -63,28 +63,9 @@ public class ClientProtocolTests
         }
 
         Assert.Equal(server.Version, version);
-        cancel.Cancel();
-    }
 
-    [Fact]
-    public async Task RemovingADeviceThroughARouterCompletesWithNoError()
-    {
-        var port = FreePort();
-        var (serverSide, _) = CallRecorder.For<ICommsInterface>();
-        using var router = Started(ProductTypeId.Studio, () => new ClientComms(serverSide, ApplicationExit.DoNothing, false, true, false), c => c);
-        router.SetServerConfiguration("/a", "dbA", string.Empty, string.Empty, string.Empty,
-            new LocalAddressing { UriPrefix = "/a", Port = port, DeviceName = "A" }, []);
-        using var cancel = new CancellationTokenSource(TimeSpan.FromSeconds(90));
-        using var client = Started(ProductTypeId.Client, () => new RennoVex.ClientProtocol.Client("/c", "C", false, false, false, ApplicationExit.DoNothing, null, cancel.Token), c => c.ClientComms);
-        var connected = new TaskCompletionSource();
-        client.Connected += (_, _) => connected.TrySetResult();
-        await client.ConnectAsync([new ObjectUriEndPoint(ObjectUri.Create("/a"), ObjectTypeId.RennoVexServer, port, "127.0.0.1")], [new ObjectConfiguration(ObjectUri.Create("/a"), port, "A")]);
-        await connected.Task.WaitAsync(TimeSpan.FromSeconds(30));
-
-        await PanelConnectionTests.Until(() => client.GetVersionAsync(ObjectUri.Create("/a")).Result.IsSuccess, "route to /a up");
-
+        // The router answers a device removal; the request completes with its answer.
         var removed = await client.RemoveDeviceAsync(ObjectUri.Create("/a/x"));
-
         Assert.True(removed.IsSuccess);
         Assert.Equal(CommandResponse.NoError, removed.Body);
         cancel.Cancel();
