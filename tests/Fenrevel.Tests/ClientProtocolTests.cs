@@ -1,7 +1,3 @@
-using System.Diagnostics;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using Fenrevel.Core.App;
 using Fenrevel.RennoVex.ClientProtocol;
 using Fenrevel.RennoVex.Network.Client;
@@ -18,19 +14,6 @@ namespace Fenrevel.Tests;
 [Collection(nameof(PanelTftpPortCollection))]
 public class ClientProtocolTests
 {
-    /// <summary>
-    /// Makes the router's certificate (the stand-in script) and waits for its listener, which must run
-    /// before a configuration refreshes it.
-    /// </summary>
-    private static T Started<T>(ProductTypeId product, Func<T> create, Func<T, ClientComms> comms)
-    {
-        MakeCertificate(Path.Combine(ProductTypes.Get(product).DataPath, "settings.pfx"));
-        Directory.CreateDirectory(Path.Combine(ProductTypes.Get(ProductTypeId.RennoVexServer).DataPath, "Global"));
-        var started = create();
-        Listening(comms(started));
-        return started;
-    }
-
     [Fact]
     public async Task ClientConnectsToARouterOnThisMachineAndConfiguresItselfThenTheServerAndRemovesADevice()
     {
@@ -53,16 +36,8 @@ public class ClientProtocolTests
         Assert.Contains(configuration.Body.Routes, r => r.Port == portA && r.IPOrNetBIOSName == "127.0.0.1");
 
         // The server is configured once its route comes up: its database version becomes the configuration's.
-        string version = null;
-        var sw = Stopwatch.StartNew();
-        while (version != server.Version && sw.Elapsed < TimeSpan.FromSeconds(60))
-        {
-            var reply = await client.GetVersionAsync(ObjectUri.Create("/a"));
-            version = reply.IsSuccess ? reply.Body.DBVersionInfo : null;
-            await Task.Delay(500);
-        }
-
-        Assert.Equal(server.Version, version);
+        await Until(() => client.GetVersionAsync(ObjectUri.Create("/a")).Result is { IsSuccess: true } reply && reply.Body.DBVersionInfo == server.Version,
+            "the server's database version is the configuration's");
 
         // The router answers a device removal; the request completes with its answer.
         var removed = await client.RemoveDeviceAsync(ObjectUri.Create("/a/x"));

@@ -68,11 +68,7 @@ public class NetworkTests
             new LocalAddressing { UriPrefix = "/b", Port = FreePort(), DeviceName = "B" },
             [new RouteInfo { Type = ObjectTypeId.RennoVexServer, IPOrNetBIOSName = "127.0.0.1", Port = FreePort(), UriPrefix = "/a" }]);
         var router = (Router)Field(Field(commsB, "_client"), "_router");
-        var sw = Stopwatch.StartNew();
-        while (!router.RoutingTable.ContainsKey("/a") && sw.Elapsed < Wait)
-        {
-            Thread.Sleep(50);
-        }
+        SpinWait.SpinUntil(() => router.RoutingTable.ContainsKey("/a"), Wait);
 
         router.RoutingOnline(router.RoutingTable["/a"], true);
         Assert.Equal(RoutingState.DeviceConnection, WaitFor(b.States, () => 0u, s => s.Source == "/b/a").State);
@@ -82,14 +78,8 @@ public class NetworkTests
 
     private static readonly int VersionInfoMajor = (Assembly.GetEntryAssembly() ?? typeof(ClientComms).Assembly).GetName().Version.Major;
 
-    private static ClientComms Start(Recorder recorder, Exiter exiter, bool studio)
-    {
-        var product = studio ? ProductTypeId.Studio : ProductTypeId.Client;
-        MakeCertificate(Path.Combine(ProductTypes.Get(product).DataPath, "settings.pfx"));
-        // The shared folder that the client's file-system route lists (made by the install).
-        Directory.CreateDirectory(Path.Combine(ProductTypes.Get(ProductTypeId.RennoVexServer).DataPath, "Global"));
-        return Listening(new ClientComms(recorder, exiter, false, studio, false));
-    }
+    private static ClientComms Start(Recorder recorder, Exiter exiter, bool studio) =>
+        Started(studio ? ProductTypeId.Studio : ProductTypeId.Client, () => new ClientComms(recorder, exiter, false, studio, false), c => c);
 
     /// <summary>
     /// Sends with send() once a second until an item matching the condition arrives.

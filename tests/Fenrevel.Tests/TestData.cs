@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Fenrevel.RennoVex.Network.Client;
+using Fenrevel.RennoVex.StaticTypes;
 
 namespace Fenrevel.Tests;
 
@@ -45,13 +46,18 @@ internal static class TestData
         source?.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(source);
 
     /// <summary>
-    /// A configuration refreshes the router's listener; the listener task must have started first, or the refresh waits on it for good.
+    /// Makes the router's certificate and the shared folder that the client's file-system route lists (both made by
+    /// the install), then starts the router and waits for its listener: a configuration refreshes the listener, which
+    /// must have started first, or the refresh waits on it for good.
     /// </summary>
-    public static ClientComms Listening(ClientComms comms)
+    public static T Started<T>(ProductTypeId product, Func<T> create, Func<T, ClientComms> comms)
     {
-        var listener = Field(Field(Field(comms, "_client"), "_router"), "_passiveConnectionListener");
+        MakeCertificate(Path.Combine(ProductTypes.Get(product).DataPath, "settings.pfx"));
+        Directory.CreateDirectory(Path.Combine(ProductTypes.Get(ProductTypeId.RennoVexServer).DataPath, "Global"));
+        var started = create();
+        var listener = Field(Field(Field(comms(started), "_client"), "_router"), "_passiveConnectionListener");
         Xunit.Assert.True(SpinWait.SpinUntil(() => Field(listener, "_refreshTokenSource") != null, 30000), "router listening");
-        return comms;
+        return started;
     }
 
     /// <summary>
