@@ -11,9 +11,7 @@ public class HardwareMonitorTests
 {
     private static void WaitFor(ConcurrentQueue<string> events, string expected, int seconds)
     {
-        var until = DateTime.UtcNow.AddSeconds(seconds);
-        while (!events.Contains(expected) && DateTime.UtcNow < until)
-            Thread.Sleep(50);
+        SpinWait.SpinUntil(() => events.Contains(expected), TimeSpan.FromSeconds(seconds));
         Assert.Contains(expected, events);
     }
 

@@ -34,10 +34,7 @@ public sealed class LinkConfigurationTests
         reader.PollFile();
         await Task.Delay(1100);
         writer.Write(Link("user@site", ("1234", "127.0.0.1", 32000), ("5678", "127.0.0.2", 32000)));
-        for (var i = 0; i < 100 && updates == 0; i++)
-        {
-            await Task.Delay(100);
-        }
+        await TestData.Until(() => updates != 0, "config.xml change noticed", 100);
 
         Assert.Equal(1, updates);
         Assert.Equal(2, reader.Data.Items.Count);

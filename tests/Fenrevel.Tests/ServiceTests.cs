@@ -28,11 +28,7 @@ public sealed class ServiceTests
         client.Message += m => reply.TrySetResult(m);
 
         // The app asks for the status once a second until the service answers (011 IpcClient.RequestStatus).
-        for (var i = 0; i < 100 && !reply.Task.IsCompleted; i++)
-        {
-            client.Write("<request method=\"Status\" />");
-            await Task.WhenAny(reply.Task, Task.Delay(100));
-        }
+        await TestData.Until(() => { client.Write("<request method=\"Status\" />"); return reply.Task.Wait(100); }, "status reply", 100);
 
         var devices = SystemStatusResponse.Parse(XDocument.Parse(await reply.Task)).ToList();
         var link = Assert.Single(devices[0].Statuses);
