@@ -51,7 +51,7 @@ public sealed class IpcComClient : IDisposable
                 await pipe.ConnectAsync(_cancel.Token);
                 var stream = new IpcComStream(pipe);
                 _stream = stream;
-                await stream.ReadAsync(OnMessage, _cancel.Token);
+                await stream.ReadAsync(m => Message?.Invoke(m), _cancel.Token);
             }
             catch (Exception e) when (e is IOException or OperationCanceledException or ObjectDisposedException or TimeoutException)
             {
@@ -70,19 +70,6 @@ public sealed class IpcComClient : IDisposable
             catch (OperationCanceledException)
             {
             }
-        }
-    }
-
-    private void OnMessage(string message)
-    {
-        // A handler's fault is logged and the channel stays up for the next message.
-        try
-        {
-            Message?.Invoke(message);
-        }
-        catch (Exception e)
-        {
-            Fenrevel.Core.App.TaskExceptionLogger.Log(e);
         }
     }
 }

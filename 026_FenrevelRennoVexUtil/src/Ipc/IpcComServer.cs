@@ -87,7 +87,7 @@ public sealed class IpcComServer : IDisposable
     {
         try
         {
-            await client.ReadAsync(OnMessage, _cancel.Token);
+            await client.ReadAsync(m => Message?.Invoke(m), _cancel.Token);
         }
         catch (Exception e) when (e is IOException or OperationCanceledException or ObjectDisposedException)
         {
@@ -103,18 +103,5 @@ public sealed class IpcComServer : IDisposable
         }
 
         client.Dispose();
-    }
-
-    private void OnMessage(string message)
-    {
-        // A handler's fault is logged and the channel stays up for the next message.
-        try
-        {
-            Message?.Invoke(message);
-        }
-        catch (Exception e)
-        {
-            Fenrevel.Core.App.TaskExceptionLogger.Log(e);
-        }
     }
 }

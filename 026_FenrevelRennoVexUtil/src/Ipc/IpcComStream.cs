@@ -39,7 +39,8 @@ internal sealed class IpcComStream : IDisposable
     }
 
     /// <summary>
-    /// Reads messages until the other end closes, handing each to <paramref name="message"/>.
+    /// Reads messages until the other end closes, handing each to <paramref name="message"/>; a handler's
+    /// fault is logged and the channel stays up for the next message.
     /// </summary>
     public async Task ReadAsync(Action<string> message, CancellationToken cancel)
     {
@@ -52,7 +53,14 @@ internal sealed class IpcComStream : IDisposable
                 break;
             }
 
-            message(Encoding.UTF8.GetString(text));
+            try
+            {
+                message(Encoding.UTF8.GetString(text));
+            }
+            catch (Exception e)
+            {
+                Fenrevel.Core.App.TaskExceptionLogger.Log(e);
+            }
         }
     }
 
