@@ -119,7 +119,7 @@ namespace Fenrevel.AutoUpdate
         /// </example>
         public async Task StartAsync(CancellationToken cancellationToken)
         {
-            UiDispatcher = Dispatcher.CurrentDispatcher;
+            UiDispatcher = Application.Current?.Dispatcher ?? Dispatcher.CurrentDispatcher;
             try
             {
                 while (!cancellationToken.IsCancellationRequested)
