@@ -241,9 +241,8 @@ namespace Fenrevel.RennoVex.ClientProtocol {
             var current = await _client.GetLocalConfigurationAsync().ConfigureAwait(false);
             if (current.IsSuccess) {
                foreach (var other in incompleteEndPoints) {
-                  // Each incomplete endpoint is matched by the type and address of the new
-                  // endpoint, not its own, so all of them receive the same route prefix.
-                  var result = current.Body.Routes.FirstOrDefault(r => (r.Type == endPoint.Type) && (r.IPOrNetBIOSName == endPoint.IPAddress));
+                  // Each incomplete endpoint is matched by its own type and address.
+                  var result = current.Body.Routes.FirstOrDefault(r => (r.Type == other.Type) && (r.IPOrNetBIOSName == other.IPAddress));
                   if (result != null) {
                      other.Uri = result.UriPrefix;
                   }
