@@ -66,22 +66,32 @@ internal sealed class ServerConfiguration : IConnectionState
 
         // Stops on cancellation, an empty queue or disconnection. Any steps left stay queued for a
         // later call.
-        while (!token.IsCancellationRequested && _steps.Count > 0)
+        try
         {
-            if (await _steps.Peek().ExecuteAsync().ConfigureAwait(false))
+            while (!token.IsCancellationRequested && _steps.Count > 0)
             {
-                _steps.Dequeue();
-            }
+                if (await _steps.Peek().ExecuteAsync().ConfigureAwait(false))
+                {
+                    _steps.Dequeue();
+                }
 
+                lock (_lock)
+                {
+                    // Rechecked after every step so a disconnect during a step ends the run.
+                    _isConfiguring = IsConnected;
+
+                    if (!_isConfiguring)
+                    {
+                        break;
+                    }
+                }
+            }
+        }
+        finally
+        {
             lock (_lock)
             {
-                // Rechecked after every step so a disconnect during a step ends the run.
-                _isConfiguring = IsConnected;
-
-                if (!_isConfiguring)
-                {
-                    break;
-                }
+                _isConfiguring = false;
             }
         }
     }
