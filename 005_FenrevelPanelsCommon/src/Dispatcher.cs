@@ -46,7 +46,7 @@ internal class Dispatcher : IDisposable
     /// Each wake drains every complete document now in the buffer. A chunk that holds several
     /// documents is therefore handled in one pass, and later wakes may find nothing to read.
     /// </summary>
-    private async void Dispatch()
+    private async Task Dispatch()
     {
         while (!_cancellationTokenSource.IsCancellationRequested)
         {
