@@ -73,12 +73,18 @@ namespace Fenrevel.Panels.Common
              * These properties are exchanged in plain text.
              */
 
-            _aesProvider.Key = OutgoingKey;
-            _aesProvider.IV = iv;
-            _aesProvider.Mode = CipherMode.CBC;
-            _aesProvider.Padding = PaddingMode.PKCS7;
+            ICryptoTransform encrypter;
+            lock (_aesProvider)
+            {
+                _aesProvider.Key = OutgoingKey;
+                _aesProvider.IV = iv;
+                _aesProvider.Mode = CipherMode.CBC;
+                _aesProvider.Padding = PaddingMode.PKCS7;
 
-            using (var encrypter = _aesProvider.CreateEncryptor(_aesProvider.Key, _aesProvider.IV))
+                encrypter = _aesProvider.CreateEncryptor(_aesProvider.Key, _aesProvider.IV);
+            }
+
+            using (encrypter)
             using (var encryptedBytes = new MemoryStream())
             {
                 try
