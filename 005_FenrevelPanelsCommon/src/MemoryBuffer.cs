@@ -24,11 +24,10 @@ namespace Fenrevel.Panels.Common
         {
             lock (_lock)
             {
-                // Grows by one block only, so a single add larger than the spare space plus 8192
-                // bytes overflows the copy.
+                // Grows by whole blocks until the added data fits.
                 if (Length + length >= Capacity)
                 {
-                    var newBuff = new byte[Capacity + BlockSize];
+                    var newBuff = new byte[(Length + length) / BlockSize * BlockSize + BlockSize];
                     Array.Copy(Data, newBuff, Length);
                     Data = newBuff;
                 }
@@ -74,7 +73,7 @@ namespace Fenrevel.Panels.Common
             {
                 if (length < Length)
                 {
-                    Array.Copy(Data, 0, Data, length, Length - length);
+                    Array.Copy(Data, length, Data, 0, Length - length);
                     Length -= length;
                     // Gives back one block when more than two blocks are free.
                     if (Capacity - Length > 2 * BlockSize)
