@@ -5,7 +5,7 @@ namespace Fenrevel.Panels.Common;
 
 /// <summary>
 /// Reads an NTP version 3 client request and builds the server reply. Timestamps are held as
-/// seconds since 1900 multiplied by uint.MaxValue.
+/// seconds since 1900 multiplied by 2^32.
 /// </summary>
 public class NtpHeader
 {
@@ -117,11 +117,11 @@ public class NtpHeader
     }
 
     /// <summary>
-    /// Example: 2 seconds after the epoch gives 2 × 4294967295 = 8589934590.
+    /// Example: 2 seconds after the epoch gives 2 × 4294967296 = 8589934592.
     /// </summary>
     public ulong CurrentTime()
     {
-        return (ulong)((DateTime.UtcNow - NtpEpoch).TotalSeconds * uint.MaxValue);
+        return (ulong)((DateTime.UtcNow - NtpEpoch).TotalSeconds * 4294967296.0);
     }
      private static void Write32(byte[] data, int index, uint val)
         {
