@@ -256,7 +256,7 @@ namespace Fenrevel.Panels.Common
             var timeElement2 = xmlDoc.CreateElement("time");
             timeElement2.InnerText = dateTimeText;
 
-            heartbeatNode.AppendChild(timeElement);
+            heartbeatNode.AppendChild(timeElement2);
 
             this.Send(xmlDoc, true);
         }
@@ -536,7 +536,7 @@ namespace Fenrevel.Panels.Common
             text += timeText;
             text += new string(' ', 120 - text.Length);
             text += "last Key Press: " + this._lastKeyPress;
-            text += new string(' ', 160 - text.Length);
+            text += new string(' ', Math.Max(0, 160 - text.Length));
             text += "\r\n";
 
             return text;
@@ -767,7 +767,7 @@ namespace Fenrevel.Panels.Common
             }
             else
             {
-                this._remoteSource.Cancel();
+                this._remoteSource?.Cancel();
             }
         }
 
@@ -975,7 +975,7 @@ namespace Fenrevel.Panels.Common
                 msg = this._encryptionEngine.Decrypt(msg["data"].InnerText);
             }
 
-            if (msg != null)
+            if (this.Encrypted && msg != null)
             {
                 this._dispatcher.Dispatch(msg);
             }
