@@ -221,8 +221,6 @@ namespace Fenrevel.Panels.Common
                 }
             }
 
-            _lastEventSequence++;
-
             var result = FormatEvent(evnt);
 
             // Send the event.
@@ -286,7 +284,7 @@ namespace Fenrevel.Panels.Common
                         // send visual notification
                         var result = FormatEvent(current);
                         // Send to everyone
-                        Send(result, false);
+                        Send(result, true);
 
                         Send(current);
 
@@ -355,7 +353,6 @@ namespace Fenrevel.Panels.Common
 
         public void Ack(XmlElement msg)
         {
-            _ = msg.GetElementsByTagName("id")[0].InnerText;
             var id = msg?.GetElementsByTagName("id").Item(0)?.InnerText;
             if (id == null) { id = string.Empty; }
 
@@ -363,6 +360,7 @@ namespace Fenrevel.Panels.Common
             var strUnique = id + ":0";
 
             // Find event in cache and update it to acked.
+            lock (_lock)
             if (EventCache.ContainsKey(strUnique))
             {
                 var evt = EventCache[strUnique];
