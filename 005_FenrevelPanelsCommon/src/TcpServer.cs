@@ -121,7 +121,7 @@ namespace Fenrevel.Panels.Common
 
                 return false;
             }
-            set { _downloadTimer.Restart(); }
+            set { if (value) _downloadTimer.Restart(); else _downloadTimer.Stop(); }
         }
 
         public bool DownloadLoggedIn { get; set; }
@@ -152,7 +152,7 @@ namespace Fenrevel.Panels.Common
             if (_listener != null)
             {
                 try { _listener.Start(); }
-                catch (SocketException) { }
+                catch (SocketException) { _listener.Stop(); throw; }
 
                 // Stopping the listener on cancellation makes a pending AcceptTcpClientAsync
                 // throw, which ends the loop.
@@ -212,7 +212,7 @@ namespace Fenrevel.Panels.Common
                             if (_listener == null) break;
 
                             try { _listener.Start(); }
-                            catch (SocketException) { }
+                            catch (SocketException) { _listener.Stop(); throw; }
                         }
                     }
                 }
