@@ -11,12 +11,13 @@ namespace Fenrevel.Panels.Common;
 internal class XmlParser
 {
     private StringBuilder _inputBuffer = new();
+    private readonly object _bufferLock = new();
     public ILogging Logging { get; set; } = new NoLogging();
 
     public void Add(byte[] data)
     {
 
-        lock (_inputBuffer)
+        lock (_bufferLock)
         {
             _inputBuffer.Append(Encoding.ASCII.GetString(data));
             // Anything that grows past 10000 characters without a complete element is thrown away,
@@ -32,7 +33,7 @@ internal class XmlParser
 
     public XmlDocument? DocumentFromBuffer()
     {
-        lock (_inputBuffer)
+        lock (_bufferLock)
         {
             try
             {
