@@ -14,7 +14,7 @@ public sealed class FixedCellPanelWithNoColumnStretchMinWidth : FixedCellPanel
 	                                                          new UIPropertyMetadata(
 	                                                              0D,
 	                                                              (_, _) => { },
-	                                                              (_, value) => value));
+	                                                              (_, _) => 0D));
 }
 
 /// <summary>
