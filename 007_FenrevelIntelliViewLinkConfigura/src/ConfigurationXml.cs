@@ -49,14 +49,9 @@ public sealed class ConfigurationXml : IConfigurationXml
 
     public void Write(DataHolder data)
     {
-        // Data takes the new value even if writing the file fails, because the write errors are
-        // swallowed.
+        // Data takes the new value only after the file is written; write errors reach the caller.
+        File.WriteAllBytes(_configXml.FullPath, Encoding.UTF8.GetBytes(DataSerializer.SerializeXml<DataHolder>(data)));
         Data = data;
-        try
-        {
-            File.WriteAllBytes(_configXml.FullPath, Encoding.UTF8.GetBytes(DataSerializer.SerializeXml<DataHolder>(Data)));
-        }
-        catch {}
     }
 
     private void Read(bool toUpdate = true)
