@@ -184,9 +184,9 @@ internal class TftpServerSession
                     _packets = CreatePacketQueue(args.Content);
 
                     var dataPacket = _packets.Peek();
+                    _state = TftpServerSessionState.Sending;
                     // Send rather than SendPacket so the retry budget is reset for this block.
                     Send(dataPacket);
-                    _state = TftpServerSessionState.Sending;
                 }
                 else
                 {
@@ -208,8 +208,8 @@ internal class TftpServerSession
                 {
                     _lastReceivedDataBlock = 0;
                     _putContent = args.Content;
-                    Send(new AckPacket(_lastReceivedDataBlock));
                     _state = TftpServerSessionState.Receiving;
+                    Send(new AckPacket(_lastReceivedDataBlock));
                 }
                 else
                 {
@@ -300,6 +300,11 @@ internal class TftpServerSession
                     // The ack goes out before the write, so a write that throws leaves the client
                     // believing the block was stored.
                     Send(new AckPacket(_lastReceivedDataBlock));
+                    if (IsError)
+                    {
+                        break;
+                    }
+
                     _putContent.Write(packet.Data.Data, 0, packet.Data.Length);
 
                     if (packet.Data.IsLastPacket)
