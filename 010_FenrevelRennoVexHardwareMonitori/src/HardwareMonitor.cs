@@ -258,9 +258,20 @@ public sealed class HardwareMonitor : IDisposable
     {
         lock (_lock)
         {
-            if (_port.IsOpen)
+            try
             {
-                _readBuffer.Append(_port.ReadExisting());
+                if (_port.IsOpen)
+                {
+                    _readBuffer.Append(_port.ReadExisting());
+                }
+            }
+            catch (InvalidOperationException)
+            {
+                // The port was closed by the state machine thread; ignore.
+            }
+            catch (System.IO.IOException)
+            {
+                // Ignore.
             }
         }
     }
