@@ -87,8 +87,8 @@ namespace Fenrevel.Link.Core
         /// <param name="panelData">The device data.</param>
         public void Update(IEnumerable<PanelConfigurationWrapper> panelData)
         {
-            // Panels are placed under the first root device; with no root, FirstOrDefault returns
-            // null and the Devices loop below throws.
+            // Panels are placed under the first root device; with no root, the first panel becomes
+            // the root and is not added to its own Devices.
             var added = new List<DeviceViewModel>();
 
             _isUpdating = true;
@@ -115,7 +115,10 @@ namespace Fenrevel.Link.Core
                     }
                 }
 
-                _root.FirstOrDefault()?.Devices.Add(device);
+                if (_root.FirstOrDefault() != device)
+                {
+                    _root.FirstOrDefault()?.Devices.Add(device);
+                }
             }
 
             // Handlers attach only after the update so the changes above do not trigger them.
@@ -152,7 +155,7 @@ namespace Fenrevel.Link.Core
 
                     // When no root exists, a panel created here is only registered as a root and
                     // is not added to any Devices collection.
-                    if (device is PanelViewModel)
+                    if (device is PanelViewModel && _root.FirstOrDefault() != device)
                     {
                         _root.FirstOrDefault()?.Devices.Add(device);
                     }
