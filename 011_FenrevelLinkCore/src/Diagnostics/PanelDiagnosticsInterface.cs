@@ -38,8 +38,14 @@ namespace Fenrevel.Link.Core.Diagnostics
 
 		public void ProbeEvent(object sender, ProbeStatusResponse args)
 		{
-			_returnedState = args.State;
-			_sem.Release();
+			lock (_sem)
+			{
+				_returnedState = args.State;
+				if (_sem.CurrentCount == 0)
+				{
+					_sem.Release();
+				}
+			}
 		}
 
 		/// <summary>
@@ -49,10 +55,11 @@ namespace Fenrevel.Link.Core.Diagnostics
 		{
 			return await Task.Run(async () =>
 								  {
+									  _sem.Wait(0);
 									  Client.RequestProbe(ipAddress);
 
 									  // No reply within 5 s gives Unknown. A late reply still
-									  // releases the semaphore and is consumed by the next probe.
+									  // releases the semaphore and is discarded by the next probe.
 									  if (await _sem.WaitAsync(PanelConnectionTimeout))
 									  {
 										  return _returnedState;
