@@ -108,10 +108,14 @@ public sealed class ErrorCache : ObservableCollection<DeviceStatus>, ICollection
   /// Removes all error which match the device id.
   /// </summary>
   /// <param name="device">A device.</param>
-  public void Remove(DeviceViewModel device) => _errors.Keys
+  public void Remove(DeviceViewModel device)
+  {
+    _errors.Keys
       .Where(k => k.StartsWith(device.Id, StringComparison.OrdinalIgnoreCase))
       .ToList()
-      .ForEach(key => _errors.Remove(key));
+      .ForEach(key => Remove(_errors[key]));
+    SendErrorUpdate();
+  }
 
   /// <summary>
   /// Merges the updated list of device errors.
@@ -142,10 +146,10 @@ public sealed class ErrorCache : ObservableCollection<DeviceStatus>, ICollection
   private void UpdateInformation(DeviceStatus item)
   {
     // A non-trouble status sets the device hostname from its message, with an empty message
-    // clearing it; the device is assumed to be a LinkViewModel.
-    if (item.IsTrouble is false)
+    // clearing it; devices that are unknown or not a LinkViewModel are skipped.
+    if (item.IsTrouble is false && _getDevice.Invoke(item.Address) is LinkViewModel link)
     {
-      ((LinkViewModel)_getDevice.Invoke(item.Address)).Hostname = item.Message.IsNullOrEmpty() ? null : item.Message;
+      link.Hostname = item.Message.IsNullOrEmpty() ? null : item.Message;
     }
   }
 
