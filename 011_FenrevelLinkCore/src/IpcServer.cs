@@ -155,9 +155,8 @@ namespace Fenrevel.Link.Core
 
 				case "ProbeStatus":
 				{
-					// A request element with no Address attribute throws here, because only the
-					// element lookup is null-checked.
-					string address = doc.Descendants("request").FirstOrDefault()?.Attribute("Address").Value
+					// A missing request element or Address attribute gives an empty address.
+					string address = doc.Descendants("request").FirstOrDefault()?.Attribute("Address")?.Value
 					                 ?? string.Empty;
 
 					var request = new ProbeStatusRequest(address);
