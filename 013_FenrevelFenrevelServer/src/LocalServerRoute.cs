@@ -586,7 +586,9 @@ internal sealed class LocalServerRoute : Route, ICloudClient
             _tftpSequencer?.Service();
 
             // Panel routes are serviced outside _lock; _panelRoutes is rebuilt in ApplyCallback.
-            foreach (var route in _panelRoutes.Values)
+            List<PanelRoute> panelRoutes;
+            lock (_lock) panelRoutes = _panelRoutes.Values.ToList();
+            foreach (var route in panelRoutes)
             {
                 route.Service();
             }
@@ -965,7 +967,7 @@ internal sealed class LocalServerRoute : Route, ICloudClient
         // _panelRoutes is rebuilt from the routing table. Routes still left in the backup were not
         // in the new configuration, so their version is invalidated and their cloud hash cleared
         // instead.
-        _panelRoutes.Clear();
+        var panelRoutes = new Dictionary<string, PanelRoute>();
         lock (RouterInstance.RoutingTable)
         {
             //Save panel routes
@@ -973,7 +975,7 @@ internal sealed class LocalServerRoute : Route, ICloudClient
             {
                 if (backup.ContainsKey(route.Key) == false)
                 {
-                    _panelRoutes.Add(route.Key, route.Value as PanelRoute);
+                    panelRoutes.Add(route.Key, route.Value as PanelRoute);
                 }
                 else
                 {
@@ -981,6 +983,12 @@ internal sealed class LocalServerRoute : Route, ICloudClient
                     _cloudClient?.Property(route.Key + CloudHashSuffix, string.Empty);
                 }
             }
+        }
+
+        lock (_lock)
+        {
+            _panelRoutes.Clear();
+            foreach (var pr in panelRoutes) _panelRoutes.Add(pr.Key, pr.Value);
         }
 
         // Restart cloud client
