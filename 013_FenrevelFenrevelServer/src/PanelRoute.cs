@@ -773,7 +773,7 @@ namespace Fenrevel.FenrevelServer
                 uint major = 0, minor = 0, build = 0;
                 // The version is reported only when it has exactly three dot-separated parts;
                 // otherwise, or for any part that fails to parse, the values stay 0.
-                string[] nums = _version.Split('.');
+                string[] nums = (_version ?? string.Empty).Split('.');
                 if (nums.Length == 3)
                 {
                     uint.TryParse(nums[0], out major);
@@ -875,7 +875,7 @@ namespace Fenrevel.FenrevelServer
                                 // Out-of-service needs firmware 12.169 or later; a version that
                                 // cannot be parsed counts as too old and raises the hoistway
                                 // trouble.
-                                if (!double.TryParse(_version, out double versionNumber) || versionNumber < 12.169)
+                                if (!double.TryParse(_version, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double versionNumber) || versionNumber < 12.169)
                                 {
                                     SendCommandResponse(message, CommandResponseStruct.ResponseTypeEnum.RT_ERROR, Router.UIPriority);
                                     SendInvalidPanelWithoutHoistway(true, false, _panelConnection.PanelName, null);
@@ -1074,7 +1074,7 @@ namespace Fenrevel.FenrevelServer
                 {
                     // The name comes from the NetworkDefinition of the panel given as fromPanel,
                     // indexed by forPanel - 1; panel ids are 1-based.
-                    if (_panelNetworks[_networkId][forPanel] != null)
+                    if (_panelNetworks[_networkId][fromPanel] != null)
                     {
                         strDescr += string.Format(Resources._for_placeholder0_Panel_placeholder1,
                             _panelNetworks[_networkId][fromPanel].Panels[forPanel - 1].PanelName, forPanel);
