@@ -84,10 +84,10 @@ namespace Fenrevel.RennoVex.Protocols.Runtime
                 // chunks.
                 if (Buffers.Count != 0 && Length >= value)
                 {
-                    _readBufferIndex = value / BufferedData.Max;
-                    // With value == Length at an exact multiple of 252, the chunk index equals
-                    // Count, and this indexing then throws.
-                    Buffers[_readBufferIndex].ReadPosition = value % BufferedData.Max;
+                    _readBufferIndex = System.Math.Min(value / BufferedData.Max, Buffers.Count - 1);
+                    // With value == Length at an exact multiple of 252, the position is kept at the
+                    // end of the last chunk.
+                    Buffers[_readBufferIndex].ReadPosition = value - (_readBufferIndex * BufferedData.Max);
                     for (int i = _readBufferIndex + 1; i < Buffers.Count; i++)
                     {
                         // Later chunks are reset so that sequential reads start them at their
@@ -375,9 +375,8 @@ namespace Fenrevel.RennoVex.Protocols.Runtime
         /// </summary>
         public void Rewind()
         {
-            // This stores the chunk index as the offset. It only means offset 0 when the marked
-            // chunk is chunk 0.
-            _markedBufferOffset_ = _markedBufferIndex;
+            // This resets the marked offset to the start of the marked chunk.
+            _markedBufferOffset_ = 0;
             Release();
         }
 
