@@ -60,6 +60,10 @@ namespace Fenrevel.RennoVex.Protocols.Runtime
                 Dest = ReflectProperty<string, TRouter>.Get(rif, "Dest");
                 Source = ReflectProperty<string, TRouter>.Get(rif, "Source");
             }
+            else
+            {
+                _routingInfo = null;
+            }
         }
 
         private uint CommonInit(uint type, uint tid)
