@@ -49,7 +49,7 @@ public sealed class EncryptionEngine {
 
 		using Aes aes = Aes.Create();
 
-		if (input.Length <= EncryptionBlockSize || input.Length % EncryptionBlockSize != 0) {
+		if (input.Length < EncryptionBlockSize || input.Length % EncryptionBlockSize != 0) {
 			return null;
 		}
 
