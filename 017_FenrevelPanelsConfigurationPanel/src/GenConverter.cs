@@ -217,14 +217,20 @@ internal static class GenConverter
 
     /// <summary>
     /// Each point is placed back by its address rather than by index. This needs every address in
-    /// 1..gen1.Length; an address of 0, which is the default, or one past the end throws
-    /// IndexOutOfRangeException. Duplicate addresses overwrite each other, and the last one wins.
+    /// 1..gen1.Length; a point with an address of 0, which is the default, or one past the end is
+    /// skipped. Duplicate addresses overwrite each other, and the last one wins.
     /// </summary>
     private static void Down(Gen1.PointData[] gen1, PointData[] gen2)
     {
         for (var i = 0; i < gen2.Length; i++)
         {
-            gen1[gen2[i].Address - 1] = Down(gen2[i]);
+            var index = gen2[i].Address - 1;
+            if (index < 0 || index >= gen1.Length)
+            {
+                continue;
+            }
+
+            gen1[index] = Down(gen2[i]);
         }
     }
 
