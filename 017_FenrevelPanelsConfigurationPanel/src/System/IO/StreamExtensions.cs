@@ -37,7 +37,12 @@ namespace System.IO
             var items = new List<TArray>();
             while ((int)(stream.Position - start) < structLength)
             {
+                long before = stream.Position;
                 items.Add(stream.ReadStruct<TArray>());
+                if (stream.Position == before)
+                {
+                    break;
+                }
             }
 
             // If the last item ran past structLength, that partial item is dropped and the stream
@@ -73,8 +78,12 @@ namespace System.IO
                 // A short read leaves the rest of the buffer zero, and the loop still counts the
                 // item.
                 byte[] buffer = new byte[2];
-                stream.Read(buffer, 0, buffer.Length);
+                int read = stream.Read(buffer, 0, buffer.Length);
                 items.Add((TItem)(object)BitConverter.ToUInt16(buffer, 0));
+                if (read == 0)
+                {
+                    break;
+                }
             }
 
             structLength -= (int)(stream.Position - start);
