@@ -42,7 +42,7 @@ public sealed class LogEntry
 
         // A caller file name containing a comma shifts the fields, so the line number fails to
         // parse and the line is rejected.
-        if (DateTime.TryParse(utcTimeString, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal, out var utcTime) &&
+        if (DateTime.TryParse(utcTimeString, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out var utcTime) &&
             !string.IsNullOrEmpty(levelString) &&
             !string.IsNullOrEmpty(fileName) &&
             int.TryParse(lineString, out var lineNumber))
