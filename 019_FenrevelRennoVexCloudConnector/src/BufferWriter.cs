@@ -55,8 +55,12 @@ internal sealed class BufferWriter
         if (typeof(T) == typeof(string))
         {
             byte[] temp = Encoding.UTF8.GetBytes((string)(object)value!);
-            // The length is cast to one byte, so a string of 300 UTF-8 bytes writes prefix 44
-            // while still writing all 300 bytes.
+            // The length is stored in one byte, so longer strings cannot be written.
+            if (temp.Length > byte.MaxValue)
+            {
+                throw new ArgumentException("String is too long");
+            }
+
             byte length = (byte)temp.Length;
 
             // Reserves room for the prefix and text together before the two writes.
