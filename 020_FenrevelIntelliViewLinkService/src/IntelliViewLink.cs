@@ -106,11 +106,11 @@ namespace Fenrevel.IntelliViewLinkService
 
         public void Dispose()
         {
-            _tokenSource.Cancel();
+            _tokenSource?.Cancel();
             Server?.Dispose();
             MailSlot?.Dispose();
             Data?.Dispose();
-            _tokenSource.Dispose();
+            _tokenSource?.Dispose();
         }
 
         /// <summary>
