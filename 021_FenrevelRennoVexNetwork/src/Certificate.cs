@@ -21,7 +21,7 @@ namespace Fenrevel.RennoVex.Network {
                             System.DateTime.Now.AddDays(366),
                             null);
                         if (rawData != null) {
-                            using (var stream = new System.IO.BinaryWriter(System.IO.File.Open(fileName, System.IO.FileMode.OpenOrCreate))) {
+                            using (var stream = new System.IO.BinaryWriter(System.IO.File.Open(fileName, System.IO.FileMode.Create))) {
                                 stream.Write(rawData);
                             }
                             rv = LoadCertificate(fileName, Password);
