@@ -163,6 +163,7 @@ namespace Fenrevel.RennoVex.Network.Client {
       }
       else {
         FileInfo file = null;
+        byte[] data = null;
         try {
           file = new FileInfo(UriToFullPath(txbuf.Dest));
           // The listed attribute bits are cleared so that a plain directory or device compares
@@ -176,6 +177,9 @@ namespace Fenrevel.RennoVex.Network.Client {
           if (!IsUnderFileSystemRoot(file.FullName) || !file.Exists || attribs == FileAttributes.Directory || attribs == FileAttributes.Device) {
             file = null;
           }
+          else {
+            data = File.ReadAllBytes(file.FullName);
+          }
         }
         catch {
           file = null;
@@ -183,11 +187,9 @@ namespace Fenrevel.RennoVex.Network.Client {
 
         if (file != null) {
           txbuf.Message.BlobResponse.ResponseCode = BlobResponseStruct.BlobResponseEnum.BR_OK;
-          // The buffer is sized from the length read here, while the copy loop runs over the bytes
-          // actually read.
-          var dlength = file.Length;
-          var data    = File.ReadAllBytes(file.FullName);
-          txbuf.Message.BlobResponse.DataCreate((int)dlength);
+          // The buffer is sized from the bytes actually read, the same count the copy loop runs
+          // over.
+          txbuf.Message.BlobResponse.DataCreate(data.Length);
 
           for (var v = 0; v < data.Length; v++) {
             txbuf.Message.BlobResponse.Data(v, data[v]);
