@@ -296,7 +296,7 @@ internal sealed class LocalClientRoute : Route, IDisposable
 
                         response.Close();
 
-                        SendToClientOrBack(message, routingInfo, _client.CallOnMaintenanceResponse);
+                        SendToClientOrBack(response.Buffer, routingInfo, _client.CallOnMaintenanceResponse);
                         break;
                     }
 
