@@ -215,18 +215,23 @@ namespace Fenrevel.RennoVex.Network.Client
         }
 
         /// <summary>
-        /// Clears the mark on every key that the other set also holds; the other set is read under
-        /// this set's lock only.
+        /// Clears the mark on every key that the other set also holds; the other set's keys are
+        /// copied under its own lock first.
         /// </summary>
         public void UnMark(MasterSignalSet other)
         {
+            List<string> otherKeys;
+            lock (other._lock)
+            {
+                otherKeys = new List<string>(other._signalSet.Keys);
+            }
             lock (_lock)
             {
-                foreach (KeyValuePair<string, Signal> pair in other._signalSet)
+                foreach (string key in otherKeys)
                 {
-                    if (_signalSet.ContainsKey(pair.Key))
+                    if (_signalSet.ContainsKey(key))
                     {
-                        _signalSet[pair.Key].Marked = false;
+                        _signalSet[key].Marked = false;
                     }
                 }
             }
