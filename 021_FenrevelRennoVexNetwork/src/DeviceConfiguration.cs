@@ -119,10 +119,9 @@ namespace Fenrevel.RennoVex.Network
             {
                 newConfig |= ObjectTypes.Get((ObjectTypeId)(int)configuration.RoutingList(i).Type).IsServer();
             }
-            // Compares the stored encrypted password with the incoming plain text, so any
-            // non-empty password counts as a difference here; the decrypted check below decides
-            // PasswordChanged.
-            if (newConfig || DBVersion != configuration.DBVersion || PanelDatabasePassword != configuration.PanelDatabasePassword)
+            // Compares the decrypted stored password with the incoming plain text; the decrypted
+            // check below decides PasswordChanged.
+            if (newConfig || DBVersion != configuration.DBVersion || DecryptedPanelDatabasePassword != configuration.PanelDatabasePassword)
             {
                 _configurationChanged = true;
                 _isConfigured = true;
