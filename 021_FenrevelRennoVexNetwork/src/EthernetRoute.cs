@@ -216,7 +216,7 @@ namespace Fenrevel.RennoVex.Network
             return base.SendInternalSignals(currentSignal, routingInfo);
         }
 
-        protected override async void Dispose(bool isDisposing)
+        protected override void Dispose(bool isDisposing)
         {
             if (!_disposed)
             {
@@ -224,7 +224,7 @@ namespace Fenrevel.RennoVex.Network
 
                 // Sets _canDispose to null while holding it, so that any caller already waiting is
                 // released and later callers skip the semaphore.
-                await _canDispose!.WaitAsync();
+                _canDispose!.Wait();
                 SemaphoreSlim sem = _canDispose!;
                 _canDispose = null;
                 sem.Release();
