@@ -22,23 +22,26 @@ namespace Fenrevel.RennoVex.Network
         #region Password
 
         /// <summary>
-        /// Static and replaced by every new instance; disposing any instance disposes the shared
-        /// password.
+        /// Static and replaced by every new instance; disposing an instance disposes only the
+        /// password that instance created.
         /// </summary>
         public static PasswordWrapper Password { get; private set; }
+
+        private readonly PasswordWrapper _password;
 
         #endregion Password
 
         public InitialMessage()
         {
-            Password = new PasswordWrapper();
+            _password = new PasswordWrapper();
+            Password = _password;
         }
 
         #region IDisposable
 
         public void Dispose()
         {
-            Password?.Dispose();
+            _password?.Dispose();
         }
 
         #endregion IDisposable
