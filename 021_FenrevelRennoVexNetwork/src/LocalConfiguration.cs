@@ -29,6 +29,7 @@ namespace Fenrevel.RennoVex.Network
 
         public LocalConfiguration(AddressingStruct data)
         {
+            EndPoint = new IPEndPoint(IPAddress.Any, 0);
             Update(data);
         }
 
