@@ -96,15 +96,17 @@ namespace Fenrevel.RennoVex.Network
             if (initialMessage.MessageType != MessageTypes.Initial)
             {
                 Online = false;
-                Transport?.Cancel();
-                Transport?.Dispose();
+                transport?.Cancel();
+                transport?.Dispose();
 
                 return;
             }
 
+            bool acquired = false;
             try
             {
                 await _running.WaitAsync(token).ConfigureAwait(false);
+                acquired = true;
 
                 if (token.IsCancellationRequested)
                 {
@@ -160,7 +162,10 @@ namespace Fenrevel.RennoVex.Network
             }
             finally
             {
-                _running?.Release();
+                if (acquired)
+                {
+                    _running?.Release();
+                }
             }
 #pragma warning restore CA1031
 
