@@ -192,16 +192,12 @@ namespace Fenrevel.RennoVex.Network
 				if (_cts == null || _cts.IsCancellationRequested)
 					return null;
 
-				var buf = DequeueInternal();
+				// Keeps the semaphore count equal to the queued total. The count is taken first
+				// without blocking, so an item whose count a waiting Dequeue holds stays queued.
+				if (!_semaphore.Wait(0))
+					return null;
 
-				if (buf != null)
-				{
-					// Keeps the semaphore count equal to the queued total. This cannot block
-					// because every queued item was released once.
-					_semaphore.Wait();
-				}
-
-				return buf;
+				return DequeueInternal();
 			}
 		}
 
