@@ -347,8 +347,17 @@ namespace Fenrevel.RennoVex.Network
                     // only as the addressee of the closing router messages.
                     SendRouterSignalStop(lastRoute.Source, lastRoute.Destination, lastRoute.Route);
                     SendRouterSignalDone(lastRoute.Source, lastRoute.Destination, lastRoute.Route);
-                    Clear();
-                    InRequest = false;
+                    lock (_lock)
+                    {
+                        lock (_routeTable)
+                        {
+                            if (_routeTable.Count == 0)
+                            {
+                                Clear();
+                                InRequest = false;
+                            }
+                        }
+                    }
                     Logger.Log("Signal Request End for " + _router.Uri);
                 }
                 await Task.Delay(200).ConfigureAwait(false);
