@@ -168,17 +168,22 @@ namespace Fenrevel.RennoVex.Network {
                     Array.Reverse(len);
                 }
                 int length = BitConverter.ToInt32(len, 0);
-                rv = new byte[length];
+                if (length < 0) {
+                    return null;
+                }
+                using var received = new MemoryStream();
+                byte[] chunk = new byte[Math.Min(length, 81920)];
                 bytesRead = 0;
                 while (bytesRead < length) {
                     int byteCount1 = bytesRead;
-                    int byteCount2 = await stream.ReadAsync(rv, bytesRead, rv.Length - bytesRead);
+                    int byteCount2 = await stream.ReadAsync(chunk, 0, Math.Min(chunk.Length, length - bytesRead));
                     if (byteCount2 == 0) {
-                        rv = null;
-                        break;
+                        return null;
                     }
+                    received.Write(chunk, 0, byteCount2);
                     bytesRead = byteCount1 + byteCount2;
                 }
+                rv = received.ToArray();
             }
             return rv;
         }
@@ -220,15 +225,13 @@ namespace Fenrevel.RennoVex.Network {
             }
             using var stream = new SslStream(innerStream: client.GetStream(), leaveInnerStreamOpen: false);
             try {
-                lock (_lock) {
-                    stream.AuthenticateAsServer(
-                        serverCertificate,
-                        false, // 不需要 Client 端必須要有一張有效的 Certificate
-                               // SslStream.CheckCertRevocationStatus 參數
-                        SslProtocols.Tls12,
-                        // 避免 Fenrevel.RennoVex.Server SslSteam.AuthenticateAsServer 遇到網路不通時在 Windows 11 出現 SocketException 超過 18 秒的 TaskUnobservedAction
-                        false);
-                }
+                await stream.AuthenticateAsServerAsync(
+                    serverCertificate,
+                    false, // 不需要 Client 端必須要有一張有效的 Certificate
+                           // SslStream.CheckCertRevocationStatus 參數
+                    SslProtocols.Tls12,
+                    // 避免 Fenrevel.RennoVex.Server SslSteam.AuthenticateAsServer 遇到網路不通時在 Windows 11 出現 SocketException 超過 18 秒的 TaskUnobservedAction
+                    false);
                 await Process(client.Client, stream, cancellationToken);
             } catch (AuthenticationException) {
             } catch (IOException) {
