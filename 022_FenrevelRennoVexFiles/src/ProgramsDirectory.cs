@@ -35,6 +35,7 @@ namespace Fenrevel.RennoVex.Files
                     if (GetFiles(parent, "Fenrevel.sln").Length > 0)
                     {
                         _useDevelopmentPaths = true;
+                        SetDebugParentDirectory();
                         directory = parent;
                         break;
                     }
