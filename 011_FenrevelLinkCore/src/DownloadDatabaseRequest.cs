@@ -25,9 +25,8 @@ public sealed class DownloadDatabaseRequest
   public DownloadDatabaseRequest(XDocument responseXml)
   {
     PanelData = GetPanelData(responseXml);
-    // The request element must carry SerialNumber, or reading its value throws; the fallback
-    // applies only when there is no request element.
-    SerialNumber = responseXml.Descendants("request").FirstOrDefault()?.Attribute("SerialNumber").Value ?? string.Empty;
+    // A missing request element or SerialNumber attribute gives an empty serial number.
+    SerialNumber = responseXml.Descendants("request").FirstOrDefault()?.Attribute("SerialNumber")?.Value ?? string.Empty;
   }
 
   /// <summary>
