@@ -88,12 +88,19 @@ public class PanelConfigurationTests
 
         var wrong = Assert.Single(PanelFixture.Read(encrypted, "wrong")).Structures;
         Assert.IsType<EncryptedData>(Assert.Single(wrong));
+
+        // data shorter than one block is encrypted to a single block and decrypts back
+        var engine = new EncryptionEngine("secret");
+        var iv = new byte[16];
+        Assert.Equal(new byte[] { 1, 2, 3 }, engine.Decrypt(engine.Encrypt(new byte[] { 1, 2, 3 }, iv), iv));
     }
 
     [Fact]
     public void Gen1ModelIsWrittenDownAndReadUp()
     {
-        var gen1 = PanelFixture.Panel("PFC6075 V1.40");
+        // with an SLC loop whose point slots are still unfilled (address 0)
+        var loop = PanelFixture.Record<SlcLoop>(FlashDataType.SlcLoop);
+        var gen1 = new PanelConfiguration(PanelFixture.Panel("PFC6075 V1.40").Structures.Append(loop));
         Assert.False(gen1.IsGen2);
         var bytes = PanelFixture.Write(gen1);
         Assert.NotEqual(PanelFixture.Write(PanelFixture.Panel()).Length, bytes.Length);
@@ -102,6 +109,7 @@ public class PanelConfigurationTests
 
         Assert.Equal("Lab panel", back.GetStruct<SystemOptions>().PanelName);
         Assert.Equal(new[] { "Lobby", "Stairs" }, back.GetStruct<Zone>().ZoneData.Take(2).Select(z => z.Name));
+        Assert.Single(back.Structures.OfType<SlcLoop>());
         Assert.Equal(bytes, PanelFixture.Write(back));
     }
 

@@ -81,6 +81,11 @@ public class PanelConnectionTests
         emulator.SendEvent(true, false, new PointAddress { PLinkType = PLinkDeviceType.SlcLoop, PLinkId = 1, PointId = 3, SubpointId = -1 },
             (int)EventCategoryEnum.Fire, 0, EventState.Alarm, PointFunction.Firedrill, 1, "Lobby smoke");
         await Until(() => client.Saw("OnEvent", a => ((Event)a[1]).Description == "Lobby smoke"), "event received");
+        emulator.SendEvent(true, false, new PointAddress { PLinkType = PLinkDeviceType.SlcLoop, PLinkId = 1, PointId = 4, SubpointId = -1 },
+            (int)EventCategoryEnum.Fire, 0, EventState.Alarm, PointFunction.Firedrill, 1, "Stair smoke");
+        await Until(() => client.Saw("OnEvent", a => ((Event)a[1]).Description == "Stair smoke"), "second event received");
+        var sequences = client.Calls.Where(c => c.Name == "OnEvent").Select(c => int.Parse(((Event)c.Args[1]).Sequence)).ToList();
+        Assert.Equal(Enumerable.Range(sequences.Min(), sequences.Count), sequences.Order());
 
         var database = await connection.LoadDb(PanelFixture.UserCode, PanelFixture.UserCode, false, cancel.Token);
         Assert.NotNull(database);
@@ -94,6 +99,19 @@ public class PanelConnectionTests
         await connection.SaveDb(PanelFixture.UserCode, PanelFixture.UserCode, changed, cancel.Token, false);
         await Until(() => server.Saw("OnConfigurationChanged", a => ((PanelConfiguration)a[0]).GetStruct<Zone>().ZoneData[0].Name == "Changed"), "upload stored");
         cancel.Cancel();
+    }
+
+    [Fact]
+    public void SendBufferKeepsTheUnsentRestAndTakesAChunkPastOneBlock()
+    {
+        var buffer = new MemoryBuffer();
+        buffer.Add(new byte[] { 1, 2, 3, 4, 5, 6 }, 6);
+        buffer.Remove(2);
+        Assert.Equal(new byte[] { 3, 4, 5, 6 }, buffer.Data.Take(buffer.Length));
+
+        var large = Enumerable.Range(0, 3 * MemoryBuffer.BlockSize).Select(i => (byte)i).ToArray();
+        buffer.Add(large, large.Length);
+        Assert.Equal(large, buffer.Data.Skip(4).Take(large.Length));
     }
 }
 
