@@ -14,8 +14,8 @@ public sealed class PanelViewModelCreator : DeviceViewModelCreator
   {
     // Throws InvalidCastException if the model is not a Panel; this creator must only be
     // registered for panel devices.
-    var model_ = (Panel)model;
-    var viewModel = new PanelViewModel(model_, parent);
+    var panel = (Panel)model;
+    var viewModel = new PanelViewModel(panel, parent);
     // The command holds the created view model rather than the model, so diagnostics read the
     // panel's current address, code, port and serial at execution time.
     viewModel.Commands.Add(new PanelDiagnosticsCommand(diagnostics, viewModel));

@@ -19,7 +19,7 @@ namespace Fenrevel.RennoVex.Protocols.Runtime
         /// <summary>
         /// This holds the read offset inside the marked chunk, and Release restores it.
         /// </summary>
-        private int _markedBufferOffset_ = 0;
+        private int _markedBufferOffset = 0;
         
         private List<BufferedData> Buffers { get; } = new List<BufferedData>();
 
@@ -50,7 +50,7 @@ namespace Fenrevel.RennoVex.Protocols.Runtime
             // The cursors are copied, but Max is not, so the copy has no size limit.
             _readBufferIndex = other._readBufferIndex;
             _markedBufferIndex = other._markedBufferIndex;
-            _markedBufferOffset_ = other._markedBufferOffset_;
+            _markedBufferOffset = other._markedBufferOffset;
 
             foreach (BufferedData bd in other.Buffers)
             {
@@ -358,7 +358,7 @@ namespace Fenrevel.RennoVex.Protocols.Runtime
             // The mark records a chunk and an offset, so Release can undo a lookahead across chunk
             // boundaries.
             _markedBufferIndex = _readBufferIndex;
-            _markedBufferOffset_ = Buffers[_readBufferIndex].ReadPosition;
+            _markedBufferOffset = Buffers[_readBufferIndex].ReadPosition;
         }
 
         /// <summary>
@@ -367,7 +367,7 @@ namespace Fenrevel.RennoVex.Protocols.Runtime
         public void Release()
         {
             _readBufferIndex = _markedBufferIndex;
-            Buffers[_readBufferIndex].ReadPosition = _markedBufferOffset_;
+            Buffers[_readBufferIndex].ReadPosition = _markedBufferOffset;
         }
 
         /// <summary>
@@ -376,7 +376,7 @@ namespace Fenrevel.RennoVex.Protocols.Runtime
         public void Rewind()
         {
             // This resets the marked offset to the start of the marked chunk.
-            _markedBufferOffset_ = 0;
+            _markedBufferOffset = 0;
             Release();
         }
 
