@@ -1,4 +1,4 @@
-// Stands in for the hardware monitor board on the serial port (010 HardwareMonitor, COM4 115200 8N1):
+// Stands in for the hardware monitor board on the serial port (Fenrevel.RennoVex.HardwareMonitoring HardwareMonitor, COM4 115200 8N1):
 // a pseudo-terminal pair whose far end (PortName) the monitor opens as its serial port. The board answers
 // "W" with "W" (supervision) and "R" with "R", the four input states (0 normal, 2 short, 1 open),
 // output 1 (0/1) and padding, each line ending "\r\n".

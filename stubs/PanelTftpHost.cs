@@ -1,5 +1,5 @@
-// Stand-in for a fire panel's TFTP service on UDP (port 69 on a real panel): 008's TFTP Server on
-// 127.0.0.1 answering reads with 005's panel emulator files (TcpServer.TftpFileGetter) and storing
+// Stand-in for a fire panel's TFTP service on UDP (port 69 on a real panel): Fenrevel.Networking.Tftp's TFTP Server on
+// 127.0.0.1 answering reads with Fenrevel.Panels.Common's panel emulator files (TcpServer.TftpFileGetter) and storing
 // writes through TcpServer.TftpFilePutter, as the emulator does for TFTP inside its TCP channel.
 using System.Net;
 using System.Threading;

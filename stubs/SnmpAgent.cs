@@ -1,4 +1,4 @@
-// Stands in for the SNMP agent of the monitored computer's motherboard (the fan sensors that 010 FanMonitor reads):
+// Stands in for the SNMP agent of the monitored computer's motherboard (the fan sensors that Fenrevel.RennoVex.HardwareMonitoring FanMonitor reads):
 // an SNMP v1 agent on UDP answering GetRequests for the values it holds, as Gauge32, and noSuchName for others.
 using System.Collections.Concurrent;
 using System.Net;

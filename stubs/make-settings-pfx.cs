@@ -1,4 +1,4 @@
-// Stand-in for the Windows crypto API calls of 021 Certificate.cs (CryptAcquireContext,
+// Stand-in for the Windows crypto API calls of Fenrevel.RennoVex.Network Certificate.cs (CryptAcquireContext,
 // CertCreateSelfSignCertificate, PFXExportCertStoreEx), which exist only on Windows: makes the
 // router's settings.pfx beforehand with .NET's own certificate API. Like Certificate.cs it writes a
 // self-signed RSA certificate with an empty subject, valid from two days ago for 366 days, exported

@@ -25,7 +25,7 @@ namespace Fenrevel.Panels.Common
         /// </summary>
         Drill = 3,
         /// <summary>
-        /// Control reset (013 PanelRoute); the panel connection sends nothing for it.
+        /// Control reset (Fenrevel.FenrevelServer PanelRoute); the panel connection sends nothing for it.
         /// </summary>
         ControlReset
     }

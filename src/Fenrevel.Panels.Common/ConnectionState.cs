@@ -19,7 +19,7 @@ namespace Fenrevel.Panels.Common
         InvalidLogin,
         Connected,
         /// <summary>
-        /// Refresh states that 013 PanelRoute ends a current-status refresh on.
+        /// Refresh states that Fenrevel.FenrevelServer PanelRoute ends a current-status refresh on.
         /// </summary>
         RefreshStart,
         RefreshEnd,

@@ -38,7 +38,7 @@ namespace Fenrevel.Panels.Common
         RemoteDevice,
         Disable,
         /// <summary>
-        /// Categories 013 PanelRoute turns into signals, after those above.
+        /// Categories Fenrevel.FenrevelServer PanelRoute turns into signals, after those above.
         /// </summary>
         GetPanelStatus,
         TbEvent,

@@ -40,7 +40,7 @@ namespace Fenrevel.Panels.Common
         PanelNetworkRevision,
         PanelIntellicomNotConnected,
         /// <summary>
-        /// Panel troubles 013 PanelRoute names, after those above.
+        /// Panel troubles Fenrevel.FenrevelServer PanelRoute names, after those above.
         /// </summary>
         Fire,
         Earthquake,

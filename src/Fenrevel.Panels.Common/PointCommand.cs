@@ -23,7 +23,7 @@ namespace Fenrevel.Panels.Common
         /// </summary>
         PersistentActivate = 3,
         /// <summary>
-        /// Bypass, unbypass and hoistway out-of-service (013 PanelRoute); the panel connection
+        /// Bypass, unbypass and hoistway out-of-service (Fenrevel.FenrevelServer PanelRoute); the panel connection
         /// sends nothing for them.
         /// </summary>
         Bypass,

@@ -51,11 +51,11 @@ public enum ProbeState
     Dirty,
     Duplicate,
     /// <summary>
-    /// No probe answered for the address (011's status reply when no handler sets one).
+    /// No probe answered for the address (Fenrevel.Link.Core's status reply when no handler sets one).
     /// </summary>
     Offline,
     /// <summary>
-    /// A configured panel's route watches the address (013 Server.LookupProbeStatus).
+    /// A configured panel's route watches the address (Fenrevel.FenrevelServer Server.LookupProbeStatus).
     /// </summary>
     Monitoring
 }

@@ -12,7 +12,7 @@ public enum UniqueIdType
     SubPoint,
     Zone,
     /// <summary>
-    /// A network panel's id (013 PanelRoute).
+    /// A network panel's id (Fenrevel.FenrevelServer PanelRoute).
     /// </summary>
     Network
 }

@@ -58,7 +58,7 @@ namespace Fenrevel.Panels.Configuration.PanelFlash
         Scui1000,
 
         /// <summary>
-        /// Device types that 005 and 002 test for but that this product's panels do not report; they sit
+        /// Device types that Fenrevel.Panels.Common and Fenrevel.RennoVex test for but that this product's panels do not report; they sit
         /// apart from the panel's own values so no record matches them.
         /// </summary>
         Remote_Annunciator_Or_XRM = 200,
@@ -72,7 +72,7 @@ namespace Fenrevel.Panels.Configuration.PanelFlash
         Keypad,
         Pad,
         FourPairResistiveExpander,
-        // device types 013 PanelRoute reports account troubles of as zone signals
+        // device types Fenrevel.FenrevelServer PanelRoute reports account troubles of as zone signals
         AdvancedDigitalNotificationAppliance,
         MS7528FF16,
         MS7428FF16,

@@ -120,7 +120,7 @@ namespace Fenrevel.Panels.Configuration.PanelFlash
         /// </summary>
         Relay5AddressableRelayHvacShutdown = 200,
         Relay5AddressableRelayResetFollower = 201,
-        // detector functions 013 PanelDataFormatter builds point object types of
+        // detector functions Fenrevel.FenrevelServer PanelDataFormatter builds point object types of
         DetectorFireMonitoring,
         DetectorWaterFlow,
         DetectorCO,

@@ -34,7 +34,7 @@ namespace Fenrevel.Panels.Configuration.PanelFlash
         Pad100Ddr,
 
         /// <summary>
-        /// Point kinds that 002 tests for but that no point record here reports; they sit apart from
+        /// Point kinds that Fenrevel.RennoVex tests for but that no point record here reports; they sit apart from
         /// the device types so no record matches them.
         /// </summary>
         Zone = 200,

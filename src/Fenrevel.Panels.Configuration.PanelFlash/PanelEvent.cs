@@ -3,7 +3,7 @@ using System;
 namespace Fenrevel.Panels.Configuration.PanelFlash
 {
     /// <summary>
-    /// Report flags of a panel event; 005's event queue sets 0x02 when a client acknowledges it.
+    /// Report flags of a panel event; Fenrevel.Panels.Common's event queue sets 0x02 when a client acknowledges it.
     /// </summary>
     public static class PanelEvent
     {

@@ -1,2 +1,2 @@
-// 005, 013 and 002 write PanelFlash.X for the record types of 017.
+// Fenrevel.Panels.Common, Fenrevel.FenrevelServer and Fenrevel.RennoVex write PanelFlash.X for the record types of Fenrevel.Panels.Configuration.PanelFlash.
 global using PanelFlash = Fenrevel.Panels.Configuration.PanelFlash;

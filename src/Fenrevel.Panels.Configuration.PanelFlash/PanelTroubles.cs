@@ -1,7 +1,7 @@
 namespace Fenrevel.Panels.Configuration.PanelFlash
 {
     /// <summary>
-    /// Trouble types of panel-level events (no p-link and no point), as 005's panel emulator sends
+    /// Trouble types of panel-level events (no p-link and no point), as Fenrevel.Panels.Common's panel emulator sends
     /// and recognises them.
     /// </summary>
     public enum PanelTroubles

@@ -23,7 +23,7 @@ namespace Fenrevel.RennoVex.CloudConnector.CloudProtocol
         }
 
         /// <summary>
-        /// Flags bits (019 MessageFlags): a response goes out at once, anything else waits in its
+        /// Flags bits (Fenrevel.RennoVex.CloudConnector MessageFlags): a response goes out at once, anything else waits in its
         /// queue for the reply with its tid. A message acknowledgement (Noop) answers the message
         /// it names, and a published signal is answered by none, so both carry the response bit:
         /// without it a segmented blob stops at its first segment and the first signal holds the

@@ -1,7 +1,7 @@
 namespace Fenrevel.RennoVex.StaticTypes;
 
 /// <summary>
-/// The middle byte (table) of a fire-panel network code, as 013 PanelRoute builds it with
+/// The middle byte (table) of a fire-panel network code, as Fenrevel.FenrevelServer PanelRoute builds it with
 /// NetworkIdentifier.Create(NetworkTypeId.Fenrevel, table, index): for signal types the panel
 /// troubles, P-Link troubles and dialer accounts (see FenrevelSignalOffsets and SignalTypeId), for
 /// object types the panel itself (FirePanelNetworkOffsets.Panel, ObjectTypes.NetworkHead).

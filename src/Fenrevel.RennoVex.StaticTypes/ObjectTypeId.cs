@@ -37,7 +37,7 @@ namespace Fenrevel.RennoVex.StaticTypes
 		Diagnostic,
 		Manual,
 		Array,
-		// routes 013 LocalServerRoute tells apart
+		// routes Fenrevel.FenrevelServer LocalServerRoute tells apart
 		objNetworkReader,
 		objNetworkIO,
 		objReadersObjectRouter,
@@ -261,7 +261,7 @@ namespace Fenrevel.RennoVex.StaticTypes
 		CLIP3_Input_Module,
 		CLIP4_Input_Module,
 		OSI1_Input_Module,
-		// output devices 013 PanelRoute reports zone activations of as outputs
+		// output devices Fenrevel.FenrevelServer PanelRoute reports zone activations of as outputs
 		Gts7118c,
 		Gts7118x,
 

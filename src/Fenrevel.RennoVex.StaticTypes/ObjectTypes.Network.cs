@@ -2,7 +2,7 @@ namespace Fenrevel.RennoVex.StaticTypes;
 
 /// <summary>
 /// The instance kinds of a fire-panel network object type, its middle byte (FirePanelNetworkOffsets):
-/// 013 PanelRoute takes an object's name from the panel, P-Link, point or zone by them.
+/// Fenrevel.FenrevelServer PanelRoute takes an object's name from the panel, P-Link, point or zone by them.
 /// </summary>
 public static partial class ObjectTypes
 {

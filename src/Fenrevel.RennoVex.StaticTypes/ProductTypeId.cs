@@ -17,7 +17,7 @@ namespace Fenrevel.RennoVex.StaticTypes
 		AudioServer,
 		ModbusLink,
 		RennoVexIntelliViewPanels,
-		// products 013 Server and LocalServerRoute tell apart; none is registered in ProductTypes
+		// products Fenrevel.FenrevelServer Server and LocalServerRoute tell apart; none is registered in ProductTypes
 		CloudSetup,
 		CloudConstanza,
 		CloudServer,

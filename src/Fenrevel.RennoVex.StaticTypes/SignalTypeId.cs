@@ -840,7 +840,7 @@ public enum SignalTypeId
     ReleaseInfo = 33947648,
 
     /// <summary>
-    /// 0x2070000 on: panel events that 013 PanelRoute signals and the types above do not name
+    /// 0x2070000 on: panel events that Fenrevel.FenrevelServer PanelRoute signals and the types above do not name
     /// (middle-byte group 7, next after ReleaseInfo's). None has an entry in SignalTypes.
     /// </summary>
     Acknowledge = 34013184,

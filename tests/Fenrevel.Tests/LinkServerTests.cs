@@ -27,7 +27,7 @@ namespace Fenrevel.Tests;
 
 /// <summary>
 /// Jobs 2 and 7: the link's routing server behind its licence check, built from config.xml as the
-/// service builds it, against 005's panel emulator and a cloud over MQTTnet's broker.
+/// service builds it, against Fenrevel.Panels.Common's panel emulator and a cloud over MQTTnet's broker.
 /// </summary>
 [Collection(nameof(PanelTftpPortCollection))]
 public sealed class LinkServerTests
@@ -44,7 +44,7 @@ public sealed class LinkServerTests
         cloud.Client = cloudSide;
         cloudSide.Start();
 
-        // The panel: 005's emulator on 127.0.0.1.
+        // The panel: Fenrevel.Panels.Common's emulator on 127.0.0.1.
         var panelPort = FreePort();
         var panel = PanelFixture.Panel();
         panel.GetStruct<EthernetId>().Options.NetBiosName = Serial;
@@ -87,7 +87,7 @@ public sealed class LinkServerTests
         await Until(() => Status(server).GetValueOrDefault(Serial), "panel route online");
         Assert.Equal(1, server.PanelCount);
 
-        // The app's status request (011 IpcClient's) is answered with the panel's state.
+        // The app's status request (Fenrevel.Link.Core IpcClient's) is answered with the panel's state.
         using var app = new IpcComClient(ProductTypeId.IntelliViewLink);
         var reply = new TaskCompletionSource<string>();
         var description = new TaskCompletionSource<string>();

@@ -27,7 +27,7 @@ public sealed class ServiceTests
         var reply = new TaskCompletionSource<string>();
         client.Message += m => reply.TrySetResult(m);
 
-        // The app asks for the status once a second until the service answers (011 IpcClient.RequestStatus).
+        // The app asks for the status once a second until the service answers (Fenrevel.Link.Core IpcClient.RequestStatus).
         await TestData.Until(() => { client.Write("<request method=\"Status\" />"); return reply.Task.Wait(100); }, "status reply", 100);
 
         var devices = SystemStatusResponse.Parse(XDocument.Parse(await reply.Task)).ToList();
