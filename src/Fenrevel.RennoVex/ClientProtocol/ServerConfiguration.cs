@@ -78,9 +78,7 @@ internal sealed class ServerConfiguration : IConnectionState
                 lock (_lock)
                 {
                     // Rechecked after every step so a disconnect during a step ends the run.
-                    _isConfiguring = IsConnected;
-
-                    if (!_isConfiguring)
+                    if (!IsConnected)
                     {
                         break;
                     }
