@@ -421,7 +421,7 @@ public sealed class ClientConnection : IConnection, IDisposable
 		{
 			// If the panel has not answered the encrypt request within 4 seconds, encryption is
 			// dropped and a plain login is sent instead.
-			if (_encryptionTimer.IsRunning && _encryptionTimer.ElapsedMilliseconds >= 4000)
+			if (_encryptionTimer.IsRunning && _encryptionTimer.ElapsedMilliseconds >= EncryptWait)
 			{
 				Encrypted = false;
 				SendLogin();
