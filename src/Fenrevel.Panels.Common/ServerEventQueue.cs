@@ -155,10 +155,16 @@ namespace Fenrevel.Panels.Common
             }
 
             // The sequence wraps before 65536 and skips 0. For example, 65535 followed by an
-            // increment becomes 65536, which is reset to 1.
-            if (++this._lastEventSequence >= 65536)
+            // increment becomes 65536, which is reset to 1. Events sent at once from two threads
+            // take their numbers under the lock, so no number is given twice.
+            int sequence;
+            lock (_lock)
             {
-                this._lastEventSequence = 1;
+                if (++this._lastEventSequence >= 65536)
+                {
+                    this._lastEventSequence = 1;
+                }
+                sequence = _lastEventSequence;
             }
 
             var time = DateTime.Now;
@@ -174,7 +180,7 @@ namespace Fenrevel.Panels.Common
                 Date = time.ToString(DateFormat, CultureInfo.InvariantCulture),
                 Time = time.ToString(timeFormat, CultureInfo.InvariantCulture),
                 UtcTime = utcTime.ToString(DateTimeFormat, CultureInfo.InvariantCulture),
-                Sequence = _lastEventSequence.ToString(),
+                Sequence = sequence.ToString(),
                 Description = description,
                 State = (offnormal ? eventState : EventState.Restore).ToString(),
                 ContactId = "CID",
