@@ -42,7 +42,7 @@ internal sealed class LocalServerRoute : Route, ICloudClient
 
     private readonly DownloadManager _downloadManager;
 
-    private readonly Dictionary<string, PanelRoute> _panelRoutes = new();
+    private Dictionary<string, PanelRoute> _panelRoutes = new();
     private readonly Stopwatch _cloudStartupTimer = new();
 
     private readonly ILogging _logging;
@@ -586,9 +586,7 @@ internal sealed class LocalServerRoute : Route, ICloudClient
             _tftpSequencer?.Service();
 
             // Panel routes are serviced outside _lock; _panelRoutes is rebuilt in ApplyCallback.
-            List<PanelRoute> panelRoutes;
-            lock (_lock) panelRoutes = _panelRoutes.Values.ToList();
-            foreach (var route in panelRoutes)
+            foreach (var route in _panelRoutes.Values)
             {
                 route.Service();
             }
@@ -985,11 +983,8 @@ internal sealed class LocalServerRoute : Route, ICloudClient
             }
         }
 
-        lock (_lock)
-        {
-            _panelRoutes.Clear();
-            foreach (var pr in panelRoutes) _panelRoutes.Add(pr.Key, pr.Value);
-        }
+        // Built aside and then swapped in, so no reader enumerates it while it is refilled.
+        _panelRoutes = panelRoutes;
 
         // Restart cloud client
         if (_cloudClient != null)
