@@ -397,7 +397,11 @@ namespace Fenrevel.RennoVex.Protocols.Runtime
             var bytes=System.Text.Encoding.UTF8.GetBytes(val);
             var len=bytes.Length;
             // Above 127 bytes the length becomes two bytes with the top bit set; the reader's
-            // 15-bit limit caps this at 32767.
+            // 15-bit limit caps this at 32767, and a longer string fails the write.
+            if (len>0x7fff)
+            {
+                return success=false;
+            }
             if (len>127)
             {
                 success=Buffer.Put((len>>8)|0x80);

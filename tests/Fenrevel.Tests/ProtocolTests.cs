@@ -38,6 +38,19 @@ public class ProtocolTests
     }
 
     [Fact]
+    public void SignalNameLongerThanItsLengthPrefixHoldsIsNotWritten()
+    {
+        var send = new TransmitBuffer<Panel.ProtocolMessage, Panel.RoutingInfo>(Panel.MessageTypes.Signal, 78);
+        send.Message.Signal.ObjectName = new string('x', 40000);
+        send.Message.Signal.SignalName = "Fire";
+        var written = true;
+
+        ToFrom.To(send.Message, ref written);
+
+        Assert.False(written);
+    }
+
+    [Fact]
     public void PanelMessageOfUnknownTypeIsNotRead()
     {
         var send = new TransmitBuffer<Panel.ProtocolMessage, Panel.RoutingInfo>(62, 1);
