@@ -82,7 +82,7 @@ public sealed class Probe : IClientPanelConnection, IDisposable
 
     void IClientPanelConnection.OnLoginResponse(ClientConnection connection, bool success)
     {
-        SetState(success ? ProbeState.Inaccessible : ProbeState.Unusable);
+        SetState(success ? ProbeState.GotResponse : ProbeState.Inaccessible);
     }
 
     void IClientPanelConnection.OnVersion(ClientConnection connection, string version) => SetState(ProbeState.Valid);

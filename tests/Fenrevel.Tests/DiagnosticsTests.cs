@@ -82,7 +82,8 @@ public class DiagnosticsTests
         var results = new PanelDiagnosticResults();
         var closedResults = new PanelDiagnosticResults();
 
-        // The panel connection makes its first attempt 15 s after it starts, so both run at once.
+        // The panel connection makes its first attempt 15 s after it starts, so all run at once.
+        var wrongCode = new LinkDiagnostics().CommunicationsProbe("127.0.0.1", "9999", port);
         var runs = await Task.WhenAll(
             Run(new PanelDiagnosticsWorkflow(new PanelDiagnosticSettings(new LinkDiagnostics(), "127.0.0.1", PanelFixture.UserCode, port, ""), results)),
             Run(new PanelDiagnosticsWorkflow(new PanelDiagnosticSettings(new LinkDiagnostics(), "127.0.0.1", PanelFixture.UserCode, closed, ""), closedResults)));
@@ -100,6 +101,9 @@ public class DiagnosticsTests
         Assert.Equal(ProbeState.Refused, closedResults.ProbeResult);
         Assert.Equal(DiagnosticStepResultSeverity.Failure, closedSteps[3].Severity);
         Assert.Equal(DiagnosticStepResultSeverity.Failure, closedSteps[4].Severity);
+
+        // a refused user code is a failed login (a warning), not a panel that cannot be used
+        Assert.Equal(ProbeState.Inaccessible, await wrongCode);
     });
 
     [Fact]
