@@ -925,10 +925,10 @@ namespace Fenrevel.FenrevelServer
                     break;
 
                 case ZoneDisableCommandStruct.MessageEnum:
-                    // parts[1] holds the zone address; zones at or above the panel maximum are
+                    // parts[1] holds the 1-based zone address; zones above the panel maximum are
                     // rejected as invalid.
                     if (AddressConvert.PointInfoFromAddress(parts[1], out int zone, out _)
-                        && zone < PanelFlash.Zone.MaximumNumberOfZones)
+                        && zone <= PanelFlash.Zone.MaximumNumberOfZones)
                     {
                         _panelConnection.ZoneDisableCommand(
                             m1.Command.ZoneDisableCommand.Disable != 0,

@@ -122,9 +122,8 @@ public static class Extensions
 
 		if (sc != null)
 		{
-			// First throws when the smoke control record exists but has no option whose ParentZone
-			// matches; null is returned only when the record itself is absent.
-			var option = sc.SmokeControlZoneOptions.First(s => s.ParentZone == zoneNumber);
+			// Null when the record holds no option whose ParentZone matches.
+			var option = sc.SmokeControlZoneOptions.FirstOrDefault(s => s.ParentZone == zoneNumber);
 
 			return option;
 		}

@@ -216,4 +216,24 @@ public class DiscoveryServiceTests
         Assert.Empty(discovery.GetChildren("/IPA40001234567/SLCE-127 x").Children);
         Assert.Equal("Lobby", Assert.Single(discovery.GetChildren("/IPA40001234567/#Zone").Children).Name);
     }
+
+    [Fact]
+    public void TheLastListedZoneHasItsInformationAndAZoneWithoutSmokeControlOptionsHasNone()
+    {
+        var panel = PanelFixture.Panel();
+        panel.GetStruct<EthernetId>().Options.NetBiosName = "IPA40001234567";
+        var last = panel.GetStruct<Zone>().ZoneData[Zone.MaximumNumberOfZones - 1];
+        (last.ZoneStyle, last.Name) = ((ZoneStyle)1, "Roof");
+        var smokeControl = PanelFixture.Record<SmokeControl>(FlashDataType.SmokeControl);
+        smokeControl.SmokeControlZoneOptions[0].ParentZone = 1;
+        panel.Add(smokeControl);
+        var discovery = new Fenrevel.Panels.Common.Discovery.DiscoveryService(panel);
+        var lastAddress = Zone.MaximumNumberOfZones.ToString();
+
+        Assert.Equal(lastAddress, discovery.GetChildren("/IPA40001234567/#Zone").Children.Last().Address);
+        var information = discovery.GetInformation("/IPA40001234567/#Zone/" + lastAddress);
+        Assert.Equal((Fenrevel.Panels.Common.Discovery.DiscoveryResultStatus.Success, "Roof"), (information.Result, information.Name));
+        Assert.Same(smokeControl.SmokeControlZoneOptions[0], panel.GetSmokeControlOptions(1));
+        Assert.Null(panel.GetSmokeControlOptions(2));
+    }
 }

@@ -327,10 +327,10 @@ namespace Fenrevel.Panels.Common.Discovery
                             int subPointIndex;
                             if (AddressConvert.PointInfoFromAddress(segments[2], out moduleIndex, out subPointIndex))
                             {
-                                // The zone number is passed unchanged to GetZone, so
-                                // MaximumNumberOfZones itself is rejected here even though
-                                // GetChildren lists zones up to and including it.
-                                if (moduleIndex < Zone.MaximumNumberOfZones)
+                                // The zone number is passed unchanged to GetZone, which is
+                                // 1-based like the zones GetChildren lists, up to and including
+                                // MaximumNumberOfZones.
+                                if (moduleIndex <= Zone.MaximumNumberOfZones)
                                 {
                                     BuildZoneInformation(result, moduleIndex);
                                 }
