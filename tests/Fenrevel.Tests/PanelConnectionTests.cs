@@ -37,6 +37,7 @@ public class CallRecorder : DispatchProxy
     }
 }
 
+[Collection(nameof(PanelTftpPortCollection))]
 public class PanelConnectionTests
 {
     [Fact]
