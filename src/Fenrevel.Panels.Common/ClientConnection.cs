@@ -355,6 +355,15 @@ public sealed class ClientConnection : IConnection, IDisposable
 
 	private void Reconnect()
 	{
+		// A transport still open (its connect or login not answered) is closed first; its
+		// handlers are taken off so that its close does not end the new one.
+		if (_transport is { } old)
+		{
+			old.Disconnected -= Disconnected;
+			old.ConnectionRefused -= ConnectionRefused;
+			old.Stop();
+			old.Dispose();
+		}
 		_transport = _createTransportFunction(_transportToken);
 		_transport.Start();
 		_dispatcher.RemoteName = _transport.RemoteName;
@@ -497,6 +506,7 @@ public sealed class ClientConnection : IConnection, IDisposable
 				// Encrypted here, under the old key, as Send encrypts later on another thread.
 				Send(_encryptionEngine!.Encrypt(key_msg.OuterXml)!, encrypt: false);
 				_encryptionEngine!.OutgoingKey = key;
+				_keyExchangeTimer.Restart();
 			}
 		}
 	}
@@ -594,7 +604,7 @@ public sealed class ClientConnection : IConnection, IDisposable
 		heartbeat_data.AppendChild(time);
 		XmlElement dateTime = heartbeat_msg.CreateElement("time");
 		dateTime.InnerText = nowDateTime;
-		heartbeat_data.AppendChild(time);
+		heartbeat_data.AppendChild(dateTime);
 
 		Send(heartbeat_msg);
 	}
@@ -654,6 +664,14 @@ public sealed class ClientConnection : IConnection, IDisposable
 
 	public async Task<DSDB?> LoadSensitivity(string user, string password, CancellationToken token)
 	{
+		while (!token.IsCancellationRequested && _databaseLoader != null)
+		{
+			await Task.Delay(100);   // wait for whoever is doing it...
+		}
+		if (token.IsCancellationRequested)
+		{
+			return null;
+		}
 		var l = new DatabaseLoaderSensitivity(this, user, password, _needsAck);
 		_databaseLoader = l;
 

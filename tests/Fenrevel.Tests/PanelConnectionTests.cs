@@ -171,6 +171,32 @@ public class EncryptedPanelConnectionTests
     }
 }
 
+public class ClientReconnectTests
+{
+    [Fact]
+    public async Task AHeartbeatCheckBeforeTheLoginIsAnsweredClosesTheConnectionItReplaces()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        using var cancel = new CancellationTokenSource(TimeSpan.FromSeconds(60));
+        using var connection = new ClientConnection(CallRecorder.For<IClientPanelConnection>().Item1, ApplicationExit.DoNothing,
+            (IPEndPoint)listener.LocalEndpoint, "", "", PanelFixture.UserCode, TestData.Root);
+        await connection.Start(cancel.Token);
+        using var first = await listener.AcceptSocketAsync(cancel.Token);
+
+        // this listener never answers, so the check connects again
+        connection.HeartbeatCheck();
+        using var second = await listener.AcceptSocketAsync(cancel.Token);
+
+        using var closed = new CancellationTokenSource(TimeSpan.FromSeconds(10));
+        var buffer = new byte[4096];
+        while (await first.ReceiveAsync(buffer, closed.Token) > 0)
+        {
+        }
+        listener.Stop();
+    }
+}
+
 public class PanelEmulatorFileTests
 {
     [Theory]
