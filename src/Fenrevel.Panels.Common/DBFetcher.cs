@@ -340,9 +340,12 @@ public sealed class DBFetcher : IDisposable
                 {
                     for (var i = 0; i < building.Panels.Length; i++)
                     {
-                        if (building.Panels[i] == null && networkDefinition.Panels[i].Flags == NetworkPanelFlags.NetworkPanelInUse)
+                        // The building holds its own panels; their 1-based network numbers index the
+                        // network definition.
+                        var panel = networkDefinition.Panels[building.Addresses[i].PanelIndex - 1];
+                        if (building.Panels[i] == null && panel.Flags == NetworkPanelFlags.NetworkPanelInUse)
                         {
-                            names.Add(networkDefinition.Panels[i].PanelName);
+                            names.Add(panel.PanelName);
                         }
                     }
                 }
