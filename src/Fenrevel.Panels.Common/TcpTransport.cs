@@ -41,6 +41,7 @@ namespace Fenrevel.Panels.Common
         public TcpTransport(Socket socket, CancellationToken ct)
         {
             _socket = socket;
+            _endPoint = (IPEndPoint)socket.RemoteEndPoint;
 
             // Creates one SocketAsyncEventArgs object to use por receive/send asynchronous operations
             _socketReceiveAsyncEventArgs.Completed += ReceiveAsyncOnCompleted;
