@@ -70,6 +70,7 @@ internal sealed class DownloadData : IDisposable
         if (RequestType == BlobRequestTypeEnum.BRTE_CANCEL_OPERATION)
         {
             Status = BlobAckStructEnum.BASE_UNKNOWN;
+            return;
         }
         if (ToDownload)
         {
