@@ -812,6 +812,8 @@ public sealed class CloudConnector : IDisposable
     private void WorkerInitial()
     {
         var success = false;
+        // A client lost while running comes back here without Error, so it is released here.
+        _client?.Dispose();
         _client = new MqttClient(_exiter, CloudConnectorConfig.MessageUseSsl())
         {
             Message = WorkerClientOnMessage
