@@ -343,25 +343,25 @@ namespace Fenrevel.RennoVex.Network
         /// </summary>
         public void ResetConfiguration(Dictionary<string, Route> remove)
         {
+            List<Route> routesToDispose = new();
             lock (RoutingTable)
             {
                 Dictionary<string, Route> table = new(RoutingTable);
-            }
 
-            List<Route> routesToDispose = new();
-            foreach (var pair in remove)
-            {
-                // The key must still be in the table and the route deletable, so routes that were
-                // never added or are permanent are skipped.
-                if (RoutingTable.ContainsKey(pair.Key) && pair.Value.Deleteable)
+                foreach (var pair in remove)
                 {
-                    Route route = pair.Value;
-                    _ = RoutingTable.Remove(pair.Key);
-                    // Owner signals are cleared while the route still exists, because ClearSignals
-                    // routes from it.
-                    ClearSignals(route);
-                    routesToDispose.Add(route);
-                    SignalRequest.MarkForRemove(route);
+                    // The key must still be in the table and the route deletable, so routes that
+                    // were never added or are permanent are skipped.
+                    if (RoutingTable.ContainsKey(pair.Key) && pair.Value.Deleteable)
+                    {
+                        Route route = pair.Value;
+                        _ = RoutingTable.Remove(pair.Key);
+                        // Owner signals are cleared while the route still exists, because
+                        // ClearSignals routes from it.
+                        ClearSignals(route);
+                        routesToDispose.Add(route);
+                        SignalRequest.MarkForRemove(route);
+                    }
                 }
             }
 
