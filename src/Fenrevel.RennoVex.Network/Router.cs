@@ -346,8 +346,6 @@ namespace Fenrevel.RennoVex.Network
             List<Route> routesToDispose = new();
             lock (RoutingTable)
             {
-                Dictionary<string, Route> table = new(RoutingTable);
-
                 foreach (var pair in remove)
                 {
                     // The key must still be in the table and the route deletable, so routes that
