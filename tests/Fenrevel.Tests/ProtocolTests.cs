@@ -38,7 +38,7 @@ public class ProtocolTests
     }
 
     [Fact]
-    public void SignalNameLongerThanItsLengthPrefixHoldsIsNotWritten()
+    public void SignalObjectNameLongerThanItsLengthPrefixHoldsIsNotWritten()
     {
         var send = new TransmitBuffer<Panel.ProtocolMessage, Panel.RoutingInfo>(Panel.MessageTypes.Signal, 78);
         send.Message.Signal.ObjectName = new string('x', 40000);
